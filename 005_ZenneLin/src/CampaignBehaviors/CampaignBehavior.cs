@@ -1,0 +1,30 @@
+using System;
+
+using TaleWorlds.CampaignSystem;
+using TaleWorlds.MountAndBlade;
+using TaleWorlds.Core;
+using TaleWorlds.ObjectSystem;
+using TaleWorlds.Library;
+using TaleWorlds.CampaignSystem.Settlements.Locations;
+
+
+namespace ZenneLin.CampaignBehaviors
+{
+    class CampaignBehavior : CampaignBehaviorBase
+    {
+        public Mission misson2;
+
+        public bool useOne = true;
+
+        public Agent agent;
+
+        public override void RegisterEvents()
+        {
+            CampaignEvents.OnSessionLaunchedEvent.AddNonSerializedListener(this, new Action<CampaignGameStarter>(this.OnSessionLaunched));
+        }
+
+        public override void SyncData(IDataStore dataStore) { }
+
+        public void OnSessionLaunched(CampaignGameStarter campaignGameStarter) { }
+    }
+}

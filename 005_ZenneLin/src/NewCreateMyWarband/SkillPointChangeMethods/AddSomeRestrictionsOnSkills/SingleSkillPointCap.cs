@@ -1,0 +1,36 @@
+using ZenneLin.NewCreateMyWarband.MyWarbandUnit;
+using TaleWorlds.Core;
+using TaleWorlds.InputSystem;
+
+namespace ZenneLin.NewCreateMyWarband.SkillPointChangeMethods.AddSomeRestrictionsOnSkills
+{
+    public class SingleSkillPointCap : SkillsChangeRestrictionsBase
+    {
+        public override int Changelevel { get; set; }
+        public override MBCharacterSkills Skills { get; set; }
+        public override SkillObject SkillObject { get; set; }
+        public override int RestrictedNode { get; set; }
+        public override MyWarbandUnitBase MyWarbandUnitBase { get; set; }
+
+        public  SingleSkillPointCap(int restrictedNode)
+        {
+            RestrictedNode = restrictedNode;
+        }
+
+        public override bool DoFilter(MBCharacterSkills skills, SkillObject skillObject, int changelevel, bool CounterEffect = false, MyWarbandUnitBase myWarbandUnitBase = null)
+        {
+            Skills = skills;
+            SkillObject = skillObject;
+            Changelevel = changelevel;
+            if (!CounterEffect)
+            {
+                int SkillPointPlus = Skills.Skills.GetPropertyValue(skillObject) + Changelevel;
+                if (SkillPointPlus > RestrictedNode)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+    }
+}

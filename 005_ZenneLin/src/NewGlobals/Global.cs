@@ -1,0 +1,7 @@
+namespace ZenneLin.NewGlobals
+{
+    internal static class Global
+    {
+        public static ClearFields.ClearFieldsT clearFieldsT { get; set; } = new ClearFields.ClearFieldsT();
+    }
+}
