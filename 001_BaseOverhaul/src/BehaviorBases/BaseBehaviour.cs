@@ -143,7 +143,7 @@ namespace BaseOverhaul.BehaviorBases
                 return true;
             }, delegate
             {
-                if (Hero.MainHero.Clan.Influence > 1f)
+                if (Hero.MainHero.Clan.Influence >= 2f)
                 {
                     TextObject content = new TextObject("{=strAddBaseTownMenu006}Spend Influence To Recruit Troops", null);
                     TextObject content2 = new TextObject("{=strAddBaseTownMenu007}You will spend 2 influence to recruit a local troop.", null);
@@ -166,7 +166,7 @@ namespace BaseOverhaul.BehaviorBases
                 return true;
             }, delegate
             {
-                if (Hero.MainHero.Clan.Influence > 19f)
+                if (Hero.MainHero.Clan.Influence >= 20f)
                 {
                     TextObject content = new TextObject("{=strAddBaseTownMenu015}Spend Influence To Recruit Veteran", null);
                     TextObject content2 = new TextObject("{=strAddBaseTownMenu016}You will spend 20 influence to recruit a local veteran.", null);

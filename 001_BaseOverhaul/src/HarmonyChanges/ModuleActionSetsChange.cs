@@ -12,11 +12,8 @@ using System.Xml.XPath;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.MountAndBlade.View.MissionViews;
 using TaleWorlds.ScreenSystem;
-using TaleWorlds.CampaignSystem.ComponentInterfaces;
-using TaleWorlds.TwoDimension;
 using TaleWorlds.Engine.GauntletUI;
 using TaleWorlds.Library;
-using TaleWorlds.SaveSystem.Load;
 using TaleWorlds.Engine;
 using TaleWorlds.Core;
 

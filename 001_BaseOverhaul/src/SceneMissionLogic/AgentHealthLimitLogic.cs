@@ -13,7 +13,6 @@ using TaleWorlds.Library;
 using TaleWorlds.MountAndBlade;
 using SandBox.Missions.MissionLogics;
 using TaleWorlds.ObjectSystem;
-using TaleWorlds.MountAndBlade.View.Missions;
 
 namespace BaseOverhaul.SceneMissionLogic
 {

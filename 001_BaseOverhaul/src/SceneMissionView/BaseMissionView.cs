@@ -11,7 +11,6 @@ using TaleWorlds.MountAndBlade;
 using TaleWorlds.MountAndBlade.View;
 using TaleWorlds.MountAndBlade.View.MissionViews;
 using BaseOverhaul.SceneMissionLogic;
-using TaleWorlds.MountAndBlade.View.Missions;
 
 namespace BaseOverhaul.SceneMissionView
 {
