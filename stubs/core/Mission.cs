@@ -132,7 +132,6 @@ namespace TaleWorlds.MountAndBlade
             var t = new Team(this, side, Teams.Count, banner);
             Teams.Add(t);
             if (isPlayerTeam) PlayerTeam = t;
-            else if (PlayerTeam != null && PlayerTeam.Side != side && PlayerEnemyTeam == null) PlayerEnemyTeam = t;
             if (PlayerTeam != null && PlayerEnemyTeam == null) PlayerEnemyTeam = Teams.FirstOrDefault(o => o.Side != PlayerTeam.Side);
             return t;
         }

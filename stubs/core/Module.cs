@@ -127,6 +127,8 @@ namespace TaleWorlds.MountAndBlade
             MBCommon.ApplicationTime += dt;
             foreach (var sub in SubModules) sub.HostApplicationTick(dt);
             Mission.Current?.Tick(dt);
+            ScreenSystem.ScreenManager.Tick(dt);
+            InputSystem.Input.NextFrame();
         }
 
         private static CampaignGameStarter BeginGame(Campaign campaign, MBObjectManager objectManager)
@@ -184,6 +186,7 @@ namespace TaleWorlds.MountAndBlade
 
         private void LaunchSession(CampaignGameStarter starter)
         {
+            ScreenSystem.ScreenManager.CleanAndPushScreen(new SandBox.View.Map.MapScreen());
             CampaignEvents.OnSessionLaunchedEvent.Invoke(starter);
             foreach (var sub in SubModules) sub.OnGameInitializationFinished(Game.Current);
             foreach (var sub in SubModules) sub.OnAfterGameInitializationFinished(Game.Current, starter);

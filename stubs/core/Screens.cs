@@ -182,6 +182,7 @@ namespace TaleWorlds.GauntletUI.Data
         private static PropertyInfo FindProperty(Type t, string name) => t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.FlattenHierarchy) ?? t.GetProperties(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(p => p.Name == name);
         private static MethodInfo FindMethod(Type t, string name, int argCount = -1) { for (; t != null; t = t.BaseType) { var m = t.GetMethods(Any).FirstOrDefault(x => x.Name == name && (argCount < 0 || x.GetParameters().Length == argCount)); if (m != null) return m; } return null; }
         private static Type ItemType(Type t) => t?.GetInterfaces().Concat(new[] { t }).FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))?.GetGenericArguments()[0];
+        private static IEnumerable<Type> ItemTypes(Type t, object inst) { var l = (inst as System.Collections.IEnumerable)?.Cast<object>().Where(o => o != null).Select(o => o.GetType()).Distinct().ToList(); return l != null && l.Count > 0 ? l : new List<Type> { ItemType(t) }; }
 
         private void Check(XElement el, Type t, object inst)
         {
@@ -200,7 +201,7 @@ namespace TaleWorlds.GauntletUI.Data
                     else if (a.Value.StartsWith("@") && FindProperty(t, a.Value.Substring(1)) == null) throw new InvalidOperationException($"Movie {MovieName}: {t.Name} has no property {a.Value.Substring(1)}");
                 }
             foreach (XElement c in el.Elements())
-                if (c.Name.LocalName == "ItemTemplate") foreach (XElement i in c.Elements()) Check(i, ItemType(t), null);
+                if (c.Name.LocalName == "ItemTemplate") foreach (Type it in ItemTypes(t, inst)) foreach (XElement i in c.Elements()) Check(i, it, null);
                 else Check(c, t, inst);
         }
 

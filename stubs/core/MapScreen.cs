@@ -1,0 +1,15 @@
+// Stand-in for the host game's API (not the host itself): the campaign map's screen, pushed when a campaign reaches the map.
+using System.Runtime.CompilerServices;
+using TaleWorlds.ScreenSystem;
+
+namespace SandBox.View.Map
+{
+    public partial class MapScreen : ScreenBase
+    {
+        public static MapScreen Instance { get; private set; }
+        public MapScreen() { Instance = this; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnInitialize() { base.OnInitialize(); }
+    }
+}
