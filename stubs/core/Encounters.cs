@@ -86,6 +86,7 @@ namespace TaleWorlds.CampaignSystem.Encounters
         private LocationEncounter _locationEncounter;
 
         public static void Start() { Current = new PlayerEncounter(); LeaveEncounter = false; }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Init(PartyBase attackerParty, PartyBase defenderParty, Settlement settlement = null)
         {
             _attackerParty = attackerParty;

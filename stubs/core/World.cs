@@ -270,7 +270,7 @@ namespace TaleWorlds.CampaignSystem.Settlements
         public Settlement() { Party = new PartyBase(this); }
         public readonly List<Hero> HeroesWithoutPartyList = new List<Hero>();
         public IEnumerable<Hero> HeroesWithoutParty => HeroesWithoutPartyList;
-        public IEnumerable<Hero> Notables => Campaign.Current.AliveHeroesList.Where(h => h.CurrentSettlement == this && h.IsNotable);
+        public MBReadOnlyList<Hero> Notables => new MBReadOnlyList<Hero>(Campaign.Current.AliveHeroesList.Where(h => h.CurrentSettlement == this && h.IsNotable));
         public IEnumerable<MobileParty> Parties => Campaign.Current.MobilePartiesList.Where(p => p.CurrentSettlement == this);
         public LocationComplex LocationComplex { get; set; }
         public override string ToString() => Name.ToString();
@@ -430,14 +430,6 @@ namespace TaleWorlds.CampaignSystem.Roster
 
     public partial struct UniqueTroopDescriptor { public int Seed; }
 
-    public partial struct ItemRosterElement
-    {
-        public EquipmentElement EquipmentElement { get; private set; }
-        public int Amount { get; set; }
-        public ItemRosterElement(ItemObject item, int amount, ItemModifier modifier = null) { EquipmentElement = new EquipmentElement(item, modifier); Amount = amount; }
-        public ItemRosterElement(EquipmentElement element, int amount) { EquipmentElement = element; Amount = amount; }
-        public bool IsEmpty => EquipmentElement.IsEmpty || Amount == 0;
-    }
 
     /// <summary>Items by kind, with amounts.</summary>
     public partial class ItemRoster : List<ItemRosterElement>
@@ -457,5 +449,17 @@ namespace TaleWorlds.CampaignSystem.Roster
         public int GetElementNumber(int index) => this[index].Amount;
         public ItemRosterElement GetElementCopyAtIndex(int index) => this[index];
         public int TotalFood => this.Where(e => e.EquipmentElement.Item.IsFood).Sum(e => e.Amount);
+    }
+}
+
+namespace TaleWorlds.Core
+{
+    public partial struct ItemRosterElement
+    {
+        public EquipmentElement EquipmentElement { get; private set; }
+        public int Amount { get; set; }
+        public ItemRosterElement(ItemObject item, int amount, ItemModifier modifier = null) { EquipmentElement = new EquipmentElement(item, modifier); Amount = amount; }
+        public ItemRosterElement(EquipmentElement element, int amount) { EquipmentElement = element; Amount = amount; }
+        public bool IsEmpty => EquipmentElement.IsEmpty || Amount == 0;
     }
 }

@@ -49,7 +49,7 @@ namespace SettlementSelfBuild.Behaviors
             var settlement = Settlement.Find("MySettlement_0");
             if (settlement != null)
             {
-                int i=MBRandom.RandomInt(1,10);
+                int i=MBRandom.RandomInt(1,11);
                 if (i == 10)
                 {
                     var grainRoister = new ItemRosterElement(DefaultItems.Grain, 1);
@@ -86,6 +86,7 @@ namespace SettlementSelfBuild.Behaviors
         {
             if (this.anotherData != null)
             {
+                foreach (string spec in this.anotherData.SettlementSpecs) LoadSettlementSpec(spec);
                 ZaltavoSettlementBehavior.CreateSettlementGameEntityWhenLoading(this.anotherData);
             }
         }

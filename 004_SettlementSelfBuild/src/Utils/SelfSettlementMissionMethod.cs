@@ -11,7 +11,6 @@
 using Helpers;
 using SandBox;
 using SandBox.Conversation.MissionLogics;
-using SandBox.Missions.AgentBehaviors;
 using SandBox.Missions.MissionLogics;
 using SettlementSelfBuild.SettlementMissionLogic;
 using System.Collections.Generic;
@@ -25,8 +24,6 @@ using TaleWorlds.MountAndBlade.Source.Missions;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.CampaignSystem.MapEvents;
-using TaleWorlds.MountAndBlade.Source.Missions.Handlers;
-using TaleWorlds.MountAndBlade.Source.Missions.Handlers.Logic;
 using TaleWorlds.ObjectSystem;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.CampaignSystem.Settlements.Locations;

@@ -3,10 +3,8 @@ using TaleWorlds.CampaignSystem.Settlements.Locations;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.Core;
-using TaleWorlds.Core.ImageIdentifiers;
 using TaleWorlds.Localization;
 using SandBox;
-using TaleWorlds.CampaignSystem.Settlements.Locations.Data;
 
 namespace SettlementSelfBuild.Utils
 {

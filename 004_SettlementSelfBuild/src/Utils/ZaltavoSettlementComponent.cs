@@ -1,0 +1,8 @@
+using TaleWorlds.CampaignSystem.Settlements;
+
+namespace SettlementSelfBuild.Utils
+{
+    public class ZaltavoSettlementComponent : SettlementComponent
+    {
+    }
+}
