@@ -1,4 +1,4 @@
-// Stand-in for the host game's API (not the host itself): the campaign map's screen, pushed when a campaign reaches the map.
+// Stand-in for the host game's API (not the host itself): the campaign map's state and screen, pushed when a campaign reaches the map.
 using System.Runtime.CompilerServices;
 using TaleWorlds.ScreenSystem;
 
@@ -11,5 +11,18 @@ namespace SandBox.View.Map
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnInitialize() { base.OnInitialize(); }
+    }
+}
+
+namespace TaleWorlds.CampaignSystem.GameState
+{
+    public partial class MapState : TaleWorlds.Core.GameState { }
+}
+
+namespace TaleWorlds.Core
+{
+    public partial class GameStateManager
+    {
+        public static GameStateManager Current => Game.Current?.GameStateManager;
     }
 }

@@ -986,15 +986,15 @@ namespace PetSystem.PetVM
             this._autoAdministration = PetsData.PlayerPet.AutoAdministration;
             this._autoAdministration2 = PetsData.PlayerPet.AutoAdministration2;
 
-           this.ItemName = ItemName;
-            this.PetName = PetName;
-            this.PetLevel = PetLevel;
-            this.PetHealthy = PetHealthy;
-            this.PetHunger = PetHunger;
-            this.PetWater = PetWater;
-            this.PetMood = PetMood;
-            this.PetFidelity = PetFidelity;
-            this.PetTrainging = PetTrainging;
+           base.OnPropertyChangedWithValue(ItemName, "ItemName");
+            base.OnPropertyChangedWithValue(PetName, "PetName");
+            base.OnPropertyChangedWithValue(PetLevel, "PetLevel");
+            base.OnPropertyChangedWithValue(PetHealthy, "PetHealthy");
+            base.OnPropertyChangedWithValue(PetHunger, "PetHunger");
+            base.OnPropertyChangedWithValue(PetWater, "PetWater");
+            base.OnPropertyChangedWithValue(PetMood, "PetMood");
+            base.OnPropertyChangedWithValue(PetFidelity, "PetFidelity");
+            base.OnPropertyChangedWithValue(PetTrainging, "PetTrainging");
         }
 
         public void ShowPetInformation()
