@@ -175,7 +175,7 @@ namespace TaleWorlds.CampaignSystem
         public static MbEvent<Hero> DailyTickHeroEvent { get; private set; }
         public static MbEvent<IMission> OnMissionStartedEvent { get; private set; }
         public static MbEvent<IMission> OnMissionEndedEvent { get; private set; }
-        public static MbEvent<IEnumerable<CharacterObject>> ConversationEnded { get; private set; }
+        public static MbEvent<CharacterObject> ConversationEnded { get; private set; }
         public static MbEvent<PartyBase> OnPartySizeChangedEvent { get; private set; }
         public static MbEvent<MobileParty, PartyBase> MobilePartyDestroyed { get; private set; }
         public static MbEvent<MapEvents.MapEvent> MapEventEnded { get; private set; }

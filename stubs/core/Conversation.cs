@@ -102,10 +102,10 @@ namespace TaleWorlds.CampaignSystem.Conversation
         {
             if (!IsConversationInProgress) return;
             IsConversationInProgress = false;
-            var chars = new List<CharacterObject> { OneToOneConversationCharacter };
+            var character = OneToOneConversationCharacter;
             OneToOneConversationCharacter = null;
             CurrentPlayerOptions = new List<ConversationSentence>();
-            CampaignEvents.ConversationEnded.Invoke(chars);
+            CampaignEvents.ConversationEnded.Invoke(character);
             var oneShot = ConversationEndOneShot;
             ConversationEndOneShot = null;
             oneShot?.Invoke();

@@ -74,14 +74,6 @@ namespace TaleWorlds.CampaignSystem
         }
     }
 
-    public partial class SkillObject : MBObjectBase
-    {
-        public TextObject Name { get; set; } = new TextObject("");
-        public SkillObject() { }
-        public SkillObject(string stringId) : base(stringId) { Name = new TextObject(stringId); }
-        public override string ToString() => Name.ToString();
-    }
-
     public partial class Hero : MBObjectBase
     {
         public enum CharacterStates { NotSpawned, Active, Fugitive, Prisoner, Released, Dead, Disabled, Traveling }
@@ -454,6 +446,14 @@ namespace TaleWorlds.CampaignSystem.Roster
 
 namespace TaleWorlds.Core
 {
+    public partial class SkillObject : MBObjectBase
+    {
+        public TextObject Name { get; set; } = new TextObject("");
+        public SkillObject() { }
+        public SkillObject(string stringId) : base(stringId) { Name = new TextObject(stringId); }
+        public override string ToString() => Name.ToString();
+    }
+
     public partial struct ItemRosterElement
     {
         public EquipmentElement EquipmentElement { get; private set; }
