@@ -10,6 +10,8 @@ namespace TaleWorlds.Engine
     {
         private readonly List<GameEntity> _entities = new List<GameEntity>();
         public Scene(string name = "") { Name = name; }
+        /// <summary>What the engine would load from a scene file, by scene name: given by whoever drives the host.</summary>
+        public static readonly Dictionary<string, Action<Scene>> Loaders = new Dictionary<string, Action<Scene>>();
         public string Name { get; set; }
         public string GetName() => Name;
         public float TimeOfDay { get; set; } = 12f;

@@ -43,7 +43,7 @@ namespace TaleWorlds.MountAndBlade
         private readonly List<Missile> _missiles = new List<Missile>();
         private int _nextAgentIndex, _nextMissileIndex;
         private bool _started;
-        public Mission(string sceneName, MissionCombatType combatType = MissionCombatType.Combat) { SceneName = sceneName; CombatType = combatType; Scene = new Scene(sceneName); MissionScreen = new MissionScreen(this); }
+        public Mission(string sceneName, MissionCombatType combatType = MissionCombatType.Combat) { SceneName = sceneName; CombatType = combatType; Scene = new Scene(sceneName); if (Scene.Loaders.TryGetValue(sceneName, out Action<Scene> load)) load(Scene); MissionScreen = new MissionScreen(this); }
         public string SceneName { get; }
         public Scene Scene { get; }
         public MissionCombatType CombatType { get; set; }

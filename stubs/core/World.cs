@@ -420,8 +420,6 @@ namespace TaleWorlds.CampaignSystem.Roster
         public List<CharacterObject> ToFlattenedRoster() => _data.SelectMany(e => Enumerable.Repeat(e.Character, e.Number)).ToList();
     }
 
-    public partial struct UniqueTroopDescriptor { public int Seed; }
-
 
     /// <summary>Items by kind, with amounts.</summary>
     public partial class ItemRoster : List<ItemRosterElement>
@@ -446,6 +444,14 @@ namespace TaleWorlds.CampaignSystem.Roster
 
 namespace TaleWorlds.Core
 {
+    public partial struct UniqueTroopDescriptor
+    {
+        private int _uniqueSeed;
+        public UniqueTroopDescriptor(int uniqueSeed) : this() { _uniqueSeed = uniqueSeed; }
+        public int UniqueSeed => _uniqueSeed;
+        public bool IsValid => _uniqueSeed != 0;
+    }
+
     public partial class SkillObject : MBObjectBase
     {
         public TextObject Name { get; set; } = new TextObject("");

@@ -46,13 +46,21 @@ namespace TaleWorlds.MountAndBlade
         public static float GetTotalMissionTime() => Mission.Current?.CurrentTime ?? 0f;
     }
 
+    public partial struct MissionTime
+    {
+        private readonly float _time;
+        public MissionTime(float time) { _time = time; }
+        public float ToSeconds => _time;
+        public float ElapsedSeconds => MBCommon.GetApplicationTime() - _time;
+    }
+
     /// <summary>A timer over the host's application time.</summary>
     public partial class MissionTimer
     {
         private float _startTime;
         private readonly float _duration;
         public MissionTimer(float duration) { _duration = duration; _startTime = MBCommon.GetApplicationTime(); }
-        public float GetStartTime() => _startTime;
+        public MissionTime GetStartTime() => new MissionTime(_startTime);
         public float GetTimerDuration() => _duration;
         public float GetRemainingTimeInSeconds(bool synched = false) => Math.Max(0f, _startTime + _duration - MBCommon.GetApplicationTime());
         public bool Check(bool reset = false)
