@@ -153,6 +153,13 @@ namespace TaleWorlds.Core
         public static bool IsItemFitsToSlot(EquipmentIndex slotIndex, ItemObject item) => true;
     }
 
+    /// <summary>A character's equipment sets.</summary>
+    public partial class MBEquipmentRoster : MBObjectBase
+    {
+        private List<Equipment> _equipments = new List<Equipment> { new Equipment() };
+        internal List<Equipment> EquipmentList { get => _equipments; set => _equipments = value; }
+    }
+
     public partial class BasicCultureObject : MBObjectBase
     {
         public TextObject Name { get; set; } = new TextObject("");
@@ -170,12 +177,13 @@ namespace TaleWorlds.Core
         public virtual bool IsPlayerCharacter { get; set; }
         public BasicCultureObject Culture { get; set; }
         public float Age { get; set; } = 25f;
-        public List<Equipment> _equipments = new List<Equipment> { new Equipment() };
-        public virtual Equipment Equipment => _equipments.Count > 0 ? _equipments[0] : null;
-        public IEnumerable<Equipment> AllEquipments => _equipments;
-        public IEnumerable<Equipment> BattleEquipments => _equipments.Where(e => !e.IsCivilian);
+        protected MBEquipmentRoster _equipmentRoster = new MBEquipmentRoster();
+        private List<Equipment> Equipments => _equipmentRoster.EquipmentList;
+        public virtual Equipment Equipment => Equipments.Count > 0 ? Equipments[0] : null;
+        public IEnumerable<Equipment> AllEquipments => Equipments;
+        public IEnumerable<Equipment> BattleEquipments => Equipments.Where(e => !e.IsCivilian);
         public Equipment FirstBattleEquipment => BattleEquipments.FirstOrDefault();
-        public Equipment FirstCivilianEquipment => _equipments.FirstOrDefault(e => e.IsCivilian);
+        public Equipment FirstCivilianEquipment => Equipments.FirstOrDefault(e => e.IsCivilian);
         public void SetName(TextObject name) => _basicName = name;
         public override string ToString() => Name.ToString();
         public override void Deserialize(MBObjectManager objectManager, XmlNode node)
@@ -195,7 +203,7 @@ namespace TaleWorlds.Core
                         e[idx] = new EquipmentElement(objectManager.GetOrCreatePresumed<ItemObject>(slot.Attributes["id"].Value));
                 eqs.Add(e);
             }
-            if (eqs.Count > 0) _equipments = eqs;
+            if (eqs.Count > 0) _equipmentRoster.EquipmentList = eqs;
         }
     }
 }
