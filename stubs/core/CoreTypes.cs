@@ -137,19 +137,19 @@ namespace TaleWorlds.Core
     public partial class Equipment
     {
         public enum EquipmentType { Battle, Civilian }
-        private readonly EquipmentElement[] _items = new EquipmentElement[(int)EquipmentIndex.NumEquipmentSetSlots];
+        private readonly EquipmentElement[] _itemSlots = new EquipmentElement[(int)EquipmentIndex.NumEquipmentSetSlots];
         public Equipment() { }
         public Equipment(bool isCivilian) { IsCivilian = isCivilian; }
-        public Equipment(Equipment equipment) { for (int i = 0; i < _items.Length; i++) _items[i] = equipment._items[i]; IsCivilian = equipment.IsCivilian; }
+        public Equipment(Equipment equipment) { for (int i = 0; i < _itemSlots.Length; i++) _itemSlots[i] = equipment._itemSlots[i]; IsCivilian = equipment.IsCivilian; }
         public bool IsCivilian { get; set; }
-        public EquipmentElement this[EquipmentIndex index] { get => _items[(int)index]; set => _items[(int)index] = value; }
-        public EquipmentElement this[int index] { get => _items[index]; set => _items[index] = value; }
+        public EquipmentElement this[EquipmentIndex index] { get => _itemSlots[(int)index]; set => _itemSlots[(int)index] = value; }
+        public EquipmentElement this[int index] { get => _itemSlots[index]; set => _itemSlots[index] = value; }
         public EquipmentElement Horse => this[EquipmentIndex.Horse];
         public EquipmentElement GetEquipmentFromSlot(EquipmentIndex slot) => this[slot];
         public void AddEquipmentToSlotWithoutAgent(EquipmentIndex slot, EquipmentElement element) => this[slot] = element;
-        public Equipment Clone(bool cloneWithoutWeapons = false) { var e = new Equipment(this); if (cloneWithoutWeapons) for (int i = 0; i < 5; i++) e._items[i] = default(EquipmentElement); return e; }
-        public void FillFrom(Equipment source, bool useSourceEquipmentType = true) { for (int i = 0; i < _items.Length; i++) _items[i] = source._items[i]; }
-        public bool IsEmpty() => _items.All(x => x.IsEmpty);
+        public Equipment Clone(bool cloneWithoutWeapons = false) { var e = new Equipment(this); if (cloneWithoutWeapons) for (int i = 0; i < 5; i++) e._itemSlots[i] = default(EquipmentElement); return e; }
+        public void FillFrom(Equipment source, bool useSourceEquipmentType = true) { for (int i = 0; i < _itemSlots.Length; i++) _itemSlots[i] = source._itemSlots[i]; }
+        public bool IsEmpty() => _itemSlots.All(x => x.IsEmpty);
         public static bool IsItemFitsToSlot(EquipmentIndex slotIndex, ItemObject item) => true;
     }
 
