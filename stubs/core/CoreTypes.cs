@@ -153,6 +153,18 @@ namespace TaleWorlds.Core
         public static bool IsItemFitsToSlot(EquipmentIndex slotIndex, ItemObject item) => true;
     }
 
+    public partial class CharacterSkills
+    {
+        private readonly Dictionary<SkillObject, int> _values = new Dictionary<SkillObject, int>();
+        public int GetPropertyValue(SkillObject skill) => skill != null && _values.TryGetValue(skill, out int v) ? v : 0;
+        public void SetPropertyValue(SkillObject skill, int value) => _values[skill] = value;
+    }
+
+    public partial class MBCharacterSkills : MBObjectBase
+    {
+        public CharacterSkills Skills { get; private set; } = new CharacterSkills();
+    }
+
     /// <summary>A character's equipment sets.</summary>
     public partial class MBEquipmentRoster : MBObjectBase
     {
@@ -178,6 +190,8 @@ namespace TaleWorlds.Core
         public BasicCultureObject Culture { get; set; }
         public float Age { get; set; } = 25f;
         protected MBEquipmentRoster _equipmentRoster = new MBEquipmentRoster();
+        protected MBCharacterSkills CharacterSkills = new MBCharacterSkills();
+        public virtual int GetSkillValue(SkillObject skill) => CharacterSkills.Skills.GetPropertyValue(skill);
         private List<Equipment> Equipments => _equipmentRoster.EquipmentList;
         public virtual Equipment Equipment => Equipments.Count > 0 ? Equipments[0] : null;
         public IEnumerable<Equipment> AllEquipments => Equipments;

@@ -60,8 +60,7 @@ namespace TaleWorlds.CampaignSystem
         public int Tier => Math.Max(0, Math.Min(6, (Level - 1) / 5));
         public int TroopWage => 2 + Level;
         public bool IsRegular => HeroObject == null;
-        public readonly Dictionary<SkillObject, int> Skills = new Dictionary<SkillObject, int>();
-        public int GetSkillValue(SkillObject skill) => HeroObject != null ? HeroObject.GetSkillValue(skill) : (skill != null && Skills.TryGetValue(skill, out int v) ? v : 0);
+        public override int GetSkillValue(SkillObject skill) => HeroObject != null ? HeroObject.GetSkillValue(skill) : base.GetSkillValue(skill);
         public override void Deserialize(MBObjectManager objectManager, XmlNode node)
         {
             base.Deserialize(objectManager, node);
@@ -70,7 +69,7 @@ namespace TaleWorlds.CampaignSystem
             var targets = new List<CharacterObject>();
             foreach (XmlNode t in node.SelectNodes("upgrade_targets/upgrade_target")) targets.Add(objectManager.GetOrCreatePresumed<CharacterObject>(t.Attributes["id"].Value));
             UpgradeTargets = targets.ToArray();
-            foreach (XmlNode s in node.SelectNodes("skills/skill")) Skills[objectManager.GetOrCreatePresumed<SkillObject>(s.Attributes["id"].Value)] = int.Parse(s.Attributes["value"].Value);
+            foreach (XmlNode s in node.SelectNodes("skills/skill")) CharacterSkills.Skills.SetPropertyValue(objectManager.GetOrCreatePresumed<SkillObject>(s.Attributes["id"].Value), int.Parse(s.Attributes["value"].Value));
         }
     }
 
