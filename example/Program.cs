@@ -51,8 +51,31 @@ namespace Example
             return settlement;
         }
 
+        /// <summary>The tagged entities of the engine scene "zaltavo_first_night": a dancer, a guard, a musician, the caravan master's chair, two camera spots.</summary>
+        public static void FirstNightScene(TaleWorlds.Engine.Scene scene)
+        {
+            SceneEntity(scene, "zaltavo_dance", new Vec3(592f, 440f, 12f), new SandBox.Objects.AnimationPoints.AnimationPoint { LoopStartAction = "act_zaltavo_gather" });
+            SceneEntity(scene, "zaltavo_common", new Vec3(588f, 441f, 12f), new SandBox.Objects.AnimationPoints.AnimationPoint { LoopStartAction = "act_zaltavo_chop" });
+            SceneEntity(scene, "zaltavo_musician", new Vec3(586f, 439f, 12f), new SandBox.Objects.AnimationPoints.AnimationPoint { LoopStartAction = "act_zaltavo_chop" });
+            var chair = new SandBox.Objects.Usables.Chair();
+            chair.StandingPoints.Add(new StandingPoint());
+            SceneEntity(scene, "npc_wait", new Vec3(589.72f, 436.73f, 11.88f), chair);
+            SceneEntity(scene, "zaltavo_camera_000", new Vec3(470f, 724f, 40f), null);
+            SceneEntity(scene, "zaltavo_camera_002", new Vec3(590f, 440f, 30f), null);
+        }
+
+        private static void SceneEntity(TaleWorlds.Engine.Scene scene, string tag, Vec3 position, TaleWorlds.Engine.ScriptComponentBehavior script)
+        {
+            var entity = TaleWorlds.Engine.GameEntity.CreateEmpty(scene);
+            entity.AddTag(tag);
+            var frame = new MatrixFrame(Mat3.Identity, position);
+            entity.SetFrame(ref frame);
+            if (script != null) entity.AddScriptComponent(script);
+        }
+
         public static void Build(Campaign campaign)
         {
+            TaleWorlds.Engine.Scene.Loaders["zaltavo_first_night"] = FirstNightScene;
             Culture = MBObjectManager.Instance.RegisterObject(new CultureObject { StringId = "empire", Name = new TextObject("Empire") });
             Culture.BasicTroop = Troop("imperial_recruit", 1, Troop("imperial_infantryman", 6, Troop("imperial_legionary", 16)));
             var kingdom = MBObjectManager.Instance.RegisterObject(new Kingdom { StringId = "empire_kingdom", Name = new TextObject("Empire"), Culture = Culture });

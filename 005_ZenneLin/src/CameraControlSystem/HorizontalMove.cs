@@ -6,7 +6,6 @@
 namespace ZenneLin.CameraControlSystem
 {
     using ZenneLin.Utils;
-    using TaleWorlds.DotNet;
     using TaleWorlds.Engine;
     using TaleWorlds.Library;
 

@@ -9,7 +9,6 @@ namespace ZenneLin.CameraControlSystem
 {
     using global::System;
     using ZenneLin.Utils;
-    using TaleWorlds.DotNet;
     using TaleWorlds.Engine;
     using TaleWorlds.Library;
 

@@ -5,7 +5,6 @@
 namespace ZenneLin.CameraControlSystem
 {
     using ZenneLin.Utils;
-    using TaleWorlds.DotNet;
     using TaleWorlds.Engine;
     using TaleWorlds.Library;
 

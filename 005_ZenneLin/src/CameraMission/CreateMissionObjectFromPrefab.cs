@@ -11,11 +11,9 @@ namespace ZenneLin.CameraMission
     using System.Collections.Generic;
     using ZenneLin.CameraControlSystem;
     using TaleWorlds.Core;
-    using TaleWorlds.DotNet;
     using TaleWorlds.Engine;
     using TaleWorlds.Library;
     using TaleWorlds.MountAndBlade;
-    using TaleWorlds.MountAndBlade.Network.Messages;
 
     public class CreateMissionObjectFromPrefab : MissionLogic
     {

@@ -5,7 +5,6 @@ using TaleWorlds.MountAndBlade;
 using TaleWorlds.Core;
 using TaleWorlds.ObjectSystem;
 using TaleWorlds.Library;
-using TaleWorlds.CampaignSystem.Settlements.Locations;
 
 
 namespace ZenneLin.CampaignBehaviors

@@ -100,7 +100,7 @@ namespace ZenneLin.SceneUI
         /// </summary>
         public static void SceneUIOne(Action action = null)
         {
-            SceneUIView sceneUIView = new SceneUIView();
+            SceneUIView sceneUIView = new SceneUIView { FinishAction = action };
             sceneUIView.Start -= sceneUIView.SkippableFunction;
             BackgroundView backgroundView = new BackgroundView();
             TextObjectView textObject1 = new TextObjectView();

@@ -1,6 +1,5 @@
 using HarmonyLib;
 using ZenneLin.CameraControlSystem;
-using ZenneLin.HarmonyPatch;
 using ZenneLin.Utils;
 using System;
 using System.Collections.Generic;

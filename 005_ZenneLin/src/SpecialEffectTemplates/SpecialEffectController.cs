@@ -1,5 +1,4 @@
 using HarmonyLib;
-using ZenneLin.HarmonyPatch;
 using ZenneLin.Utils;
 using System.Collections.Generic;
 using TaleWorlds.Core;

@@ -1,6 +1,4 @@
 using HarmonyLib;
-using TaleWorlds.CampaignSystem.Encounters;
-using TaleWorlds.CampaignSystem.SandBox.GameComponents;
 using TaleWorlds.Core;
 using TaleWorlds.Localization;
 
@@ -14,7 +12,7 @@ namespace ZenneLin.Utils
             EquipmentElement equipmentElement = targetWeapon;
             WeaponComponentData weaponWithUsageIndex = equipmentElement.Item.GetWeaponWithUsageIndex(targetWeaponUsageIndex);
             ItemObject.ItemTypeEnum itemTypeFromWeaponClass = WeaponComponentData.GetItemTypeFromWeaponClass(weaponWithUsageIndex.WeaponClass);
-            ItemObject.ItemTypeEnum itemTypeFromWeaponClass2 = comparedWeapon.IsEmpty ? ItemObject.ItemTypeEnum.Invalid : WeaponComponentData.GetItemTypeFromWeaponClass(weaponWithUsageIndex.WeaponClass);
+            ItemObject.ItemTypeEnum itemTypeFromWeaponClass2 = comparedWeapon.IsEmpty ? ItemObject.ItemTypeEnum.Invalid : WeaponComponentData.GetItemTypeFromWeaponClass(comparedWeapon.Item.GetWeaponWithUsageIndex(comparedWeaponUsageIndex).WeaponClass);
             if (itemTypeFromWeaponClass == ItemObject.ItemTypeEnum.Shield || itemTypeFromWeaponClass2 == ItemObject.ItemTypeEnum.Shield)
             {
                 TextObject attributeName = new TextObject("{=strZenneLinOthersText1001}Resistance: ", null);

@@ -2,8 +2,8 @@ using System;
 using System.Reflection;
 
 namespace ZenneLin.Utils {
-    public class Invoke {
-        public static object GetNotPublicPro(object instance, string varName) {
+    public static class Invoke {
+        public static object GetNotPublicPro(this object instance, string varName) {
             Type t;
             t = instance.GetType();
             PropertyInfo f;
@@ -15,7 +15,7 @@ namespace ZenneLin.Utils {
             return f.GetValue(instance);
         }
 
-        public static T GetNotPublicPro<T>(object instance, string varName) {
+        public static T GetNotPublicPro<T>(this object instance, string varName) {
             Type t;
             t = instance.GetType();
             PropertyInfo f;
@@ -27,7 +27,7 @@ namespace ZenneLin.Utils {
             return (T)f.GetValue(instance);
         }
 
-        public static object GetNotPublicPro(object instance, string varName, ref bool flag) {
+        public static object GetNotPublicPro(this object instance, string varName, ref bool flag) {
             flag = true;
             if (instance != null) {
                 Type t;
@@ -50,7 +50,7 @@ namespace ZenneLin.Utils {
             }
         }
 
-        public static object SetNotPublicPro(object instance, string varName, object newVar) {
+        public static object SetNotPublicPro(this object instance, string varName, object newVar) {
             Type t;
             t = instance.GetType();
             PropertyInfo f;
@@ -63,7 +63,7 @@ namespace ZenneLin.Utils {
             return f.GetValue(instance);
         }
 
-        public static object SetFieldNotPublicPro(object instance, string varName, object newVar) {
+        public static object SetFieldNotPublicPro(this object instance, string varName, object newVar) {
             Type t;
             t = instance.GetType();
             FieldInfo f;
@@ -76,7 +76,7 @@ namespace ZenneLin.Utils {
             return f.GetValue(instance);
         }
 
-        public static object GetFieldNotPublicPro(object instance, string varName) {
+        public static object GetFieldNotPublicPro(this object instance, string varName) {
             if (instance == null) {
                 return false;
             } else {
@@ -96,7 +96,7 @@ namespace ZenneLin.Utils {
             }
         }
 
-        public static T GetFieldNotPublicPro<T>(object instance, string varName) {
+        public static T GetFieldNotPublicPro<T>(this object instance, string varName) {
             Type t;
             t = instance.GetType();
             FieldInfo f;
@@ -108,7 +108,7 @@ namespace ZenneLin.Utils {
             return (T)f.GetValue(instance);
         }
 
-        public static PropertyInfo[] GetPublicAll(object instance) {
+        public static PropertyInfo[] GetPublicAll(this object instance) {
             Type t;
             t = instance.GetType();
             PropertyInfo[] propertyInfo;
@@ -120,7 +120,7 @@ namespace ZenneLin.Utils {
             return propertyInfo;
         }
 
-        public static void InvokeNonPublicMethod(object instance, string methodName, params object[] param) {
+        public static void InvokeNonPublicMethod(this object instance, string methodName, params object[] param) {
             Type t;
             t = instance.GetType();
             MethodInfo f;
@@ -132,7 +132,7 @@ namespace ZenneLin.Utils {
             f.Invoke(instance, param);
         }
 
-        public static object InvokeNonPublicMethodWithReturn(object instance, string methodName,
+        public static object InvokeNonPublicMethodWithReturn(this object instance, string methodName,
                                                              params object[] param) {
             Type t;
             t = instance.GetType();

@@ -10,13 +10,13 @@ namespace ZenneLin.Utils {
 		/// <param name="type">Move Type</param>
         public static void SetMoveCamera(ref TaleWorlds.Library.MatrixFrame cameraFrame, float distance, CameraMoveEnum type) {
             switch (type) {
-                case CameraMoveEnum.Up:
+                case CameraMoveEnum.ELEVATE:
                     cameraFrame = cameraFrame.Elevate(distance);
                     break;
-                case CameraMoveEnum.Left:
+                case CameraMoveEnum.STRAFE:
                     cameraFrame = cameraFrame.Strafe(distance);
                     break;
-                case CameraMoveEnum.Forward:
+                case CameraMoveEnum.ADVANCE:
                     cameraFrame = cameraFrame.Advance(distance);
                     break;
             }
@@ -31,13 +31,13 @@ namespace ZenneLin.Utils {
         public static void SetMoveCamera(ref TaleWorlds.Engine.Camera camera, float distance, CameraMoveEnum type) {
             TaleWorlds.Library.MatrixFrame cameraFrame = camera.Frame;
             switch (type) {
-                case CameraMoveEnum.Up:
+                case CameraMoveEnum.ELEVATE:
                     cameraFrame = cameraFrame.Elevate(distance);
                     break;
-                case CameraMoveEnum.Left:
+                case CameraMoveEnum.STRAFE:
                     cameraFrame = cameraFrame.Strafe(distance);
                     break;
-                case CameraMoveEnum.Forward:
+                case CameraMoveEnum.ADVANCE:
                     cameraFrame = cameraFrame.Advance(distance);
                     break;
             }

@@ -11,7 +11,6 @@ using ZenneLin.BackgroundMenu.Behaviors;
 using ZenneLin.BackgroundMenu.ViewModelS;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.Core;
-using TaleWorlds.Core.ViewModelCollection.Input;
 using TaleWorlds.Engine.GauntletUI;
 using TaleWorlds.GauntletUI.Data;
 using TaleWorlds.InputSystem;
@@ -45,7 +44,7 @@ namespace ZenneLin.BackgroundMenu.Screens
             _gauntletLayer.Input.RegisterHotKeyCategory(HotKeyManager.GetCategory("GenericPanelGameKeyCategory"));
             _gauntletLayer.InputRestrictions.SetInputRestrictions(true, InputUsageMask.All);
             _gauntletLayer.IsFocusLayer = true;
-            Game.Current.GameStateManager.RegisterActiveStateDisableRequest(this);
+            Game.Current.GameStateManager.RegisterActiveStateDisableRequest(_dataSource);
             ScreenManager.TopScreen.AddLayer(_gauntletLayer);
             ScreenManager.TrySetFocus(_gauntletLayer);
         }

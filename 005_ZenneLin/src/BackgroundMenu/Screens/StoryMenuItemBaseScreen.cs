@@ -8,7 +8,6 @@
  */
 using ZenneLin.BackgroundMenu.ViewModelS;
 using TaleWorlds.Core;
-using TaleWorlds.Core.ViewModelCollection.Input;
 using TaleWorlds.Engine;
 using TaleWorlds.Engine.GauntletUI;
 using TaleWorlds.GauntletUI.Data;
@@ -43,8 +42,8 @@ namespace ZenneLin.BackgroundMenu.Screens
             _gauntletLayer.Input.RegisterHotKeyCategory(HotKeyManager.GetCategory("GenericPanelGameKeyCategory"));
             _gauntletLayer.InputRestrictions.SetInputRestrictions(true, InputUsageMask.All);
             _gauntletLayer.IsFocusLayer = true;
-            // Registers a disable request on the active game state, keyed on this screen.
-            Game.Current.GameStateManager.RegisterActiveStateDisableRequest(this);
+            // Registers a disable request on the active game state, keyed on the view model.
+            Game.Current.GameStateManager.RegisterActiveStateDisableRequest(_dataSource);
             ScreenManager.TopScreen.AddLayer(_gauntletLayer);
             ScreenManager.TrySetFocus(_gauntletLayer);
         }

@@ -6,8 +6,6 @@ using ZenneLin.BackgroundMenu.Datas;
 
 
 using TaleWorlds.Core;
-using TaleWorlds.Core.ViewModelCollection.Information;
-using TaleWorlds.Core.ViewModelCollection.Selector;
 using TaleWorlds.Engine;
 using TaleWorlds.GauntletUI.Data;
 using TaleWorlds.Library;

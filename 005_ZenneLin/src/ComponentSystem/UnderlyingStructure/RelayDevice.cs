@@ -39,7 +39,7 @@ namespace ZenneLin.ComponentSystem.UnderlyingStructure
             {
                 FieldInfo fieldInfo = type.GetField(eventInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
-                if (fieldInfo != null)
+                if (fieldInfo != null && fieldInfo.GetValue(component) != null)
                 {   
                     Type type1 = componentization.GetType();
                     EventInfo eventInfo1 = type1.GetEvent(eventInfo.Name, BindingFlags.Instance | BindingFlags.Public);

@@ -1,4 +1,3 @@
-using BaseOverhaul.Settings;
 using BaseOverhaul.Utils;
 using System.Collections.Generic;
 using TaleWorlds.CampaignSystem;

@@ -6,8 +6,6 @@
 using ZenneLin.ComponentSystem.Base;
 using ZenneLin.ComponentSystem.UnderlyingStructure;
 using ZenneLin.InstanceZonesSystem.Interfaces;
-using ZenneLin.InteractiveSystem.Abstracts;
-using ZenneLin.StageComprehensiveSystem.Abstracts.SetUp;
 using ZenneLin.Utils;
 using System;
 

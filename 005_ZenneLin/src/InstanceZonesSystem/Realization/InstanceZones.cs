@@ -4,7 +4,6 @@ using BaseOverhaul.GameData;
 using ZenneLin.ComponentSystem.Base;
 using ZenneLin.InstanceZonesSystem.Abstracts;
 using ZenneLin.InstanceZonesSystem.Interfaces;
-using ZenneLin.InstanceZonesSystem.Managers;
 using ZenneLin.InstanceZonesSystem.Save.Globals;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.Core;

@@ -463,7 +463,7 @@ namespace ZenneLin.LordDecision.Behaviors
             var resultList = new List<int>();
             for (int i = 0; i < MobileParty.MainParty.MemberRoster.GetTroopRoster().Count; i++)
             {
-                if (MobileParty.MainParty.MemberRoster.Count >= 50 && MobileParty.MainParty.MemberRoster.GetTroopRoster()[i].WoundedNumber != MobileParty.MainParty.MemberRoster.GetTroopRoster()[i].Number && !MobileParty.MainParty.MemberRoster.GetTroopRoster()[i].Character.IsHero)
+                if (MobileParty.MainParty.MemberRoster.TotalManCount >= 50 && MobileParty.MainParty.MemberRoster.GetTroopRoster()[i].WoundedNumber != MobileParty.MainParty.MemberRoster.GetTroopRoster()[i].Number && !MobileParty.MainParty.MemberRoster.GetTroopRoster()[i].Character.IsHero)
                 {
                     resultList.Add(i);
                 }

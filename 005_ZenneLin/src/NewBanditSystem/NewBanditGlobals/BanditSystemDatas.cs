@@ -14,7 +14,6 @@ using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
 using TaleWorlds.SaveSystem;
-using ZenneLin.NewBanditSystem.NewBanditSaveableTypeDefiner;
 
 namespace ZenneLin.NewBanditSystem.NewBanditGlobals
 {

@@ -134,6 +134,7 @@ namespace ZenneLin.NewCreateMyWarband.Behaviors
 
         private void MenuItems(CampaignGameStarter campaignGameSystemStarter)
         {
+            campaignGameSystemStarter.AddGameMenuOption("town", "town_create_my_warband", "{=strCustomTroopSystemMenu001}Custom Troops", (MenuCallbackArgs args) => true, (MenuCallbackArgs args) => ScreenManager.PushScreen(ViewCreatorManager.CreateScreenView<CreateMyWarbandBaseScreen>()));
         }
     }
 }

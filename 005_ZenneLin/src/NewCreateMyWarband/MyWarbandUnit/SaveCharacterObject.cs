@@ -77,6 +77,7 @@ namespace ZenneLin.NewCreateMyWarband.MyWarbandUnit
 
 
             this.DefaultFormationClass = basicCharacterObject.DefaultFormationClass;
+            this.DefaultFormationGroup = basicCharacterObject.DefaultFormationGroup;
 
             this._isMounted = basicCharacterObject.IsMounted;
             this._isRanged = basicCharacterObject.IsRanged;

@@ -6,7 +6,6 @@ using TaleWorlds.Core;
 using TaleWorlds.Library;
 using TaleWorlds.ObjectSystem;
 using TaleWorlds.SaveSystem;
-using TaleWorlds.SaveSystem.Load;
 
 namespace ZenneLin.NewCreateMyWarband.SaveSystem
 {

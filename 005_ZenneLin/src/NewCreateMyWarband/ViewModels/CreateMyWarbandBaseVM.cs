@@ -1362,7 +1362,7 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
                 if (value != _weapons1)
                 {
                     _weapons1 = value;
-                    OnPropertyChangedWithValue(value, "Weapons1");
+                    OnPropertyChangedWithValue(value, "Weapon1");
                 }
             }
         }
@@ -1390,7 +1390,7 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
                 if (value != _weapons2)
                 {
                     _weapons2 = value;
-                    OnPropertyChangedWithValue(value, "Weapons2");
+                    OnPropertyChangedWithValue(value, "Weapon2");
                 }
             }
         }
@@ -1404,7 +1404,7 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
                 if (value != _weapons3)
                 {
                     _weapons3 = value;
-                    OnPropertyChangedWithValue(value, "Weapons3");
+                    OnPropertyChangedWithValue(value, "Weapon3");
                 }
             }
         }
@@ -1418,7 +1418,7 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
                 if (value != _weapons4)
                 {
                     _weapons4 = value;
-                    OnPropertyChangedWithValue(value, "Weapons4");
+                    OnPropertyChangedWithValue(value, "Weapon4");
                 }
             }
         }

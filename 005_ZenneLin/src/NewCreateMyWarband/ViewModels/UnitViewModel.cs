@@ -43,8 +43,8 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
         {
             // Set before Updata so the refresh runs with this troop as the screen's edited unit.
             CreateMyWarbandBaseVM.MyWarbandUnitBase = MyWarbandUnitBase;
-            MyWarbandUnitBase.SkillChange(DefaultSkills.OneHanded, isPositive: false);
-            MyWarbandUnitBase.SkillChange(DefaultSkills.OneHanded, isPositive:true);
+            MyWarbandUnitBase.SkillChange(DefaultSkills.OneHanded, CounterEffect: true);
+            MyWarbandUnitBase.SkillChange(DefaultSkills.OneHanded, CounterEffect: false);
             CreateMyWarbandBaseVM.Updata();
         }
 

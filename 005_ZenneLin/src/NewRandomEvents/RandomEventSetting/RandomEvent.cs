@@ -139,7 +139,7 @@ namespace ZenneLin.NewRandomEvents.RandomEventSetting
 
         SaveFunction RandomEventSaveFunction { get; set; }
 
-        public MyRandomEvent(string id, bool isPermittedOperation, int count, bool isPermanent, float weight, Func<bool> conditionalJudgment, Action operationEvent, bool isNoRandom = false, Action notSatisfiedEvent = null, (int A, int B) intervalRange = default, float fluctuationValue = 0f)
+        public MyRandomEvent(string id, bool isPermittedOperation, int count, bool isPermanent, float weight = 1f, Func<bool> conditionalJudgment = null, Action operationEvent = null, bool isSetEventBegin = false, Action notSatisfiedEvent = null, (int A, int B) intervalRange = default, float fluctuationValue = 0f)
         {
             Id = id;
             OperationEvent = operationEvent;
@@ -149,7 +149,7 @@ namespace ZenneLin.NewRandomEvents.RandomEventSetting
             IsPermanent = isPermanent;
             IsPermittedOperation = isPermittedOperation;
             Weight = weight;
-            IsNoRandom = isNoRandom;
+            IsNoRandom = isSetEventBegin;
             RandomEventSaveFunction = new SaveFunction(this);
             if (intervalRange.CompareTo(default((int, int))) != 0)
             {

@@ -3,7 +3,6 @@ using ZenneLin.NewRandomEvents.RandomEventSetting;
 using ZenneLin.NewRandomEvents.Globals;
 using ZenneLin.NewBanditSystem.CreateNewBanditModule.Extends;
 using TaleWorlds.SaveSystem;
-using TaleWorlds.SaveSystem.Definition;
 
 namespace ZenneLin.NewRandomEvents.SaveSystem
 {

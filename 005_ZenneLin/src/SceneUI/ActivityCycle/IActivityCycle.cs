@@ -1,8 +1,12 @@
+/*
+ * Contract for a staged activity: its current phase flags, the Start, Skippable and Finish events,
+ * and matching On methods.
+ */
 using System;
 
 namespace ZenneLin.SceneUI.ActivityCycle
 {
-    public interface IActivityCycle
+    internal interface IActivityCycle
     {
         event Action Start;
         event Action Skippable;

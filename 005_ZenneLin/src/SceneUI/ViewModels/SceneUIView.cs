@@ -9,7 +9,6 @@ using TaleWorlds.MountAndBlade;
 using TaleWorlds.ScreenSystem;
 using SandBox.Conversation.MissionLogics;
 using TaleWorlds.CampaignSystem.MapEvents;
-using TaleWorlds.CampaignSystem.ComponentInterfaces;
 
 namespace ZenneLin.SceneUI.ViewModels
 {
@@ -26,6 +25,7 @@ namespace ZenneLin.SceneUI.ViewModels
         public event Action Start;
         public event Action Skippable;
         public event Action Finish;
+        public Action FinishAction { get; set; }
         public SceneUIView()
         {
             Current = this;
@@ -249,6 +249,7 @@ namespace ZenneLin.SceneUI.ViewModels
             }
             Game.Current.GameStateManager.UnregisterActiveStateDisableRequest(Layer.SceneUIManager.Current);
             ScreenManager.RemoveGlobalLayer(Layer.SceneUIManager.Current);
+            if (FinishAction != null) { FinishAction(); return; }
             CharacterObject Player = Hero.MainHero.CharacterObject;
             CharacterObject Npc = CharacterObject.Find("story_zaltavo_knight_leader");
             ConversationCharacterData PlayerData = new ConversationCharacterData(Player);

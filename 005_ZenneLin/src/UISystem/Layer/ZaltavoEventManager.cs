@@ -29,6 +29,7 @@ namespace ZenneLin.UISystem.Layer
                 _dataSource = new EventView();
             }
             _dataSource.AddEventManager(this);
+            ZaltavoEventManager.StopGameOnFocusLost = BannerlordConfig.StopGameOnFocusLost;
             _layer = new GauntletLayer(4007, "GauntletLayer", false);
             LoadMovie(false);
             _layer.IsFocusLayer = true;
@@ -59,12 +60,7 @@ namespace ZenneLin.UISystem.Layer
             {
                 if (BannerlordConfig.StopGameOnFocusLost)
                 {
-                    ZaltavoEventManager.StopGameOnFocusLost = BannerlordConfig.StopGameOnFocusLost;
                     BannerlordConfig.StopGameOnFocusLost = false;
-                }
-                else
-                {
-                    ZaltavoEventManager.StopGameOnFocusLost = false;
                 }
             }
 

@@ -6,10 +6,7 @@ using TaleWorlds.Library;
 using TaleWorlds.ScreenSystem;
 using TaleWorlds.SaveSystem;
 using System.Linq;
-using TaleWorlds.SaveSystem.Load;
-using static ZenneLin.EventControl.Archives.EventArchiveManager;
 using static TaleWorlds.GauntletUI.Data.GauntletMovie;
-using static TaleWorlds.TwoDimension.BasicMaterialGenerator;
 
 namespace ZenneLin.UISystem.Screen
 {

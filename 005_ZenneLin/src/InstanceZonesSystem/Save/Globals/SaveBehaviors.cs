@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.SaveSystem;
-using TaleWorlds.SaveSystem.Load;
-using TaleWorlds.SaveSystem.Resolvers;
-using TaleWorlds.SaveSystem.Save;
 
 namespace ZenneLin.InstanceZonesSystem.Save.Globals
 {

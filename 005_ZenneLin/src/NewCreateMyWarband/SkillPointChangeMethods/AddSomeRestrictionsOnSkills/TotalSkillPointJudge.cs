@@ -19,7 +19,7 @@ namespace ZenneLin.NewCreateMyWarband.SkillPointChangeMethods.AddSomeRestriction
             RestrictedNode = 0;
             if (!CounterEffect)
             {
-                if (myWarbandUnitBase.SkillPoints < Changelevel)
+                if (myWarbandUnitBase.SkillPoints < 0)
                 {
                     return false;
                 }

@@ -18,6 +18,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
             Effects += effect;
             Triggers += trigger;
             this.coolingTime = coolingTime;
+            this.duration = duration;
             missionTimer = new MissionTimer(coolingTime);
             missionTimer2 = new MissionTimer(duration);
         }

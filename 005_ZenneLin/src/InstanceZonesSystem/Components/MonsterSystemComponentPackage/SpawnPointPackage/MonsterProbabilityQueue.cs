@@ -106,7 +106,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         /// <returns>如果存在记录的条件成立则返回 <see langword="true"/>, 否则返回 <see langword="false"/></returns>
         public bool Next()
         {
-            if (currentCount < monsterProbabilityQueue.Count)
+            if (currentCount < monsterProbabilityQueue.Count - 1)
             {
                 currentCount++;
                 Current = monsterProbabilityQueue[currentCount];
@@ -133,7 +133,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
                     monsterProbabilityQueue.Remove(i + 1);
                 }
 
-                monsterProbabilityQueueCount = monsterProbabilityQueue.Last().Key;
+                monsterProbabilityQueueCount = monsterProbabilityQueue.Last().Key + 1;
                 Current = monsterProbabilityQueue[currentCount];
             }
 
@@ -153,7 +153,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
                 monsterProbabilityQueue.Remove(i + 1);
             }
 
-            monsterProbabilityQueueCount = monsterProbabilityQueue.Last().Key;
+            monsterProbabilityQueueCount = monsterProbabilityQueue.Last().Key + 1;
             Current = monsterProbabilityQueue[currentCount];
             return this;
         }
