@@ -58,7 +58,7 @@ namespace TaleWorlds.CampaignSystem
         public Occupation Occupation { get; set; }
         public CharacterObject[] UpgradeTargets { get; set; } = new CharacterObject[0];
         public int Tier => Math.Max(0, Math.Min(6, (Level - 1) / 5));
-        public int TroopWage => 2 + Level;
+        public int TroopWage { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get => 2 + Level; }
         public bool IsRegular => HeroObject == null;
         public override int GetSkillValue(SkillObject skill) => HeroObject != null ? HeroObject.GetSkillValue(skill) : base.GetSkillValue(skill);
         public override void Deserialize(MBObjectManager objectManager, XmlNode node)
