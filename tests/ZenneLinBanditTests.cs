@@ -321,7 +321,7 @@ namespace Tests
             Assert.Equal(1, Hero.MainHero.HitPoints);
         }
 
-        [Fact(Skip = "waits for ZL/SubModule.cs to add MistyForestStartLoadBehavior before InstanceZonesSystem SaveBehaviors (bandit-zones notes, section 4, MEND)")]
+        [Fact]
         public void TheZonesVictoriesAreRestoredFromASave()
         {
             NewBanditCampaign();

@@ -99,7 +99,7 @@ namespace Tests
             {
                 "ZenneLin.NewCreateMyWarband.Behaviors.CreateMyWarbandBaseBehaviors", "ZenneLin.NewBanditSystem.CreateNewBanditModule.Behaviors.CreateNewBanditBehaviors",
                 "ZenneLin.CampaignBehaviors.TryTry", "ZenneLin.NewRandomEvents.Behaviors.SaveBehaviors", "ZenneLin.LordDecision.Behaviors.LordDecisionBehaviors",
-                "ZenneLin.InstanceZonesSystem.Save.Globals.SaveBehaviors", "ZenneLin.MistyForest.Behaviors.MistyForestStartLoadBehavior", "ZenneLin.MistyForest.Behaviors.cs"
+                "ZenneLin.MistyForest.Behaviors.MistyForestStartLoadBehavior", "ZenneLin.InstanceZonesSystem.Save.Globals.SaveBehaviors", "ZenneLin.MistyForest.Behaviors.cs"
             }, names);
         }
 
