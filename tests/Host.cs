@@ -29,11 +29,12 @@ namespace Tests
             }
         }
 
-        /// <summary>A new campaign on the example's world, with no message, inquiry, mission or screen left from another test.</summary>
+        /// <summary>Ends the running game as the host does, then a new campaign on the example's world, with no message, inquiry, mission or screen left from another test.</summary>
         public static Campaign NewCampaign()
         {
             var module = Module;
             Mission.Current?.EndMission();
+            if (Game.Current != null) module.EndGame();
             while (ScreenManager.TopScreen != null) ScreenManager.PopScreen();
             InformationManager.Messages.Clear();
             InformationManager.Inquiries.Clear();

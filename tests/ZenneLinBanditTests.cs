@@ -190,6 +190,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AnArmyUnderTenMenDoesNotMergeIntoItself()
+        {
+            Campaign campaign = NewBanditCampaign();
+            campaign.Tick(24 * 7);
+            MobileParty army = Armies["looters"];
+            army.MemberRoster.RemoveIf(e => !e.Character.IsHero);
+            army.MemberRoster.AddToCounts(Looters.BasicTroop, 5);
+            int men = army.Party.NumberOfAllMembers;
+            campaign.Tick(24);
+            Assert.True(army.IsActive);
+            Assert.Equal(men, army.Party.NumberOfAllMembers);
+        }
+
+        [Fact]
         public void MeetingAnArmySkipsTheConversationAndOpensTheEncounterMenu()
         {
             Campaign campaign = NewBanditCampaign();

@@ -98,7 +98,7 @@ namespace Tests
             Assert.Equal(new[]
             {
                 "ZenneLin.NewCreateMyWarband.Behaviors.CreateMyWarbandBaseBehaviors", "ZenneLin.NewBanditSystem.CreateNewBanditModule.Behaviors.CreateNewBanditBehaviors",
-                "ZenneLin.CampaignBehaviors.TryTry", "ZenneLin.NewRandomEvents.Behaviors.SaveBehaviors", "ZenneLin.LordDecision.Behaviors.LordDecisionBehaviors",
+                "ZenneLin.CampaignBehaviors.TryTry", "ZenneLin.LordDecision.Behaviors.LordDecisionBehaviors", "ZenneLin.NewRandomEvents.Behaviors.SaveBehaviors",
                 "ZenneLin.MistyForest.Behaviors.MistyForestStartLoadBehavior", "ZenneLin.InstanceZonesSystem.Save.Globals.SaveBehaviors", "ZenneLin.MistyForest.Behaviors.cs"
             }, names);
         }

@@ -76,7 +76,7 @@ namespace Tests
             Assert.Equal(new[] { "player_build_troops_02" }, Troop(1).UpgradeTargets.Select(t => t.StringId));
             Assert.Equal("player_build_troops_06", Troop(5).UpgradeTargets.Single().StringId);
             Assert.Empty(Troop(6).UpgradeTargets);
-            Assert.Equal(6, Snapshots().Count);
+            Assert.Empty(Snapshots());
 
             GauntletMovie movie = OpenBuilder(campaign);
             Click(movie, "OneHandPlus", InputKey.LeftShift);
@@ -85,7 +85,7 @@ namespace Tests
 
             campaign = Host.NewCampaign();
             Assert.Equal(0, Troop(1).GetSkillValue(DefaultSkills.OneHanded));
-            Assert.Equal(0, Snapshots()["player_build_troops_01"].OneHanded);
+            Assert.Empty(Snapshots());
             OpenBuilder(campaign);
             Assert.Equal("100", Vm.SkillPoints);
         }
@@ -283,7 +283,8 @@ namespace Tests
         [Fact]
         public void CampaignEndClearsTheSavedTroops()
         {
-            Host.NewCampaign();
+            Campaign campaign = Host.NewCampaign();
+            Click(OpenBuilder(campaign), "Close");
             Assert.Equal(6, Snapshots().Count);
             Host.Module.EndGame();
             Assert.Empty(Snapshots());

@@ -69,8 +69,8 @@ namespace ZenneLin
                 gameInitializer.AddBehavior(new CreateNewBanditBehaviors());
 
                 gameInitializer.AddBehavior(new TryTry());
-                gameInitializer.AddBehavior(new SaveBehaviors());
                 gameInitializer.AddBehavior(new LordDecisionBehaviors());
+                gameInitializer.AddBehavior(new SaveBehaviors());
                 gameInitializer.AddBehavior(new MistyForestStartLoadBehavior());
                 gameInitializer.AddBehavior(new InstanceZonesSystem.Save.Globals.SaveBehaviors());
                 gameInitializer.AddBehavior(new MistyForest.Behaviors.cs());

@@ -156,8 +156,8 @@ namespace TaleWorlds.MountAndBlade
             foreach (var sub in SubModules) sub.OnCampaignStart(Game.Current, starter);
             CampaignEvents.OnNewGameCreatedEvent.Invoke(starter);
             foreach (var sub in SubModules) sub.OnNewGameCreated(Game.Current, starter);
-            CampaignEvents.OnCharacterCreationIsOverEvent.Invoke();
             LaunchSession(starter);
+            CampaignEvents.OnCharacterCreationIsOverEvent.Invoke();
             return campaign;
         }
 

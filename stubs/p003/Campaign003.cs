@@ -63,18 +63,6 @@ namespace TaleWorlds.CampaignSystem
             => AddDialogLine(id, inputToken, outputToken, text, conditionDelegate, consequenceDelegate, priority, clickableConditionDelegate);
     }
 
-    public static partial class EncounterManager
-    {
-        /// <summary>The main party enters a settlement: the encounter menu model names the menu that opens.</summary>
-        public static void StartSettlementEncounter(MobileParty attackerParty, Settlement settlement)
-        {
-            PlayerEncounter.Start();
-            PlayerEncounter.Current.Init(attackerParty.Party, settlement.Party, settlement);
-            attackerParty.CurrentSettlement = settlement;
-            GameMenu.ActivateGameMenu(Campaign.Current.Models.EncounterGameMenuModel.GetEncounterMenu(attackerParty.Party, settlement.Party, out bool startBattle, out bool joinBattle));
-        }
-    }
-
     /// <summary>Opens the campaign's own missions in the current settlement's scenes.</summary>
     public static partial class CampaignMission
     {
@@ -184,6 +172,18 @@ namespace TaleWorlds.CampaignSystem.Encounters
     {
         public bool ForceAlleyFight { get; set; }
         public void FinalizeBattle() { _mapEvent?.FinalizeEvent(); _mapEvent = null; }
+    }
+
+    public static partial class EncounterManager
+    {
+        /// <summary>The main party enters a settlement: the encounter menu model names the menu that opens.</summary>
+        public static void StartSettlementEncounter(MobileParty attackerParty, Settlement settlement)
+        {
+            PlayerEncounter.Start();
+            PlayerEncounter.Current.Init(attackerParty.Party, settlement.Party, settlement);
+            attackerParty.CurrentSettlement = settlement;
+            GameMenu.ActivateGameMenu(Campaign.Current.Models.EncounterGameMenuModel.GetEncounterMenu(attackerParty.Party, settlement.Party, out bool startBattle, out bool joinBattle));
+        }
     }
 }
 

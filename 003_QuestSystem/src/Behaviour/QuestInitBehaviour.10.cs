@@ -5,7 +5,6 @@ using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.Core;
 using QuestSystem;
 using QuestSystem.QuestManager;
-using QuestSystem.QuestManager.Details;
 using TaleWorlds.Localization;
 using TaleWorlds.Library;
 using TaleWorlds.CampaignSystem.Settlements;

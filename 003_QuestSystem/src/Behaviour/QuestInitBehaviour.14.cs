@@ -4,15 +4,11 @@ using TaleWorlds.CampaignSystem.Conversation;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.CampaignSystem.GameState;
 using TaleWorlds.CampaignSystem.Party;
-using TaleWorlds.CampaignSystem.Conversation.Persuasion;
-using TaleWorlds.Core.ImageIdentifiers;
 using TaleWorlds.Core;
 using TaleWorlds.Engine;
 using TaleWorlds.Localization;
 using TaleWorlds.MountAndBlade;
-using QuestSystem.SaveSystem;
 using TaleWorlds.SaveSystem;
-using SettlementSelfBuild.Behaviour;
 using QuestSystem.QuestManager;
 using TaleWorlds.Library;
 

@@ -1,30 +1,19 @@
 using BaseOverhaul.GameData;
-using BaseOverhaul.Helper;
-using PetSystem.PetData;
-using QuestSystem.CampaignBehaviours;
-using QuestSystem.Helpers;
-using QuestSystem.Missions;
 using QuestSystem.QuestManager;
 using SandBox.View.Map;
 using System;
 using System.Linq;
-using SettlementSelfBuild.Patch;
 using ZenneLin.MistyForest.Behaviors;
-using ZenneLin.Source;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.CampaignBehaviors;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.CampaignSystem.GameMenus;
-using TaleWorlds.CampaignSystem.Inventory;
 using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.CampaignSystem.Overlay;
 using TaleWorlds.CampaignSystem.Party;
-using TaleWorlds.CampaignSystem.PlayerServices;
 using TaleWorlds.CampaignSystem.Roster;
 using TaleWorlds.CampaignSystem.Settlements;
-using TaleWorlds.CampaignSystem.Source.Missions;
 using TaleWorlds.Core;
-using TaleWorlds.Core.ImageIdentifiers;
 using TaleWorlds.InputSystem;
 using TaleWorlds.Library;
 using TaleWorlds.Localization;
@@ -33,7 +22,6 @@ using TaleWorlds.SaveSystem;
 using TaleWorlds.ObjectSystem;
 using TaleWorlds.CampaignSystem.Settlements.Locations;
 using Path = System.IO.Path;
-using TaleWorlds.CampaignSystem.ViewModelCollection.KingdomManagement.Dashboard.KingdomDecisions.DecisionTypes;
 using static TaleWorlds.CampaignSystem.Overlay.GameOverlays;
 namespace QuestSystem.Behaviour
 {
@@ -249,9 +237,58 @@ namespace QuestSystem.Behaviour
                 else
                 {
                     setting.IsAbleBanishLand = false;
-                    MistyForestBehaviors.EnterBanishLand();
+                    cs.fb();
                 }
             }, false, 5, false);
+
+            campaignGameStarter.AddGameMenu("Zaltavo_presettlement_menu", "{=strQuestMenu062}The sikans are still building your settlement here.", null, overlay_type: MenuOverlayType.None, menu_flags: GameMenu.MenuFlags.none, null);
+            campaignGameStarter.AddGameMenuOption("Zaltavo_presettlement_menu", "leave", "{=strQuestMenu063}Leave.", ZaltavoSettlementLeaveCondition, ZaltavoSettlementLeaveConsequence, true, -1, false);
+            campaignGameStarter.AddGameMenu("Zaltavo_settlement_menu", "{=strQuestMenu064}You arrive at your settlement.", null, overlay_type: MenuOverlayType.None, menu_flags: GameMenu.MenuFlags.none, null);
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "player_settlement_center", "{=strQuestMenu065}Go to the settlement center.");
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "player_settlement_house", "{=strQuestMenu066}Go to your house.");
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "player_settlement_updatedhouse", "{=strQuestMenu067}Go to your palace.");
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "player_settlement_resource", "{=strQuestMenu068}Go to the gathering place.");
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "settlment_after_resource", "{=strQuestMenu069}Go to the resource field.");
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "player_settlement_lordshall", "{=strQuestMenu070}Go to the lord's hall.");
+            campaignGameStarter.AddGameMenuOption("Zaltavo_settlement_menu", "leave", "{=strQuestMenu063}Leave.", ZaltavoSettlementLeaveCondition, ZaltavoSettlementLeaveConsequence, true, -1, false);
+            campaignGameStarter.AddGameMenu("Zaltavo_elfsettlement_menu", "{=strQuestMenu071}You arrive at the settlement of the Elin.", null, overlay_type: MenuOverlayType.None, menu_flags: GameMenu.MenuFlags.none, null);
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_elfsettlement_menu", "settlment_elf_village", "{=strQuestMenu072}Enter the village.");
+            campaignGameStarter.AddGameMenuOption("Zaltavo_elfsettlement_menu", "leave", "{=strQuestMenu063}Leave.", ZaltavoSettlementLeaveCondition, ZaltavoSettlementLeaveConsequence, true, -1, false);
+            campaignGameStarter.AddGameMenu("Zaltavo_witchsettlement_menu", "{=strQuestMenu073}You arrive at the witch's house.", null, overlay_type: MenuOverlayType.None, menu_flags: GameMenu.MenuFlags.none, null);
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_witchsettlement_menu", "settlment_witch_house", "{=strQuestMenu074}Enter the house.");
+            campaignGameStarter.AddGameMenuOption("Zaltavo_witchsettlement_menu", "leave", "{=strQuestMenu063}Leave.", ZaltavoSettlementLeaveCondition, ZaltavoSettlementLeaveConsequence, true, -1, false);
+
+            campaignGameStarter.AddGameMenu("SpecialClanEncounterMenu", "{=strQuestMenu075}You encounter an army of a mysterious order. They will not let you pass.", game_menu_encounter_on_init, overlay_type: MenuOverlayType.Encounter, menu_flags: GameMenu.MenuFlags.none, null);
+            campaignGameStarter.AddGameMenuOption("SpecialClanEncounterMenu", "attack", "{=strQuestMenu008}Attack!", game_menu_encounter_attack_on_condition, game_menu_encounter_attack_on_consequence, false, -1, false);
+            campaignGameStarter.AddGameMenuOption("SpecialClanEncounterMenu", "leave", "{=strQuestMenu009}Leave for now.", (MenuCallbackArgs args) =>
+            {
+                args.optionLeaveType = GameMenuOption.LeaveType.Leave;
+                return true;
+            }, Helpers.MenuHelper.EncounterLeaveConsequence, true, -1, false);
+        }
+
+        private void AddZaltavoLocationOption(CampaignGameStarter campaignGameStarter, string menuId, string locationId, string text)
+        {
+            campaignGameStarter.AddGameMenuOption(menuId, locationId, text, (MenuCallbackArgs args) =>
+            {
+                args.optionLeaveType = GameMenuOption.LeaveType.Mission;
+                return LocationComplex.Current != null && LocationComplex.Current.GetLocationWithId(locationId) != null;
+            }, (MenuCallbackArgs args) =>
+            {
+                PlayerEncounter.LocationEncounter.CreateAndOpenMissionController(LocationComplex.Current.GetLocationWithId(locationId), null, null, null);
+            }, false, -1, false);
+        }
+
+        private bool ZaltavoSettlementLeaveCondition(MenuCallbackArgs args)
+        {
+            args.optionLeaveType = GameMenuOption.LeaveType.Leave;
+            return true;
+        }
+
+        private void ZaltavoSettlementLeaveConsequence(MenuCallbackArgs args)
+        {
+            PlayerEncounter.LeaveSettlement();
+            PlayerEncounter.Finish(true);
         }
     }
 }

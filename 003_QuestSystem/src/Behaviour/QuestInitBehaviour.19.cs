@@ -94,5 +94,14 @@ namespace QuestSystem.Behaviour
             ConversationCharacterData bocharacter2d = new ConversationCharacterData(characterObject2, null, false, false, false, false, false);
             CampaignMapConversation.OpenConversation(playerCharacterData, bocharacter2d);
         }
+        private void dialogBoxEnds(bool IsComplete)
+        {
+            if (QuestSystem.QuestManager.QuestBlueIce.questBlueIce.QuestState == 7)
+            {
+                Agent.Main.Controller = Agent.ControllerType.Player;
+                QuestSystem.QuestManager.QuestBlueIce.questBlueIce.QuestState = 13;
+                QuestSystem.QuestManager.QuestBlueIce.questBlueIce.OnBlueIceQuestUpdated();
+            }
+        }
     }
 }

@@ -21,10 +21,6 @@ using SandBox;
 using Color = TaleWorlds.Library.Color;
 using Timer = TaleWorlds.Core.Timer;
 using MathF = TaleWorlds.Library.MathF;
-using SandBox.Tournaments.MissionLogics;
-using TaleWorlds.CampaignSystem.Conversation.Persuasion;
-using TaleWorlds.CampaignSystem.LogEntries;
-using SettlementSelfBuild.Behaviour;
 namespace QuestSystem.Behaviour
 {
 	public partial class QuestInitBehaviour : CampaignBehaviorBase
@@ -285,7 +281,7 @@ namespace QuestSystem.Behaviour
 				mobileParty.Party.MemberRoster.Clear();
 				mobileParty.Party.AddMember(characterObject2, 30);
 				mobileParty.SetCustomName(new TextObject("{=strQuestPartyName001}Slaver Warriors"));
-				mobileParty.Ai.SetDoNotMakeNewDecisions(isTrue: true);
+				mobileParty.Ai.SetDoNotMakeNewDecisions(true);
 				mobileParty.SetMoveModeHold();
 				QuestManager.ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves.OnSaveSlavesQuestUpdated();
 			}, 101, null, null);
@@ -348,7 +344,7 @@ namespace QuestSystem.Behaviour
 			campaignGameStarter.AddPlayerLine("AddFirstDialog_10", "AddFirstDialog_start_8", "close_window", "{=strTalkTradeLeader034}Of course, let's begin.", null, delegate
 			{
 				Hero.MainHero.ChangeHeroGold(1000);
-				TextObject textObject = new TextObject("{=strZaltavoInformationMessage051}Vilken the merchant master gave you 2000 dinars as a relief for icluding you in a conflict with the slavers.");
+				TextObject textObject = new TextObject("{=strZaltavoInformationMessage1201}Vilken the merchant master gave you 1000 dinars to gather your soldiers.");
 				InformationManager.DisplayMessage(new InformationMessage(textObject.ToString(), new Color(0f, 1f, 0f, 1f)));
 				QuestManager.ZaltavoQuestFirst.zaltavoQuestFirst.OnFirstZaltavoQuestUpdated();
 				CharacterObject characterObject = CharacterObject.Find("story_caravan_master");

@@ -5,7 +5,6 @@ using BaseOverhaul.GameData;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.CampaignSystem.Party;
-using TaleWorlds.CampaignSystem.SceneInformationPopupTypes;
 using TaleWorlds.CampaignSystem.Actions;
 using TaleWorlds.ObjectSystem;
 using TaleWorlds.Localization;
@@ -13,19 +12,13 @@ using TaleWorlds.Library;
 using TaleWorlds.SaveSystem;
 using Helpers;
 using TaleWorlds.CampaignSystem.Conversation;
-using TaleWorlds.CampaignSystem.Conversation.Tags;
 using TaleWorlds.CampaignSystem.GameMenus;
 
 using TaleWorlds.Core;
-using TaleWorlds.CampaignSystem.BarterSystem.Barterables;
-using TaleWorlds.CampaignSystem.CharacterCreationContent;
-using TaleWorlds.CampaignSystem.Issues;
-using TaleWorlds.Core.ImageIdentifiers;
 
 using System.Linq;
 using System.Runtime.CompilerServices;
 using TaleWorlds.Engine.GauntletUI;
-using Buildings.BuildingClasses;
 using QuestSystem.QuestManager;
 
 namespace QuestSystem.Behaviour

@@ -1,10 +1,7 @@
-using QuestSystem.CustomItems;
-using PetSystem.CustomItems;
 using QuestSystem.QuestManager;
 using System;
 using System.Linq;
 using TaleWorlds.CampaignSystem.Conversation;
-using TaleWorlds.CampaignSystem.BarterSystem;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.ComponentInterfaces;
 using TaleWorlds.Localization;

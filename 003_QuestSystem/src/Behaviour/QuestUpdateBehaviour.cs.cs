@@ -319,7 +319,7 @@ namespace QuestSystem.Behaviour
 
         private void dialogBoxBeforeElinEnds(bool IsComplete)
         {
-            QuestBanditXiang.questBanditXiang.QuestState = 4;
+            QuestElinVillage.questElinVillage.QuestState = 2;
 
             CharacterObject heroFirst = Hero.MainHero.CharacterObject;
 

@@ -5,17 +5,14 @@ using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.CampaignSystem.Roster;
 using TaleWorlds.CampaignSystem.Settlements;
-using TaleWorlds.CampaignSystem.SceneInformationPopupTypes;
 using TaleWorlds.Library;
 using TaleWorlds.Localization;
 using TaleWorlds.SaveSystem;
 using Helpers;
 using static QuestSystem.QuestManager.QuestRaisingLord;
-using TaleWorlds.CampaignSystem.BarterSystem.Barterables;
 using TaleWorlds.MountAndBlade;
 using TaleWorlds.CampaignSystem.Actions;
 using TaleWorlds.Engine;
-using TaleWorlds.CampaignSystem.Issues;
 using TaleWorlds.CampaignSystem.CharacterDevelopment;
 
 

@@ -4,16 +4,12 @@ using TaleWorlds.Library;
 using TaleWorlds.Localization;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.ComponentInterfaces;
-using TaleWorlds.CampaignSystem.Election;
 using TaleWorlds.CampaignSystem.GameState;
-using TaleWorlds.CampaignSystem.Issues;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.CampaignSystem.Overlay;
 using TaleWorlds.CampaignSystem.Roster;
 using TaleWorlds.CampaignSystem.Settlements;
-using TaleWorlds.CampaignSystem.Stances;
-using TaleWorlds.CampaignSystem.Conversation.Persuasion;
 using TaleWorlds.CampaignSystem.Extensions;
 using TaleWorlds.MountAndBlade;
 using SettlementSelfBuild.Utils;
@@ -24,7 +20,6 @@ using TaleWorlds.ObjectSystem;
 using TaleWorlds.SaveSystem;
 using Helpers;
 using QuestSystem.Behaviour;
-using static QuestSystem.QuestManager.ZaltavoQuestFirstFight;
 
 namespace QuestSystem.QuestManager
 {

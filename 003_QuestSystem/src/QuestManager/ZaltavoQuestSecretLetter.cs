@@ -4,14 +4,10 @@ using TaleWorlds.Library;
 using TaleWorlds.Localization;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.ComponentInterfaces;
-using TaleWorlds.CampaignSystem.Election;
 using TaleWorlds.CampaignSystem.GameState;
-using TaleWorlds.CampaignSystem.Issues;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.CampaignSystem.Roster;
 using TaleWorlds.CampaignSystem.Settlements;
-using TaleWorlds.CampaignSystem.Stances;
-using TaleWorlds.CampaignSystem.Conversation.Persuasion;
 using TaleWorlds.CampaignSystem.Extensions;
 using TaleWorlds.MountAndBlade;
 using SettlementSelfBuild.Utils;
@@ -22,7 +18,6 @@ using TaleWorlds.ObjectSystem;
 using TaleWorlds.SaveSystem;
 using Helpers;
 using QuestSystem.Behaviour;
-using static QuestSystem.QuestManager.ZaltavoQuestFirstFight;
 using static QuestSystem.QuestManager.ZaltavoQuestSaveSlaves;
 
 namespace QuestSystem.QuestManager

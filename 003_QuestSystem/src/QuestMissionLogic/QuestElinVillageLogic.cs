@@ -1,14 +1,12 @@
 using ZenneLin;
 using ZenneLin.DialogBox.Core;
-using ZenneLin.Models.StoryProgressSystem;
-using ZenneLin.Quests;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.CampaignSystem.Party;
-using TaleWorlds.CampaignSystem.Quests;
 using TaleWorlds.CampaignSystem.Roster;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
+using TaleWorlds.Library;
 using TaleWorlds.Localization;
 using TaleWorlds.MountAndBlade;
 
@@ -85,5 +83,25 @@ namespace QuestSystem.QuestMissionLogic
             QuestManager.QuestElinVillage.questElinVillage.OnZaltavoQuestUpdated();
         }
 
+        private void AddSpawnNPC1()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_elin_leader_daughter")).InitialPosition(new Vec3(100f, 102f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnNPC4()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_elin_scout")).InitialPosition(new Vec3(104f, 104f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnVillager()
+        {
+            float offset = 0f;
+            foreach (CharacterObject villager in CharacterObject.All)
+            {
+                if (villager.StringId.Contains("elin_villager"))
+                {
+                    Mission.Current.SpawnAgent(new AgentBuildData(villager).InitialPosition(new Vec3(100f + offset, 110f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+                    offset += 2f;
+                }
+            }
+        }
     }
 }

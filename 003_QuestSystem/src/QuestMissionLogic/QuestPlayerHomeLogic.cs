@@ -2,15 +2,13 @@ using System;
 using System.Linq;
 using ZenneLin;
 using ZenneLin.DialogBox.Core;
-using ZenneLin.Models.StoryProgressSystem;
-using ZenneLin.Quests;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.CampaignSystem.Party;
-using TaleWorlds.CampaignSystem.Quests;
 using TaleWorlds.CampaignSystem.Roster;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
+using TaleWorlds.Library;
 using TaleWorlds.Localization;
 using TaleWorlds.MountAndBlade;
 
@@ -56,5 +54,17 @@ namespace QuestSystem.QuestMissionLogic
 
         }
 
+        private void AddSpawnSikaknightNPCAfter()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("zaltavo_knight_derian")).InitialPosition(new Vec3(2f, 3f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnWitchStudentNPCAfter()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_witch_apprentice")).InitialPosition(new Vec3(4f, 3f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnElinDaughterNPCAfter()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_elin_leader_daughter")).InitialPosition(new Vec3(6f, 3f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
     }
 }

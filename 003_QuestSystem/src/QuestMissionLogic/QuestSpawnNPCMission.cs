@@ -1,6 +1,4 @@
 using Helpers;
-using QuestSystem.CharacterCreationLogic;
-using QuestSystem.Extensions;
 using QuestSystem.QuestManager;
 using SandBox.Missions.AgentBehaviors;
 using System;
@@ -9,10 +7,7 @@ using System.Linq;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Actions;
 using TaleWorlds.CampaignSystem.Settlements;
-using TaleWorlds.CampaignSystem.Siege;
-using TaleWorlds.CampaignSystem.SiegeEngines;
 using TaleWorlds.Core;
-using TaleWorlds.DotNet;
 using TaleWorlds.Engine;
 using TaleWorlds.Library;
 using TaleWorlds.Localization;
@@ -363,6 +358,26 @@ namespace QuestSystem.QuestMissionLogic
                 EntityHints.Add(prop16, 1);
                 EntityHints.Add(prop17, 1);
             }
+        }
+        private void AddSpawnNPC1()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_caravan_master")).InitialPosition(new Vec3(3f, 3f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnNPC2()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("zaltavo_knight_derian")).InitialPosition(new Vec3(3f, 3f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnNPC3()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("zaltavo_knight_derian")).InitialPosition(new Vec3(44f, 48f, 0.8f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnNPC4()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_envoy")).InitialPosition(new Vec3(3f, 3f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        private void AddSpawnWitchNPCAfter()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_witch")).InitialPosition(new Vec3(95f, 62f, 6.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
         }
     }
 }

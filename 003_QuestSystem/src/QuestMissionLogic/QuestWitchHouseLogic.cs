@@ -1,5 +1,4 @@
 using ZenneLin.DialogBox.Core;
-using ZenneLin.Helper;
 
 
 using TaleWorlds.Core;
@@ -8,41 +7,27 @@ using TaleWorlds.Library;
 using TaleWorlds.MountAndBlade;
 using TaleWorlds.CampaignSystem;
 using static TaleWorlds.CampaignSystem.Hero;
-using static TaleWorlds.CampaignSystem.Romance;
-using static TaleWorlds.CampaignSystem.HeroDeveloper;
 using TaleWorlds.SaveSystem;
-using TaleWorlds.CampaignSystem.SandBox;
 using TaleWorlds.CampaignSystem.Party;
 using QuestSystem.QuestManager;
 using TaleWorlds.CampaignSystem.Encounters;
 using TaleWorlds.Engine;
 using TaleWorlds.InputSystem;
 using TaleWorlds.CampaignSystem.GameMenus;
-using TaleWorlds.Core.ImageIdentifiers;
-using static TaleWorlds.CampaignSystem.Actions.StartUpgradeAction;
 using TaleWorlds.CampaignSystem.MapEvents;
-using SettlementSelfBuild.SettlementBuild;
-using SandBox.GauntletUI;
 using TaleWorlds.Engine.GauntletUI;
-using TaleWorlds.GauntletUI.PrefabSystem;
-using TaleWorlds.CampaignSystem.Inventory;
 using Helpers;
-using SandBox.ViewModelCollection.Nameplate;
 using static TaleWorlds.MountAndBlade.ArrangementOrder;
-using TaleWorlds.CampaignSystem.LogEntries;
 using TaleWorlds.ObjectSystem;
 
 
 
 using PetSystem;
-using SettlementSelfBuild.SettlementBuild.SettlementFacilities;
 using System.Numerics;
 using System.Media;
 using SandBox.View.Map;
 using ZenneLin.DialogBox;
-using ZenneLin.Quests;
 using ZenneLin;
-using TaleWorlds.MountAndBlade.GauntletUI.Widgets;
 using System.Security.Cryptography;
 
 
@@ -108,6 +93,10 @@ namespace QuestSystem.QuestMissionLogic
                 MBInformationManager.AddQuickInformation(t, 0, null, "");
             }
             return null;
+        }
+        private void AddSpawnWitchGirlNPCAfter()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_witch_apprentice")).InitialPosition(new Vec3(93f, 61f, 6.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
         }
     }
 }

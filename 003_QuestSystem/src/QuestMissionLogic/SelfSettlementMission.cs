@@ -1,21 +1,7 @@
-using PetSystem.BodyProperties;
-using PetSystem.FearSystem;
-using PetSystem.HungerSystem;
-using PetSystem.MissionLogics;
-using PetSystem.MoveSystem;
-using PetSystem.PetComponents;
-using PetSystem.PetSystem;
-using PetSystem.Quests;
-using PetSystem.SkillSystem.Skills;
-using PetSystem.Taunt;
-using SettlementSelfBuild.SettlementBuild;
-using SettlementSelfBuild.SettlementBuild.SettlementFacilities;
-using ZenneLin.Quests;
 using System.Collections.Generic;
 using System.Reflection.Emit;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Encounters;
-using TaleWorlds.CampaignSystem.Inventory;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
 using TaleWorlds.CampaignSystem.Party;
@@ -24,17 +10,11 @@ using TaleWorlds.MountAndBlade;
 using TaleWorlds.ObjectSystem;
 using static TaleWorlds.Core.ItemObject;
 
-using BaseOverhaul.Buildings;
-using TaleWorlds.CampaignSystem.CharacterCreationContent;
 using TaleWorlds.Engine;
-using TaleWorlds.MountAndBlade.GauntletUI.Widgets;
-using TaleWorlds.CampaignSystem.Issues;
 using TaleWorlds.Localization;
 using ZenneLin;
 using ZenneLin.DialogBox.Core;
-using ZenneLin.QuickStartMenu;
 using static QuestSystem.QuestManager.QuestWiseSage;
-using TaleWorlds.Core.ImageIdentifiers;
 using System.Data.SqlTypes;
 using System.Net.NetworkInformation;
 using TaleWorlds.InputSystem;
@@ -374,6 +354,84 @@ namespace QuestSystem.QuestMissionLogic
         }
         public static void AddSpawnPet()
         {
+            if (PetSystem.PetManagment.PetsData.PlayerPet != null)
+            {
+                Vec3 position = Agent.Main.Position;
+                Vec2 direction = Agent.Main.LookDirection.AsVec2;
+                Mission.Current.SpawnMonster(new EquipmentElement(PetSystem.PetManagment.PetsData.PlayerPet.PetItemObject), default(EquipmentElement), ref position, ref direction);
+            }
+        }
+        void AddSpawnNPC1()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("slave_sally")).InitialPosition(new Vec3(570f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC2()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_leader")).InitialPosition(new Vec3(568f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC3()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_village_protecter")).InitialPosition(new Vec3(566f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC4()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_village_trader")).InitialPosition(new Vec3(564f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnVillager()
+        {
+            float offset = 0f;
+            foreach (CharacterObject villager in CharacterObject.All)
+            {
+                if (villager.StringId.Contains("zaltavo_villager_adult"))
+                {
+                    Mission.Current.SpawnAgent(new AgentBuildData(villager).InitialPosition(new Vec3(560f + offset, 200f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+                    offset += 2f;
+                }
+            }
+        }
+        void AddSpawnNPC7()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_villager_girl")).InitialPosition(new Vec3(562f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC8()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_villager_boy")).InitialPosition(new Vec3(560f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC9()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_villager_betray")).InitialPosition(new Vec3(558f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC10()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("zaltavo_knight_derian")).InitialPosition(new Vec3(556f, 195f, 19.5f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPC5()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_army_adviser")).InitialPosition(new Vec3(10f, 12f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPCTemp6()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_leader")).InitialPosition(new Vec3(12f, 12f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPCTemp7()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("zaltavo_knight_derian")).InitialPosition(new Vec3(14f, 12f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPCForBlueIce1()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_questnight_boy")).InitialPosition(new Vec3(360f, 250f, 5.24f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnNPCForBlueIce2()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_questnight_girl")).InitialPosition(new Vec3(362f, 252f, 5.24f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnResourceNPC()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_gatherer")).InitialPosition(new Vec3(10f, 10f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+        void AddSpawnResourceNPCAfter()
+        {
+            Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_gatherer")).InitialPosition(new Vec3(10f, 10f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
         }
     }
 }

@@ -99,7 +99,7 @@ namespace ZenneLin.NewBanditSystem.CreateNewBanditModule.Behaviors
 
         public void GrowNewBandit(MobileParty mobileParty)
         {
-            if (mobileParty.IsBandit && mobileParty.Party.NumberOfAllMembers < 10 && BanditParty != null && BanditParty.ContainsKey(mobileParty.ActualClan.StringId) && BanditParty[mobileParty.ActualClan.StringId] != null)
+            if (mobileParty.IsBandit && mobileParty.Party.NumberOfAllMembers < 10 && BanditParty != null && BanditParty.ContainsKey(mobileParty.ActualClan.StringId) && BanditParty[mobileParty.ActualClan.StringId] != null && BanditParty[mobileParty.ActualClan.StringId] != mobileParty)
             {
                 var bandit = BanditParty[mobileParty.ActualClan.StringId];
                 float distance = mobileParty.GetPosition().Distance(bandit.GetPosition());

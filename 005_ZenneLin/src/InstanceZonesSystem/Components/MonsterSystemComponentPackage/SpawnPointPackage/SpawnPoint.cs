@@ -285,7 +285,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         /// <returns></returns>
         public SpawnPoint SpawnBoss()
         {
-            if(!Mission.Current.Agents.All(s=>s.GetComponent<BossMonsterComponent>() != null))
+            if(Mission.Current.Agents.All(s=>s.GetComponent<BossMonsterComponent>() == null))
                 {
                     IsSpawn = false;
                     InstanceZonesMonster monster = MonsterProBabilityHandle.Handle(MonsterProbabilityQueue,this);
