@@ -295,9 +295,10 @@ namespace Tests
             PetsData back = PetsData.PlayerPet;
             Assert.Equal(("Rex", 3, 42f, 43f, 44f, 12f, true), (back.Name, back.Level, back.PetHunger, back.PetWater, back.PetMood, back.PetFidelity, back.AutoAdministration2));
             Assert.Equal("dog", back.PetItemObject.StringId);
-            Assert.Equal("Rex", loaded.GetCampaignBehavior<PetBehaiour>().NewPetsData.AllPets.Single().Name);
             PressU();
             Assert.Equal("Pet:Rex", Shown("PetName"));
+            Click("ExecuteChangePetName", true, "Max");
+            Assert.Equal(("Max", "Max"), (PetsData.PlayerPet.Name, loaded.GetCampaignBehavior<PetBehaiour>().NewPetsData.AllPets.Single().Name));
             PressU();
         }
     }

@@ -162,6 +162,20 @@ namespace Tests
         }
 
         [Fact]
+        public void APausingQuestInquiryStaysOneWhileDaysPassAndItsAnswerRunsOnce()
+        {
+            Campaign campaign = NewCampaign();
+            ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves = new ZaltavoQuestSaveSlaves("ZaltavoSaveSlavesQuestFirst1", Char("slave_sally").HeroObject, CampaignTime.YearsFromNow(100f), 2000, Town) { QuestState = 2 };
+            campaign.Tick(0.1f);
+            double hours = campaign.CampaignHours;
+            campaign.Tick(48f);
+            Assert.Equal(hours, campaign.CampaignHours);
+            Assert.Equal("Monnai, the Elder of the sikans.", Assert.IsType<InquiryData>(Assert.Single(InformationManager.Inquiries)).TitleText);
+            InformationManager.AnswerInquiry(true);
+            Assert.Single(MobileParty.All, p => p.StringId.Contains("story_SlaveLeader_"));
+        }
+
+        [Fact]
         public void VilkensFirstTalkPaysAThousandWithItsOwnMessageAndTheBanditHuntRunsToTheLeader()
         {
             Campaign campaign = NewCampaign(true);

@@ -55,6 +55,7 @@ namespace Tests
             culture.BasicTroop = Troop("looter", Troop("looter_raider", Troop("looter_chief")));
             Looters = om.RegisterObject(new Clan { StringId = "looters", Name = new TextObject("Looters"), Culture = culture, IsBanditFaction = true });
             campaign.ClansList.Add(Looters);
+            campaign.ClansList.Add(om.RegisterObject(new Clan { StringId = "sea_raiders", Name = new TextObject("Sea raiders"), Culture = culture, IsBanditFaction = true }));
             Hideout = World.NewSettlement("hideout_forest_1", new Hideout(), Looters, new Vec2(300, 300));
             om.RegisterObject(new CharacterObject { StringId = "spc_wanderer_1", Culture = World.Culture, Occupation = Occupation.Wanderer, IsTemplate = true }).SetName(new TextObject("Wanderer"));
             foreach (var type in new[] { ItemObject.ItemTypeEnum.OneHandedWeapon, ItemObject.ItemTypeEnum.TwoHandedWeapon, ItemObject.ItemTypeEnum.Polearm, ItemObject.ItemTypeEnum.Shield, ItemObject.ItemTypeEnum.Bow, ItemObject.ItemTypeEnum.Arrows, ItemObject.ItemTypeEnum.Crossbow, ItemObject.ItemTypeEnum.Bolts })
@@ -144,6 +145,7 @@ namespace Tests
             Assert.Equal(150, leader.GetSkillValue(DefaultSkills.Leadership));
             Assert.True(leader.GetPerkValue(DefaultPerks.Leadership.VeteransRespect));
             Assert.False(leader.BattleEquipment[EquipmentIndex.Weapon0].IsEmpty);
+            Assert.NotEqual(leader.StringId, Armies["sea_raiders"].LeaderHero.StringId);
         }
 
         [Fact]
@@ -160,7 +162,7 @@ namespace Tests
             campaign.Tick(24 * 7);
             Assert.NotSame(army, Armies["looters"]);
             Assert.True(Armies["looters"].IsActive);
-            Assert.Single(Armies);
+            Assert.Equal(new[] { "looters", "sea_raiders" }, Armies.Keys.OrderBy(k => k));
         }
 
         [Fact]

@@ -208,7 +208,7 @@ namespace Tests
             Assert.False(mission.CameraIsFirstPerson);
             Assert.NotNull(mission.MissionScreen.CustomCamera);
             Assert.Equal("test_mug", Agent.Main.Equipment[EquipmentIndex.Weapon0].Item.StringId);
-            Assert.StartsWith("Ha ha ha", box.Text);
+            Assert.StartsWith("Ha ha ha,Player,Stop listening", box.Text);
             box.GoOn();
             Assert.True(BannerlordConfig.HideBattleUI);
             Assert.Equal("Cheers!", box.Text);

@@ -48,12 +48,15 @@ namespace Tests
         private static GauntletMovie Movie(GlobalLayer layer, string name) => ((GauntletLayer)layer.Layer).Movies.Single(m => m.MovieName == name);
         private static TaleWorlds.CampaignSystem.Roster.TroopRoster Roster => MobileParty.MainParty.MemberRoster;
 
-        /// <summary>A fresh campaign after the last one ended (as the host ends a game before another starts), without its intro mission.</summary>
+        /// <summary>A fresh campaign after the last one ended (as the host ends a game before another starts), without its intro
+        /// mission and with the story's pausing inquiry after it left unanswered.</summary>
         private static Campaign NewCampaign()
         {
             if (Game.Current != null) Host.Module.EndGame();
             Campaign campaign = Host.NewCampaign();
             Mission.Current?.EndMission();
+            campaign.Tick(0f);
+            InformationManager.Inquiries.Clear();
             return campaign;
         }
 

@@ -12,6 +12,7 @@ using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
 using TaleWorlds.Library;
 using TaleWorlds.ObjectSystem;
+using TaleWorlds.SaveSystem;
 
 namespace TaleWorlds.CampaignSystem
 {
@@ -63,6 +64,7 @@ namespace TaleWorlds.CampaignSystem
         /// <summary>Advances campaign time; hourly, daily and weekly events fire as their boundaries are crossed.</summary>
         public void Tick(float hours)
         {
+            if (InformationManager.IsGamePausedByInquiry) return;
             double before = CampaignHours;
             CampaignHours += hours;
             CampaignEvents.TickEvent.Invoke(hours);
@@ -101,14 +103,16 @@ namespace TaleWorlds.CampaignSystem
         public Dictionary<string, Dictionary<string, object>> SaveBehaviorData()
         {
             var all = new Dictionary<string, Dictionary<string, object>>();
-            foreach (var b in Behaviors) { var d = new Dictionary<string, object>(); b.SyncData(new DataStore(d, true)); all[b.GetType().FullName] = d; }
+            var references = SaveCopier.NewReferenceMap();
+            foreach (var b in Behaviors) { var d = new Dictionary<string, object>(); b.SyncData(new DataStore(d, true, references)); all[b.GetType().FullName] = d; }
             return all;
         }
         public void SetLoadedData(Dictionary<string, Dictionary<string, object>> data) => _campaignBehaviorDataStore = data;
         private void LoadBehaviorData()
         {
+            var references = SaveCopier.NewReferenceMap();
             foreach (var b in Behaviors)
-                if (_campaignBehaviorDataStore.TryGetValue(b.GetType().FullName, out var d)) b.SyncData(new DataStore(d, false));
+                if (_campaignBehaviorDataStore.TryGetValue(b.GetType().FullName, out var d)) b.SyncData(new DataStore(d, false, references));
         }
         /// <summary>Stand-in entry: the host's load step that gives each behaviour back its saved data.</summary>
         public void LoadData() => LoadBehaviorData();

@@ -211,8 +211,11 @@ namespace TaleWorlds.Library
         public static readonly List<object> Inquiries = new List<object>();
         public static object ActiveInquiry => Inquiries.Count > 0 ? Inquiries[0] : null;
         public static void DisplayMessage(InformationMessage message) { Messages.Add(message); Console.WriteLine("[message] " + message.Information); }
-        public static void ShowInquiry(InquiryData data, bool pauseGameActiveState = false, bool prioritize = false) { Inquiries.Add(data); Console.WriteLine("[inquiry] " + data.TitleText + ": " + data.Text); }
-        public static void ShowTextInquiry(TextInquiryData textData, bool pauseGameActiveState = false, bool prioritize = false) { Inquiries.Add(textData); Console.WriteLine("[inquiry] " + textData.TitleText + ": " + textData.Text); }
+        private static readonly HashSet<object> _pausing = new HashSet<object>();
+        /// <summary>An open inquiry shown with pauseGameActiveState holds the campaign's time until it is answered.</summary>
+        public static bool IsGamePausedByInquiry => Inquiries.Exists(_pausing.Contains);
+        public static void ShowInquiry(InquiryData data, bool pauseGameActiveState = false, bool prioritize = false) { Inquiries.Add(data); if (pauseGameActiveState) _pausing.Add(data); Console.WriteLine("[inquiry] " + data.TitleText + ": " + data.Text); }
+        public static void ShowTextInquiry(TextInquiryData textData, bool pauseGameActiveState = false, bool prioritize = false) { Inquiries.Add(textData); if (pauseGameActiveState) _pausing.Add(textData); Console.WriteLine("[inquiry] " + textData.TitleText + ": " + textData.Text); }
         public static void HideInquiry() => Inquiries.Clear();
         public static void HideTooltip() { }
         /// <summary>Stand-in driver entry: answers the oldest open inquiry (affirmative or negative), as the player's click does.</summary>

@@ -27,7 +27,14 @@ namespace TaleWorlds.Localization
         public override string ToString()
         {
             string s = Regex.Replace(_raw, @"^\{=[^}]*\}", "");
-            return Regex.Replace(s, @"\{([A-Z0-9_\.]+)\}", m => Attributes.TryGetValue(m.Groups[1].Value, out var v) ? v?.ToString() : GameTexts.Variables.TryGetValue(m.Groups[1].Value, out var g) ? g?.ToString() : m.Value);
+            return Regex.Replace(s, @"\{([A-Z0-9_\.]+)\}", m => Find(m.Groups[1].Value, out var v) ? v?.ToString() : m.Value);
+        }
+        /// <summary>A variable by tag; "PARENT.PART" is the attribute PART of the text variable PARENT.</summary>
+        private bool Find(string tag, out object value)
+        {
+            int dot = tag.LastIndexOf('.');
+            if (dot > 0) { value = null; return Find(tag.Substring(0, dot), out var parent) && parent is TextObject t && t.Attributes.TryGetValue(tag.Substring(dot + 1), out value); }
+            return Attributes.TryGetValue(tag, out value) || GameTexts.Variables.TryGetValue(tag, out value);
         }
         public static bool IsNullOrEmpty(TextObject t) => t == null || t.IsEmpty();
         public bool Equals(TextObject o) => o != null && o.ToString() == ToString();

@@ -186,6 +186,7 @@ namespace TaleWorlds.MountAndBlade
 
         private void LaunchSession(CampaignGameStarter starter)
         {
+            Helpers.StringHelpers.SetCharacterProperties("PLAYER", CharacterObject.PlayerCharacter);
             Game.Current.GameStateManager.CleanAndPushState(new CampaignSystem.GameState.MapState());
             ScreenSystem.ScreenManager.CleanAndPushScreen(new SandBox.View.Map.MapScreen());
             CampaignEvents.OnSessionLaunchedEvent.Invoke(starter);

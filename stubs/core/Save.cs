@@ -43,9 +43,10 @@ namespace TaleWorlds.SaveSystem
     /// <summary>Deep copy used by the stand-in's save: host objects (MBObjectBase) and delegates stay by reference, the rest is copied.</summary>
     public static partial class SaveCopier
     {
-        public static object Copy(object o) => Copy(o, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+        public static Dictionary<object, object> NewReferenceMap() => new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 
-        private static object Copy(object o, Dictionary<object, object> seen)
+        /// <summary>Copies o; objects already in the map (copied earlier in the same save or load) are given back as copied then.</summary>
+        public static object Copy(object o, Dictionary<object, object> seen)
         {
             if (o == null) return null;
             Type t = o.GetType();
@@ -86,18 +87,20 @@ namespace TaleWorlds.CampaignSystem
         bool SyncData<T>(string key, ref T data);
     }
 
-    /// <summary>One behaviour's saved values: on save a copy of what SyncData wrote is kept; on load that copy is given back.</summary>
+    /// <summary>One behaviour's saved values: on save a copy of what SyncData wrote is kept; on load that copy is given back.
+    /// All keys of one save (and of one load) share one reference map, so an object saved under two keys stays one object.</summary>
     public partial class DataStore : IDataStore
     {
         public readonly Dictionary<string, object> Values;
+        private readonly Dictionary<object, object> _references;
         public bool IsSaving { get; }
         public bool IsLoading => !IsSaving;
-        public DataStore(Dictionary<string, object> values, bool saving) { Values = values; IsSaving = saving; }
+        public DataStore(Dictionary<string, object> values, bool saving, Dictionary<object, object> references) { Values = values; IsSaving = saving; _references = references; }
         public bool SyncData<T>(string key, ref T data)
         {
-            if (IsSaving) { Values[key] = SaveCopier.Copy(data); return true; }
+            if (IsSaving) { Values[key] = SaveCopier.Copy(data, _references); return true; }
             if (!Values.TryGetValue(key, out object v)) return false;
-            data = (T)SaveCopier.Copy(v);
+            data = (T)SaveCopier.Copy(v, _references);
             return true;
         }
     }

@@ -151,10 +151,11 @@ namespace TaleWorlds.CampaignSystem
 
     public static partial class HeroCreator
     {
+        private static int _nextHeroNumber;
         /// <summary>A new active hero made from a template character, living in the settlement.</summary>
         public static Hero CreateSpecialHero(CharacterObject template, Settlement bornSettlement = null, Clan faction = null, Clan supporterOfClan = null, int age = -1)
         {
-            var character = new CharacterObject { StringId = template.StringId + "_" + Campaign.Current.AliveHeroesList.Count, Culture = template.Culture, Occupation = template.Occupation, Level = template.Level };
+            var character = new CharacterObject { StringId = template.StringId + "_" + _nextHeroNumber++, Culture = template.Culture, Occupation = template.Occupation, Level = template.Level };
             character.SetName(template.Name);
             var hero = new Hero { StringId = character.StringId, CharacterObject = character, Template = template, Clan = faction, SupporterOf = supporterOfClan, HomeSettlement = bornSettlement, BornSettlement = bornSettlement, Culture = template.Culture };
             if (age >= 0) hero.Age = age;

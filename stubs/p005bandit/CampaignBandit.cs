@@ -102,7 +102,13 @@ namespace TaleWorlds.CampaignSystem.Party
     public partial class MobilePartyAi
     {
         public bool DoNotMakeNewDecisions { get; private set; }
-        public void SetDoNotMakeNewDecisions(bool doNotMakeNewDecisions) => DoNotMakeNewDecisions = doNotMakeNewDecisions;
+        public void SetDoNotMakeNewDecisions(bool isTrue) => DoNotMakeNewDecisions = isTrue;
+    }
+
+    /// <summary>The same call under the parameter name that part 005 gives it (part 003 names it isTrue).</summary>
+    public static partial class MobilePartyAiExtensions
+    {
+        public static void SetDoNotMakeNewDecisions(this MobilePartyAi ai, bool doNotMakeNewDecisions) => ai.SetDoNotMakeNewDecisions(doNotMakeNewDecisions);
     }
 
     public partial class MobileParty : IMapPoint

@@ -281,7 +281,7 @@ namespace QuestSystem.Behaviour
 				mobileParty.Party.MemberRoster.Clear();
 				mobileParty.Party.AddMember(characterObject2, 30);
 				mobileParty.SetCustomName(new TextObject("{=strQuestPartyName001}Slaver Warriors"));
-				mobileParty.Ai.SetDoNotMakeNewDecisions(true);
+				mobileParty.Ai.SetDoNotMakeNewDecisions(isTrue: true);
 				mobileParty.SetMoveModeHold();
 				QuestManager.ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves.OnSaveSlavesQuestUpdated();
 			}, 101, null, null);

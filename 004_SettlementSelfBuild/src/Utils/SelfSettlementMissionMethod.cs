@@ -11,6 +11,7 @@
 using Helpers;
 using SandBox;
 using SandBox.Conversation.MissionLogics;
+using SandBox.Missions.AgentBehaviors;
 using SandBox.Missions.MissionLogics;
 using SettlementSelfBuild.SettlementMissionLogic;
 using System.Collections.Generic;
