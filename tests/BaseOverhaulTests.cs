@@ -76,31 +76,41 @@ namespace Tests
         }
 
         [Fact]
-        public void GatheringInAGatherSceneGivesWoodAndStoneByToolAndDepletesRegisteredEntities()
+        public void GatheringPlaceTreesAndRocksGiveWoodAndStoneByToolAndAreUsedUpWithTheirBonus()
         {
-            Host.NewCampaign();
-            var equipment = new Equipment();
-            equipment[EquipmentIndex.Weapon0] = new EquipmentElement(MBObjectManager.Instance.GetObject<ItemObject>("fct_gather_axe"));
-            Mission mission = Mission.StartMission("zaltavo_scene_gather_01", Mission.MissionCombatType.Combat);
-            Agent player = mission.SpawnAgent(new AgentBuildData(Hero.MainHero.CharacterObject).Controller(Agent.ControllerType.Player).Equipment(equipment));
-            GameEntity tree = GameEntity.CreateEmpty(mission.Scene);
-            tree.AddTag("Zaltavo_tree_000");
-            GameEntity rock = GameEntity.CreateEmpty(mission.Scene);
-            rock.AddTag("Zaltavo_rock_000");
-            GameResourcesData.instance = new GameResourcesData();
-            GameResourcesData.instance.EntityNumbers[tree] = 4;
+            Campaign campaign = QuestSystemTests.AtThePresettlementMenu();
+            Equipment gear = Hero.MainHero.CharacterObject.Equipment;
+            gear[EquipmentIndex.Weapon1] = new EquipmentElement(MBObjectManager.Instance.GetObject<ItemObject>("fct_gather_axe"));
+            gear[EquipmentIndex.Weapon2] = new EquipmentElement(MBObjectManager.Instance.GetObject<ItemObject>("fct_gather_pickaxe"));
+            campaign.GameMenuManager.ChooseOption("player_settlement_resource");
+            Mission mission = Mission.Current;
+            GameResourcesData data = GameResourcesData.instance;
+            int wood = data.PlayerTree, stone = data.PlayerRock;
+            var trees = mission.Scene.FindEntitiesWithTag("Zaltavo_tree_000").ToList();
+            GameEntity rock = mission.Scene.FindEntityWithTag("Zaltavo_rock_000");
+            Assert.Equal(2, trees.Count);
 
-            mission.HitEntity(player, tree);
-            Assert.Equal(3, GameResourcesData.instance.PlayerTree);
-            mission.HitEntity(player, tree);
-            Assert.Equal(3 + 1 + 5, GameResourcesData.instance.PlayerTree);
-            Assert.False(GameResourcesData.instance.EntityNumbers.ContainsKey(tree));
-            mission.HitEntity(player, rock);
-            Assert.Equal(1, GameResourcesData.instance.PlayerRock);
-            Agent unarmed = mission.SpawnAgent(new AgentBuildData(World.Culture.BasicTroop).Equipment(new Equipment()));
-            mission.HitEntity(unarmed, rock);
-            Assert.Equal(1, GameResourcesData.instance.PlayerRock);
+            Agent.Main.TryToWieldWeaponInSlot(EquipmentIndex.Weapon1, Agent.WeaponWieldActionType.Instant, false);
+            mission.HitEntity(Agent.Main, trees[0]);
+            Assert.Equal(wood + 3, data.PlayerTree);
+            for (int i = 0; i < 4; i++) mission.HitEntity(Agent.Main, trees[0]);
+            Assert.Equal(wood + 3 + 3 + 3 + 1 + 5, data.PlayerTree);
+            Assert.True(trees[0].IsRemoved);
+            for (int i = 0; i < 5; i++) mission.HitEntity(Agent.Main, trees[1]);
+            Assert.Equal(wood + 30, data.PlayerTree);
+            Assert.Empty(mission.Scene.FindEntitiesWithTag("Zaltavo_tree_000"));
+
+            Agent.Main.TryToWieldWeaponInSlot(EquipmentIndex.Weapon2, Agent.WeaponWieldActionType.Instant, false);
+            mission.HitEntity(Agent.Main, rock);
+            Assert.Equal(stone + 3, data.PlayerRock);
+            Agent.Main.TryToSheathWeaponInHand(Agent.HandIndex.MainHand, Agent.WeaponWieldActionType.Instant);
+            mission.HitEntity(Agent.Main, rock);
+            Assert.Equal(stone + 3, data.PlayerRock);
             Assert.Equal("You can't acquire resource with you bare hands!", InformationManager.Messages.Last().Information);
+            Agent.Main.TryToWieldWeaponInSlot(EquipmentIndex.Weapon2, Agent.WeaponWieldActionType.Instant, false);
+            for (int i = 0; i < 4; i++) mission.HitEntity(Agent.Main, rock);
+            Assert.Equal(stone + 15, data.PlayerRock);
+            Assert.True(rock.IsRemoved);
         }
 
         [Fact]

@@ -124,6 +124,22 @@ namespace Tests
             return mission;
         }
 
+        /// <summary>Builds the own settlement with the H key at settlement quest state 0 and enters it: its presettlement menu
+        /// opens. The gathering scene holds two trees and a rock, as its engine scene would.</summary>
+        internal static Campaign AtThePresettlementMenu()
+        {
+            Campaign campaign = NewCampaign();
+            TaleWorlds.Engine.Scene.Loaders["zaltavo_scene_gather"] = scene => { foreach (string tag in new[] { "Zaltavo_tree_000", "Zaltavo_tree_000", "Zaltavo_rock_000" }) TaleWorlds.Engine.GameEntity.CreateEmpty(scene).AddTag(tag); };
+            World.NewSettlement("castle_village_EW3_1", new Village { Bound = Town }, Clan.PlayerClan, new Vec2(130, 100));
+            SettlementQuestAtZero();
+            PressH();
+            InformationManager.AnswerInquiry(true);
+            TalkThrough("slave_sally", false);
+            EncounterManager.StartSettlementEncounter(MobileParty.MainParty, Settlement.Find("MySettlement_0"));
+            Assert.Equal("Zaltavo_presettlement_menu", campaign.GameMenuManager.CurrentMenuId);
+            return campaign;
+        }
+
         private static Settlement OwnSettlement()
         {
             Settlement own = World.NewSettlement("MySettlement_0", new Village { Bound = Town }, Clan.PlayerClan, new Vec2(160, 100));
@@ -241,6 +257,18 @@ namespace Tests
             Assert.Equal(0, QuestResourceTool.questResourceTool.QuestState);
             PressH();
             Assert.Empty(InformationManager.Inquiries);
+        }
+
+        [Fact]
+        public void PresettlementMenuLeadsToTheGatheringPlaceWhereArdronsTalkMovesTheResourceQuestOn()
+        {
+            Campaign campaign = AtThePresettlementMenu();
+            Assert.Equal(0, QuestResourceTool.questResourceTool.QuestState);
+            campaign.GameMenuManager.ChooseOption("player_settlement_resource");
+            Assert.Equal("zaltavo_scene_gather", Mission.Current.SceneName);
+            Assert.Contains(Mission.Current.Agents, a => a.Character?.StringId == "story_zaltavo_gatherer");
+            TalkThrough("story_zaltavo_gatherer");
+            Assert.Equal(1, QuestResourceTool.questResourceTool.QuestState);
         }
 
         [Fact]

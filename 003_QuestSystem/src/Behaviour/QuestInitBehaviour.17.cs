@@ -242,6 +242,7 @@ namespace QuestSystem.Behaviour
             }, false, 5, false);
 
             campaignGameStarter.AddGameMenu("Zaltavo_presettlement_menu", "{=strQuestMenu062}The sikans are still building your settlement here.", null, overlay_type: MenuOverlayType.None, menu_flags: GameMenu.MenuFlags.none, null);
+            AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_presettlement_menu", "player_settlement_resource", "{=strQuestMenu068}Go to the gathering place.");
             campaignGameStarter.AddGameMenuOption("Zaltavo_presettlement_menu", "leave", "{=strQuestMenu063}Leave.", ZaltavoSettlementLeaveCondition, ZaltavoSettlementLeaveConsequence, true, -1, false);
             campaignGameStarter.AddGameMenu("Zaltavo_settlement_menu", "{=strQuestMenu064}You arrive at your settlement.", null, overlay_type: MenuOverlayType.None, menu_flags: GameMenu.MenuFlags.none, null);
             AddZaltavoLocationOption(campaignGameStarter, "Zaltavo_settlement_menu", "player_settlement_center", "{=strQuestMenu065}Go to the settlement center.");

@@ -112,10 +112,12 @@ namespace QuestSystem.QuestMissionLogic
                 if (Mission.Current.SceneName == "zaltavo_scene_gather")
                 {
                     AddSpawnResourceNPC();
+                    AddResourceEntities();
                 }
                 else if (Mission.Current.SceneName == "selfsettlement_resource")
                 {
                     AddSpawnResourceNPCAfter();
+                    AddResourceEntities();
                 }
             }
         }
@@ -432,6 +434,23 @@ namespace QuestSystem.QuestMissionLogic
         void AddSpawnResourceNPCAfter()
         {
             Mission.Current.SpawnAgent(new AgentBuildData(CharacterObject.Find("story_zaltavo_gatherer")).InitialPosition(new Vec3(10f, 10f, 0f)).InitialDirection(new Vec2(0f, 1f)).CivilianEquipment(true));
+        }
+
+        /// <summary>How much each tree or rock of a gathering scene holds when the mission starts.</summary>
+        private const int ResourceEntityAmount = 10;
+
+        /// <summary>Every tree and rock of the gathering scene starts full; the entries of earlier missions go.</summary>
+        void AddResourceEntities()
+        {
+            Dictionary<GameEntity, int> entityNumbers = BaseOverhaul.GameData.GameResourcesData.instance.EntityNumbers;
+            entityNumbers.Clear();
+            foreach (string tag in new[] { "Zaltavo_tree_000", "Zaltavo_rock_000" })
+            {
+                foreach (GameEntity entity in Mission.Current.Scene.FindEntitiesWithTag(tag))
+                {
+                    entityNumbers[entity] = ResourceEntityAmount;
+                }
+            }
         }
     }
 }
