@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using Example;
+using QuestSystem.QuestManager;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.Core;
 using TaleWorlds.InputSystem;
@@ -29,18 +30,36 @@ namespace Tests
             }
         }
 
-        /// <summary>Ends the running game as the host does, then a new campaign on the example's world, with no message, inquiry, mission or screen left from another test.</summary>
+        /// <summary>Ends the running game as the host does, then a new campaign on the example's world, with no message, inquiry,
+        /// mission, screen or story quest (part 003's statics) left from another test.</summary>
         public static Campaign NewCampaign()
         {
             var module = Module;
-            Mission.Current?.EndMission();
-            if (Game.Current != null) module.EndGame();
             while (ScreenManager.TopScreen != null) ScreenManager.PopScreen();
+            if (Game.Current != null) module.EndGame();
+            Mission.Current?.EndMission();
             InformationManager.Messages.Clear();
             InformationManager.Inquiries.Clear();
             MBInformationManager.QuickInformations.Clear();
             Input.Reset();
+            ZaltavoQuestFirst.zaltavoQuestFirst = null; ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement = null;
+            ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves = null; ZaltavoQuestSecretLetter.zaltavoQuestSecretLetter = null;
+            QuestMeetZaltavoKnight.questMeetZaltavoKnight = null; QuestResourceTool.questResourceTool = null; QuestZaltavoLord.questZaltavoLord = null;
+            QuestWiseSage.questWiseSage = null; QuestBlueIce.questBlueIce = null; QuestBanditXiang.questBanditXiang = null;
+            QuestZaltavoHistoryKajer.questZaltavoHistoryKajer = null; QuestMysteriousWitch.questMysteriousWitch = null;
+            QuestElinVillage.questElinVillage = null; QuestBanishLand.questBanishLand = null;
             return module.StartCampaign(World.Build);
+        }
+
+        /// <summary>A new campaign whose first night (part 005's intro mission) is played out, the story's pausing inquiry after it
+        /// closed unanswered: the campaign map is the active state.</summary>
+        public static Campaign NewCampaignOnTheMap()
+        {
+            Campaign campaign = NewCampaign();
+            Mission.Current?.EndMission();
+            campaign.Tick(0f);
+            InformationManager.HideInquiry();
+            return campaign;
         }
     }
 }

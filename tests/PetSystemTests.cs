@@ -4,13 +4,13 @@ using PetSystem.Behaviour;
 using PetSystem.PetManagment;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.CampaignBehaviors;
-using TaleWorlds.CampaignSystem.GameState;
 using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.Core;
 using TaleWorlds.Engine.GauntletUI;
 using TaleWorlds.GauntletUI.Data;
 using TaleWorlds.InputSystem;
 using TaleWorlds.Library;
+using TaleWorlds.MountAndBlade;
 using TaleWorlds.ScreenSystem;
 using Xunit;
 
@@ -20,16 +20,10 @@ namespace Tests
     {
         private static Campaign NewCampaign()
         {
-            Campaign campaign = Host.NewCampaign();
+            Campaign campaign = Host.NewCampaignOnTheMap();
             PetMain.DeleteVMLayer();
             PetsData.PlayerPet = null;
-            OnMap();
             return campaign;
-        }
-
-        private static void OnMap()
-        {
-            if (!(Game.Current.GameStateManager.ActiveState is MapState)) Game.Current.GameStateManager.PushState(new MapState());
         }
 
         private static void PressU()
@@ -82,6 +76,9 @@ namespace Tests
             Click("Close");
             Assert.Null(Screen);
             Assert.Single(behaviour.NewPetsData.AllPets);
+            Mission battle = Example.World.StartFieldBattle(12f, 2);
+            PressU();
+            Assert.Null(Screen);
         }
 
         [Fact]
@@ -291,7 +288,6 @@ namespace Tests
             var save = Host.Module.SaveCampaign();
             PetsData.PlayerPet = null;
             Campaign loaded = Host.Module.LoadCampaign(save);
-            OnMap();
             PetsData back = PetsData.PlayerPet;
             Assert.Equal(("Rex", 3, 42f, 43f, 44f, 12f, true), (back.Name, back.Level, back.PetHunger, back.PetWater, back.PetMood, back.PetFidelity, back.AutoAdministration2));
             Assert.Equal("dog", back.PetItemObject.StringId);

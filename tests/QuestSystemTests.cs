@@ -9,7 +9,7 @@ using QuestSystem.QuestMissionLogic;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Actions;
 using TaleWorlds.CampaignSystem.Encounters;
-using TaleWorlds.CampaignSystem.GameState;
+using TaleWorlds.CampaignSystem.GameMenus;
 using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
@@ -28,26 +28,13 @@ namespace Tests
         /// part 005 at the start) is played out and its opening left unanswered.</summary>
         private static Campaign NewCampaign(bool keepFirstNight = false)
         {
-            Campaign campaign = Host.NewCampaign();
-            ZaltavoQuestFirst.zaltavoQuestFirst = null; ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement = null;
-            ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves = null; ZaltavoQuestSecretLetter.zaltavoQuestSecretLetter = null;
-            QuestMeetZaltavoKnight.questMeetZaltavoKnight = null; QuestResourceTool.questResourceTool = null; QuestZaltavoLord.questZaltavoLord = null;
-            QuestWiseSage.questWiseSage = null; QuestBlueIce.questBlueIce = null; QuestBanditXiang.questBanditXiang = null;
-            QuestZaltavoHistoryKajer.questZaltavoHistoryKajer = null; QuestMysteriousWitch.questMysteriousWitch = null;
-            QuestElinVillage.questElinVillage = null; QuestBanishLand.questBanishLand = null;
+            Campaign campaign = keepFirstNight ? Host.NewCampaign() : Host.NewCampaignOnTheMap();
             Town = World.NewSettlement("town_EW6", new Town(), Clan.PlayerClan, new Vec2(140, 100));
             World.NewSettlement("castle_EW1", new Town { IsCastleComponent = true }, Clan.PlayerClan, new Vec2(90, 90));
             World.NewSettlement("hideout_1", new Hideout(), null, new Vec2(60, 60));
             Town.LocationComplex = new TaleWorlds.CampaignSystem.Settlements.Locations.LocationComplex();
             Town.LocationComplex.Locations.Add(new TaleWorlds.CampaignSystem.Settlements.Locations.Location("center", "empire_town_l"));
             Town.LocationComplex.Locations.Add(new TaleWorlds.CampaignSystem.Settlements.Locations.Location("house_1", "empire_house_a"));
-            if (!keepFirstNight && Mission.Current != null)
-            {
-                Mission.Current.EndMission();
-                campaign.Tick(0f);
-                InformationManager.Inquiries.Clear();
-            }
-            if (!(Game.Current.GameStateManager.ActiveState is MapState)) Game.Current.GameStateManager.PushState(new MapState());
             return campaign;
         }
 
@@ -117,11 +104,12 @@ namespace Tests
             return shown;
         }
 
-        private static Mission StartMissionWithPlayer(string scene)
+        /// <summary>Enters the settlement from the map and goes to one of its places through its menu, as the player does.</summary>
+        private static Mission Visit(Settlement settlement, string place)
         {
-            Mission mission = Mission.StartMission(scene, Mission.MissionCombatType.NoCombat);
-            mission.SpawnAgent(new AgentBuildData(Hero.MainHero.CharacterObject).Team(mission.AddTeam(BattleSideEnum.Attacker, null, true)).Controller(Agent.ControllerType.Player));
-            return mission;
+            EncounterManager.StartSettlementEncounter(MobileParty.MainParty, settlement);
+            Campaign.Current.GameMenuManager.ChooseOption(place);
+            return Mission.Current;
         }
 
         /// <summary>Builds the own settlement with the H key at settlement quest state 0 and enters it: its presettlement menu
@@ -140,11 +128,12 @@ namespace Tests
             return campaign;
         }
 
+        /// <summary>The own settlement, built by part 004 from its template village as the H key builds it.</summary>
         private static Settlement OwnSettlement()
         {
-            Settlement own = World.NewSettlement("MySettlement_0", new Village { Bound = Town }, Clan.PlayerClan, new Vec2(160, 100));
-            MobileParty.MainParty.CurrentSettlement = own;
-            return own;
+            World.NewSettlement("castle_village_EW3_1", new Village { Bound = Town }, Clan.PlayerClan, new Vec2(130, 100));
+            SettlementSelfBuild.Behaviors.ZaltavoSettlementBehavior.CreateAmbitionSettlement(MobileParty.MainParty.Position2D, "castle_village_EW3_1");
+            return Settlement.Find("MySettlement_0");
         }
 
         [Fact]
@@ -189,6 +178,21 @@ namespace Tests
             Assert.Equal("Monnai, the Elder of the sikans.", Assert.IsType<InquiryData>(Assert.Single(InformationManager.Inquiries)).TitleText);
             InformationManager.AnswerInquiry(true);
             Assert.Single(MobileParty.All, p => p.StringId.Contains("story_SlaveLeader_"));
+        }
+
+        [Fact]
+        public void TheSlaveLeadersChallengeStartsTheMeetingWhoseTalkRunsOnToTheAmbushMenu()
+        {
+            Campaign campaign = NewCampaign();
+            ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves = new ZaltavoQuestSaveSlaves("ZaltavoSaveSlavesQuestFirst1", Char("slave_sally").HeroObject, CampaignTime.YearsFromNow(100f), 2000, Town) { QuestState = 3 };
+            MobileParty leader = BaseOverhaul.Utils.ZaltavoPartyComponent.CreateZaltavoParty("story_SlaveLeader_", Clan.All.First(c => c.StringId == "slave_clan_mnr_01"));
+            leader.Party.AddMember(Char("story_slave_leader"), 1);
+            campaign.Tick(0.1f);
+            Assert.Equal("Seiged By The Slavers", Inquiry.TitleText);
+            InformationManager.AnswerInquiry(true);
+            Assert.Equal(new[] { "AddSlaveLeaderDialog_second_1", "AddSlaveLeaderDialog_second_2" }, TalkThrough("story_slave_leader", false));
+            Assert.Equal(4, ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves.QuestState);
+            Assert.Equal("SlaveLeaderAmbush", campaign.GameMenuManager.CurrentMenuId);
         }
 
         [Fact]
@@ -275,8 +279,14 @@ namespace Tests
         public void EncountersAreRoutedToTheModMenusByPartyAndSettlement()
         {
             Campaign campaign = NewCampaign();
-            var model = campaign.Models.EncounterGameMenuModel;
-            string Menu(MobileParty other) => model.GetEncounterMenu(PartyBase.MainParty, other.Party, out _, out _);
+            string Menu(MobileParty other)
+            {
+                EncounterManager.StartPartyEncounter(PartyBase.MainParty, other.Party);
+                campaign.ConversationManager.EndConversation();
+                string menu = campaign.GameMenuManager.CurrentMenuId;
+                PlayerEncounter.Finish();
+                return menu;
+            }
             Clan slavers = Clan.All.First(c => c.StringId == "slave_clan_mnr_01");
             MobileParty Make(string prefix, Clan clan) { MobileParty p = BaseOverhaul.Utils.ZaltavoPartyComponent.CreateZaltavoParty(prefix, clan); p.Party.AddMember(Char("story_looter"), 3); return p; }
             Assert.Equal("ZaltavoBanditParty", Menu(Make("ZaltavoBanditParty_", slavers)));
@@ -286,8 +296,6 @@ namespace Tests
             Assert.Equal("TraderSlaveChaser", Menu(Make("story_villager_trader_chaser", slavers)));
             Assert.Equal("SaveElinDaughterMenu", Menu(Make("mobileparty_save_elin", slavers)));
             Assert.Equal("SpecialClanEncounterMenu", Menu(Make("wanderers_", Clan.All.First(c => c.StringId == "dark_wave_knight"))));
-            model.GetEncounterMenu(PartyBase.MainParty, Make("ZaltavoBanditParty_", slavers).Party, out bool startBattle, out bool joinBattle);
-            Assert.True(startBattle && !joinBattle);
             Assert.NotEqual("ZaltavoBanditParty", Menu(BaseOverhaul.Utils.ZaltavoPartyComponent.CreateZaltavoParty("ZaltavoBanditParty_", slavers)));
 
             EncounterManager.StartSettlementEncounter(MobileParty.MainParty, Settlement.Find("elf"));
@@ -347,7 +355,7 @@ namespace Tests
             ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement = new ZaltavoQuestPlayerSettlement("ZaltavoQuestPlayerSettlement1", Char("story_zaltavo_leader").HeroObject, CampaignTime.YearsFromNow(100f), 2000, Town) { QuestState = 14 };
             QuestBlueIce.questBlueIce = new QuestBlueIce("ZaltavoSandBoxQuestBlueIce1", null, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 15 };
             PetSystem.PetManagment.PetsData.PlayerPet = null;
-            StartMissionWithPlayer("player_settlement");
+            Visit(Settlement.Find("MySettlement_0"), "player_settlement_center");
             TalkThrough("slave_sally");
             Assert.Equal(15, ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement.QuestState);
             Assert.Equal("Spiritual Beasts", Inquiry.TitleText);
@@ -376,7 +384,6 @@ namespace Tests
             Assert.True(PartyBase.MainParty.MemberRoster.Contains(Char("zaltavo_knight_derian")));
             PlayerEncounter.Battle.SetOverrideWinner(PlayerEncounter.Battle.PlayerSide);
             Mission.Current.EndMission();
-            campaign.GameMenuManager.OpenMenu("ZaltavoKnightAmbush1");
             Assert.Equal("ZaltavoKnightAfterAmbush1", campaign.GameMenuManager.CurrentMenuId);
             Assert.False(PartyBase.MainParty.MemberRoster.Contains(Char("zaltavo_knight_derian")));
             campaign.GameMenuManager.ChooseOption("continue");
@@ -386,6 +393,43 @@ namespace Tests
             Assert.DoesNotContain(campaign.GameMenuManager.GetVisibleOptions(), o => o.IdString == "leave");
             campaign.GameMenuManager.ChooseOption("continue");
             Assert.Equal("Zaltavo_accident", Mission.Current.SceneName);
+        }
+
+        [Fact]
+        public void BeatingTheLordQuestsEscortOnTheMapOpensThePrisonersTalkWhichRunsToItsEnd()
+        {
+            Campaign campaign = NewCampaign();
+            QuestZaltavoLord.questZaltavoLord = new QuestZaltavoLord("QuestZaltavoLord1", Char("story_zaltavo_leader").HeroObject, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 2 };
+            MobileParty escort = BaseOverhaul.Utils.ZaltavoPartyComponent.CreateZaltavoParty("ZaltavoSlaveSend001", Clan.All.First(c => c.StringId == "slave_clan_mnr_01"));
+            DestroyPartyAction.Apply(PartyBase.MainParty, escort);
+            Assert.Equal("story_army_adviser_prisoner", Talk.Partner.StringId);
+            Assert.Equal("AddZaltavoWiseSage_16", TalkThrough("story_army_adviser_prisoner", false).Last());
+            Assert.False(Talk.InProgress);
+            Assert.Equal(3, QuestZaltavoLord.questZaltavoLord.QuestState);
+            Assert.Equal(0, QuestWiseSage.questWiseSage.QuestState);
+        }
+
+        [Fact]
+        public void DreamBossFightComesBackToItsMenuWhichTakesTheWinOrTheLoseBranch()
+        {
+            Campaign campaign = NewCampaign();
+            QuestMysteriousWitch.questMysteriousWitch = new QuestMysteriousWitch("QuestMysteriousWitch1", Char("story_army_adviser").HeroObject, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 3 };
+            EncounterManager.StartSettlementEncounter(MobileParty.MainParty, Settlement.Find("witch"));
+            foreach (bool win in new[] { true, false })
+            {
+                GameMenu.ActivateGameMenu("ZaltavoDreamBoss001");
+                campaign.GameMenuManager.ChooseOption("attack");
+                Assert.Equal("empire_town_g", Mission.Current.SceneName);
+                Assert.NotNull(Agent.Main);
+                if (win) PlayerEncounter.Battle.SetOverrideWinner(PlayerEncounter.Battle.PlayerSide);
+                Mission.Current.EndMission();
+                Assert.Equal(win ? "ZaltavoDreamBossWin" : "ZaltavoDreamBossLose", campaign.GameMenuManager.CurrentMenuId);
+                campaign.GameMenuManager.ChooseOption("continue");
+                Assert.Equal(4, QuestMysteriousWitch.questMysteriousWitch.QuestState);
+                Assert.Equal("witch_house", Mission.Current.SceneName);
+                Mission.Current.EndMission();
+                Assert.Equal("Zaltavo_witchsettlement_menu", campaign.GameMenuManager.CurrentMenuId);
+            }
         }
 
         [Fact]
@@ -454,7 +498,7 @@ namespace Tests
             Campaign campaign = NewCampaign();
             OwnSettlement();
             QuestBlueIce.questBlueIce = new QuestBlueIce("ZaltavoSandBoxQuestBlueIce1", null, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 5 };
-            Mission mission = StartMissionWithPlayer("player_settlement");
+            Mission mission = Visit(Settlement.Find("MySettlement_0"), "player_settlement_center");
             TalkThrough("story_questnight_boy");
             Assert.Equal(7, QuestBlueIce.questBlueIce.QuestState);
             Assert.Equal(Agent.ControllerType.AI, Agent.Main.Controller);
@@ -506,10 +550,10 @@ namespace Tests
         public void MissionLogicsJoinByPlaceAndSceneSpawnTheirPeopleAndRunTheirSteps()
         {
             Campaign campaign = NewCampaign();
-            OwnSettlement();
+            Settlement own = OwnSettlement();
             ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement = new ZaltavoQuestPlayerSettlement("ZaltavoQuestPlayerSettlement1", Char("story_zaltavo_leader").HeroObject, CampaignTime.YearsFromNow(100f), 2000, Town) { QuestState = 3 };
             QuestBlueIce.questBlueIce = new QuestBlueIce("ZaltavoSandBoxQuestBlueIce1", null, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 3 };
-            Mission mission = StartMissionWithPlayer("player_settlement");
+            Mission mission = Visit(own, "player_settlement_center");
             Assert.True(Has(mission, "SelfSettlementMission"));
             Assert.Contains(mission.Agents, a => a.Character?.StringId == "slave_sally");
             var grain = mission.Scene.FindEntitiesWithTag("perfab_custom_grain").ToList();
@@ -522,10 +566,11 @@ namespace Tests
             Assert.True(sack.IsDisabledForPlayers);
             Assert.Single(mission.Scene.FindEntitiesWithTag("perfab_custom_carving"));
             mission.EndMission();
+            campaign.GameMenuManager.ChooseOption("leave");
 
-            MobileParty.MainParty.CurrentSettlement = Settlement.Find("elf");
             QuestElinVillage.questElinVillage = new QuestElinVillage("QuestElinVillage1", Char("story_witch_apprentice").HeroObject, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 5 };
-            mission = StartMissionWithPlayer("Levente_Theloserin");
+            mission = Visit(Settlement.Find("elf"), "settlment_elf_village");
+            Assert.Equal("Levente_Theloserin", mission.SceneName);
             Assert.False(Has(mission, "SelfSettlementMission"));
             foreach (string id in new[] { "story_elin_leader_daughter", "story_elin_scout", "elin_villager_001" })
                 Assert.Contains(mission.Agents, a => a.Character?.StringId == id);
@@ -533,10 +578,10 @@ namespace Tests
             Assert.Equal(6, QuestElinVillage.questElinVillage.QuestState);
             Assert.Equal(Agent.ControllerType.Player, Agent.Main.Controller);
             mission.EndMission();
+            campaign.GameMenuManager.ChooseOption("leave");
 
-            MobileParty.MainParty.CurrentSettlement = Settlement.Find("witch");
             QuestMysteriousWitch.questMysteriousWitch = new QuestMysteriousWitch("QuestMysteriousWitch1", Char("story_army_adviser").HeroObject, CampaignTime.YearsFromNow(100f), 2000) { QuestState = 4 };
-            mission = StartMissionWithPlayer("witch_house");
+            mission = Visit(Settlement.Find("witch"), "settlment_witch_house");
             Assert.Contains(mission.Agents, a => a.Character?.StringId == "story_witch_apprentice");
             Assert.False(mission.RequestEndMission());
             Assert.Contains("Find out what happened first.", MBInformationManager.QuickInformations);
@@ -553,8 +598,12 @@ namespace Tests
         {
             Campaign campaign = NewCampaign();
             QuestMeetZaltavoKnight.questMeetZaltavoKnight = new QuestMeetZaltavoKnight("QuestMeetZaltavoKnight1", Char("story_zaltavo_leader").HeroObject, CampaignTime.YearsFromNow(100f), 2000) { QuestSettlement = Town, QuestState = 4 };
-            MobileParty.MainParty.CurrentSettlement = Town;
-            Mission mission = StartMissionWithPlayer("Zaltavo_accident");
+            EncounterManager.StartSettlementEncounter(MobileParty.MainParty, Town);
+            GameMenu.ActivateGameMenu("ZaltavoKnightKilling");
+            campaign.GameMenuManager.ChooseOption("continue");
+            Mission mission = Mission.Current;
+            Assert.Equal("Zaltavo_accident", mission.SceneName);
+            Assert.Equal(Agent.ControllerType.Player, Agent.Main.Controller);
             Assert.Contains(mission.Agents, a => a.Character?.StringId == "zaltavo_knight_derian");
             string[] clues = { "zaltavo_book_000", "zaltavo_food_000", "zaltavo_barrel_000", "zaltavo_cloth_000", "zaltavo_fabric_000", "zaltavo_pot_000", "zaltavo_deadanimal_000" };
             foreach (string clue in clues)

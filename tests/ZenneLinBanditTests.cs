@@ -69,9 +69,9 @@ namespace Tests
         private static Campaign NewBanditCampaign()
         {
             TaleWorlds.MountAndBlade.Module module = Host.Module;
-            Mission.Current?.EndMission();
-            if (Game.Current != null) module.EndGame();
             while (ScreenManager.TopScreen != null) ScreenManager.PopScreen();
+            if (Game.Current != null) module.EndGame();
+            Mission.Current?.EndMission();
             InformationManager.Messages.Clear();
             InformationManager.Inquiries.Clear();
             MBInformationManager.QuickInformations.Clear();
@@ -217,8 +217,8 @@ namespace Tests
             MobileParty other = SmallBandits("looters_other", 3, MobileParty.MainParty.Position2D);
             EncounterManager.StartPartyEncounter(MobileParty.MainParty.Party, other.Party);
             Assert.Same(Looters.BasicTroop, conversation.OneToOneConversationCharacter ?? met.LastOrDefault());
-            Assert.NotEqual("encounter", campaign.GameMenuManager.CurrentMenuId);
             conversation.EndConversation();
+            Assert.Equal("encounter", campaign.GameMenuManager.CurrentMenuId);
             PlayerEncounter.Finish();
             int talks = met.Count;
 

@@ -59,7 +59,6 @@ namespace Tests
         /// <summary>A campaign whose character creation has just ended: the first night is open and not ticked yet.</summary>
         private static Campaign CampaignAtTheFirstNight()
         {
-            if (Game.Current != null) Host.Module.EndGame();
             Host.NewCampaign();
             Mission.Current?.EndMission();
             return Host.Module.StartCampaign(World.Build);

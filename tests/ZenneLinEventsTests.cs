@@ -48,18 +48,6 @@ namespace Tests
         private static GauntletMovie Movie(GlobalLayer layer, string name) => ((GauntletLayer)layer.Layer).Movies.Single(m => m.MovieName == name);
         private static TaleWorlds.CampaignSystem.Roster.TroopRoster Roster => MobileParty.MainParty.MemberRoster;
 
-        /// <summary>A fresh campaign after the last one ended (as the host ends a game before another starts), without its intro
-        /// mission and with the story's pausing inquiry after it left unanswered.</summary>
-        private static Campaign NewCampaign()
-        {
-            if (Game.Current != null) Host.Module.EndGame();
-            Campaign campaign = Host.NewCampaign();
-            Mission.Current?.EndMission();
-            campaign.Tick(0f);
-            InformationManager.Inquiries.Clear();
-            return campaign;
-        }
-
         /// <summary>The main party with men in two stacks of several, gold and morale low enough that no other daily event holds.</summary>
         private static void Party(int men, int gold = 100, float morale = 40f)
         {
@@ -84,7 +72,7 @@ namespace Tests
         [Fact]
         public void ForestHuntPopupComesWhenDuePausesAndItsChoiceDrawsOneHuntingResultThenCloses()
         {
-            Campaign campaign = NewCampaign();
+            Campaign campaign = Host.NewCampaignOnTheMap();
             Party(20);
             ItemObject meat = MBObjectManager.Instance.GetObject<ItemObject>("meat") ?? World.Item("meat", ItemObject.ItemTypeEnum.Goods);
             meat.IsFood = true;
@@ -122,7 +110,7 @@ namespace Tests
         [Fact]
         public void RiotPopupComesForABigPartyAndMediatingWoundsMenWhenThingsGetWorseEvenWithFewTroopTypes()
         {
-            Campaign campaign = NewCampaign();
+            Campaign campaign = Host.NewCampaignOnTheMap();
             Party(60);
             ZaltavoEventManager manager = TickDaysUntilPopup(campaign, out _);
             Assert.NotNull(manager);
@@ -149,7 +137,7 @@ namespace Tests
         [Fact]
         public void EventUIPngsAreSpritesAfterModuleLoadAndTheOtherLoadersTakeANamedFileOrSizedEntries()
         {
-            NewCampaign();
+            Host.NewCampaignOnTheMap();
             string[] names = { "ui_fdsw_img_chc_001", "ui_background_1", "ui_background_3", "cavalry_1", "cavalry_2", "cavalry_3", "grass_1", "grass_2", "grass_3", "grass_4", "grass_5", "flower_1" };
             foreach (string name in names)
             {
@@ -221,7 +209,7 @@ namespace Tests
         [Fact]
         public void SceneIntroRevealsItsPoemSkipsAfterTheRevealAndOnFinishRunsTheCallbackOrTheKnightConversation()
         {
-            Campaign campaign = NewCampaign();
+            Campaign campaign = Host.NewCampaignOnTheMap();
             BannerlordConfig.Language = "English";
             var talkedTo = new List<string>();
             var owner = new object();
@@ -242,7 +230,7 @@ namespace Tests
         [Fact]
         public void MistyForestOpensItsMissionRefusesToLeaveAndALostRunSendsTheHeroBackAtOneHitPoint()
         {
-            NewCampaign();
+            Host.NewCampaignOnTheMap();
             Assert.NotNull(Static("MistyForest.Globals.GlobalDatas", "MistyForest"));
             cs.fb();
             Mission mission = Mission.Current;
@@ -265,7 +253,7 @@ namespace Tests
         [Fact]
         public void SavedEventCountdownsComeBackOnLoad()
         {
-            Campaign campaign = NewCampaign();
+            Campaign campaign = Host.NewCampaignOnTheMap();
             Party(20);
             campaign.Tick(24f * 5);
             Func<object> riot = () => ((IEnumerable)Static("NewRandomEvents.Globals.SaveGlobals", "MyRandomEventBase")).Cast<object>().Last(e => (string)Member(e, "Id") == "ArmyRiot");
@@ -285,7 +273,7 @@ namespace Tests
         [Fact]
         public void BackgroundDialogHandsTheTypedTextOnAndStoryDialogRunsItsNegativeActionBothReleasingThePause()
         {
-            NewCampaign();
+            Host.NewCampaignOnTheMap();
             ScreenBase map = ScreenManager.TopScreen;
             string typed = null;
             BackgroundMenuEvent.AddOnShowInquiry(new BackgroundMenuInquiryData("Name", "Name your banner", "ui_background_1", true, true, "Done", "Back", (Action<string>)(text => typed = text), null), false);

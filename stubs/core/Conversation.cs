@@ -39,9 +39,10 @@ namespace TaleWorlds.CampaignSystem.Conversation
         { Character = character; Party = party; NoHorse = noHorse; NoWeapon = noWeapon; SpawnedAfterFight = spawnAfterFight; IsCivilianEquipmentRequiredForLeader = isCivilianEquipmentRequiredForLeader; }
     }
 
-    /// <summary>Keeps the dialog lines; a conversation goes from token to token: NPC lines whose condition holds are said
-    /// (highest priority first) and their consequence runs; then the player chooses among the player lines whose condition
-    /// holds; the chosen line's consequence runs before the next lines' conditions are tested; "close_window" ends it.</summary>
+    /// <summary>Keeps the dialog lines; a conversation goes from token to token: the first NPC line by priority whose condition
+    /// holds is said (lower lines' conditions are not tested) and its consequence runs; then the player chooses among the player
+    /// lines whose condition holds; the chosen line's consequence runs before the next lines' conditions are tested;
+    /// "close_window" ends it. A consequence that starts a new conversation leaves that one running.</summary>
     public partial class ConversationManager
     {
         public readonly List<ConversationSentence> Sentences = new List<ConversationSentence>();
@@ -52,12 +53,14 @@ namespace TaleWorlds.CampaignSystem.Conversation
         public readonly List<string> SpokenLines = new List<string>();
         public List<ConversationSentence> CurrentPlayerOptions { get; private set; } = new List<ConversationSentence>();
         public event Action ConversationEndOneShot;
+        private int _started;
         public ConversationSentence AddSentence(ConversationSentence s) { Sentences.Add(s); return s; }
 
         public void StartConversation(CharacterObject npc, string startToken = "start")
         {
             OneToOneConversationCharacter = npc;
             IsConversationInProgress = true;
+            _started++;
             SpokenLines.Clear();
             CurrentToken = startToken;
             Proceed();
@@ -70,12 +73,12 @@ namespace TaleWorlds.CampaignSystem.Conversation
             for (int guard = 0; guard < 1000 && IsConversationInProgress; guard++)
             {
                 if (CurrentToken == "close_window") { EndConversation(); return; }
-                var npcLine = LinesFor(CurrentToken, false).FirstOrDefault(s => s.Holds());
+                ConversationSentence npcLine = null;
+                foreach (var line in LinesFor(CurrentToken, false)) if (line.Holds()) { npcLine = line; break; }
                 if (npcLine != null)
                 {
                     Say(npcLine);
-                    npcLine.OnConsequence?.Invoke();
-                    CurrentToken = npcLine.OutputToken;
+                    if (!RunConsequence(npcLine)) return;
                     continue;
                 }
                 CurrentPlayerOptions = LinesFor(CurrentToken, true).Where(s => s.Holds()).ToList();
@@ -93,9 +96,17 @@ namespace TaleWorlds.CampaignSystem.Conversation
             if (s.ClickableCondition != null && !s.ClickableCondition(out _)) return;
             Say(s);
             CurrentPlayerOptions = new List<ConversationSentence>();
+            if (RunConsequence(s)) Proceed();
+        }
+
+        /// <summary>Runs the line's consequence and goes on to its output token, unless the consequence started another conversation.</summary>
+        private bool RunConsequence(ConversationSentence s)
+        {
+            int started = _started;
             s.OnConsequence?.Invoke();
+            if (started != _started) return false;
             CurrentToken = s.OutputToken;
-            Proceed();
+            return true;
         }
 
         public void EndConversation()

@@ -3,7 +3,8 @@
 // OnBeforeMissionBehaviorInitialize / OnMissionBehaviorInitialize, then OnBehaviorInitialize, EarlyStart, AfterStart);
 // mission.Tick(dt); mission.AddTeam(side); mission.SpawnAgent(new AgentBuildData(character)...); mission.HitEntity(agent, entity);
 // mission.HitAgent(attacker, victim, damage); mission.AgentShootMissile(agent, slot, pos, vel); mission.MissileHit(missile, agent);
-// mission.RequestEndMission(); mission.EndMission(). Start and end raise CampaignEvents.OnMissionStartedEvent / OnMissionEndedEvent.
+// mission.RequestEndMission(); mission.EndMission(). Start and end raise CampaignEvents.OnMissionStartedEvent / OnMissionEndedEvent;
+// a running mission is the active game state, and one opened from a game menu goes back to the open menu (its init runs again) when it ends.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,6 +44,8 @@ namespace TaleWorlds.MountAndBlade
         private readonly List<Missile> _missiles = new List<Missile>();
         private int _nextAgentIndex, _nextMissileIndex;
         private bool _started;
+        private MissionState _state;
+        private bool _openedFromMenu;
         public Mission(string sceneName, MissionCombatType combatType = MissionCombatType.Combat) { SceneName = sceneName; CombatType = combatType; Scene = new Scene(sceneName); if (Scene.Loaders.TryGetValue(sceneName, out Action<Scene> load)) load(Scene); MissionScreen = new MissionScreen(this); }
         public string SceneName { get; }
         public Scene Scene { get; }
@@ -71,6 +74,8 @@ namespace TaleWorlds.MountAndBlade
             var m = new Mission(sceneName, combatType);
             m.Scene.TimeOfDay = timeOfDay >= 0f ? timeOfDay : (float)((CampaignSystem.Campaign.Current?.CampaignHours ?? 12.0) % 24.0);
             Current = m;
+            m._openedFromMenu = CampaignSystem.Campaign.Current?.GameMenuManager.CurrentMenu != null;
+            Game.Current?.GameStateManager.PushState(m._state = new MissionState());
             ScreenManager.PushScreen(m.MissionScreen);
             var subModules = Module.CurrentModule?.SubModules.ToList() ?? new List<MBSubModuleBase>();
             foreach (var s in subModules) s.OnBeforeMissionBehaviorInitialize(m);
@@ -124,7 +129,10 @@ namespace TaleWorlds.MountAndBlade
             foreach (var b in _behaviors.ToList()) b.OnEndMission();
             if (ScreenManager.TopScreen == MissionScreen) ScreenManager.PopScreen();
             if (Current == this) Current = null;
+            Game.Current?.GameStateManager.States.Remove(_state);
             CampaignSystem.CampaignEvents.OnMissionEndedEvent.Invoke(this);
+            var menus = CampaignSystem.Campaign.Current?.GameMenuManager;
+            if (_openedFromMenu && Game.Current != null && menus.CurrentMenu != null) menus.OpenMenu(menus.CurrentMenuId);
         }
 
         public Team AddTeam(BattleSideEnum side, Banner banner = null, bool isPlayerTeam = false)
@@ -245,6 +253,9 @@ namespace TaleWorlds.MountAndBlade
         public virtual void OnObjectUsed(Agent userAgent, UsableMissionObject usedObject) { }
         public virtual void OnObjectStoppedBeingUsed(Agent userAgent, UsableMissionObject usedObject) { }
     }
+
+    /// <summary>The game state of a running mission: pushed when it starts, removed when it ends.</summary>
+    public partial class MissionState : GameState { }
 
     public abstract partial class MissionLogic : MissionBehavior
     {

@@ -194,9 +194,11 @@ namespace TaleWorlds.MountAndBlade
             foreach (var sub in SubModules) sub.OnAfterGameInitializationFinished(Game.Current, starter);
         }
 
+        /// <summary>Ends the running game: no game runs after it (a mission ended then goes back to no menu).</summary>
         public void EndGame()
         {
             foreach (var sub in SubModules) sub.OnGameEnd(Game.Current);
+            Game.Current = null;
         }
 
         private static void RegisterHostTypes(MBObjectManager m)

@@ -207,13 +207,13 @@ namespace Helpers
 
 namespace SandBox.Missions.MissionLogics
 {
-    /// <summary>The town and village missions' agent handler: spawns the player's agent when the mission starts.</summary>
+    /// <summary>The location missions' agent handler: spawns the player's agent on the player's team before the behaviours start.</summary>
     public partial class MissionAgentHandler : MissionLogic
     {
-        public override void AfterStart()
+        public override void OnBehaviorInitialize()
         {
             if (Mission.MainAgent == null && Hero.MainHero != null)
-                Mission.SpawnAgent(new AgentBuildData(Hero.MainHero.CharacterObject).Controller(Agent.ControllerType.Player).CivilianEquipment(true));
+                Mission.SpawnAgent(new AgentBuildData(Hero.MainHero.CharacterObject).Team(Mission.PlayerTeam ?? Mission.AddTeam(BattleSideEnum.Attacker, null, true)).Controller(Agent.ControllerType.Player).CivilianEquipment(true));
         }
     }
 }

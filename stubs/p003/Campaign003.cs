@@ -66,8 +66,8 @@ namespace TaleWorlds.CampaignSystem
     /// <summary>Opens the campaign's own missions in the current settlement's scenes.</summary>
     public static partial class CampaignMission
     {
-        public static IMission OpenIndoorMission(string scene, int upgradeLevel, Location location, CharacterObject talkToChar) => Mission.StartMission(scene, Mission.MissionCombatType.NoCombat);
-        public static IMission OpenAlleyFightMission(string scene, int upgradeLevel) => Mission.StartMission(scene, Mission.MissionCombatType.Combat);
+        public static IMission OpenIndoorMission(string scene, int upgradeLevel, Location location, CharacterObject talkToChar) => Mission.StartMission(scene, Mission.MissionCombatType.NoCombat, new SandBox.Missions.MissionLogics.MissionAgentHandler(location));
+        public static IMission OpenAlleyFightMission(string scene, int upgradeLevel) => Mission.StartMission(scene, Mission.MissionCombatType.Combat, new SandBox.Missions.MissionLogics.MissionAgentHandler());
     }
 }
 

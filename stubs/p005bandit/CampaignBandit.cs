@@ -154,13 +154,25 @@ namespace TaleWorlds.CampaignSystem.Encounters
     {
         internal void DoMeeting() => DoMeetingInternal();
 
+        /// <summary>The meeting talk; when it ends with the encounter still standing and no menu opened by it, or when there is
+        /// no one to talk to, the menu that the encounter model names.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoMeetingInternal()
         {
             CharacterObject partner = _encounteredParty.LeaderHero?.CharacterObject ?? _encounteredParty.MemberRoster.GetTroopRoster().FirstOrDefault().Character;
-            if (partner != null) CampaignMapConversation.OpenConversation(new ConversationCharacterData(CharacterObject.PlayerCharacter, PartyBase.MainParty), new ConversationCharacterData(partner, _encounteredParty));
-            else GameMenu.ActivateGameMenu("encounter");
+            if (partner == null) { ActivateEncounterMenu(); return; }
+            string menuBefore = Campaign.Current.GameMenuManager.CurrentMenuId;
+            Campaign.Current.ConversationManager.ConversationEndOneShot += () =>
+            {
+                if (Current != this) return;
+                Update();
+                if (Current == this && Campaign.Current.GameMenuManager.CurrentMenuId == menuBefore) ActivateEncounterMenu();
+            };
+            CampaignMapConversation.OpenConversation(new ConversationCharacterData(CharacterObject.PlayerCharacter, PartyBase.MainParty), new ConversationCharacterData(partner, _encounteredParty));
         }
+
+        private void ActivateEncounterMenu()
+            => GameMenu.ActivateGameMenu(Campaign.Current.Models.EncounterGameMenuModel.GetEncounterMenu(_attackerParty, _attackerParty == _encounteredParty ? PartyBase.MainParty : _encounteredParty, out _, out _));
     }
 
     public static partial class EncounterManager
