@@ -30,9 +30,9 @@ namespace Tests
             }
         }
 
-        /// <summary>Ends the running game as the host does, then a new campaign on the example's world, with no message, inquiry,
+        /// <summary>Ends the running game as the host does, then a new campaign on the example's world (or the one given), with no message, inquiry,
         /// mission, screen or story quest (part 003's statics) left from another test.</summary>
-        public static Campaign NewCampaign()
+        public static Campaign NewCampaign(Action<Campaign> buildWorld = null)
         {
             var module = Module;
             while (ScreenManager.TopScreen != null) ScreenManager.PopScreen();
@@ -48,7 +48,7 @@ namespace Tests
             QuestWiseSage.questWiseSage = null; QuestBlueIce.questBlueIce = null; QuestBanditXiang.questBanditXiang = null;
             QuestZaltavoHistoryKajer.questZaltavoHistoryKajer = null; QuestMysteriousWitch.questMysteriousWitch = null;
             QuestElinVillage.questElinVillage = null; QuestBanishLand.questBanishLand = null;
-            return module.StartCampaign(World.Build);
+            return module.StartCampaign(buildWorld ?? World.Build);
         }
 
         /// <summary>A new campaign whose first night (part 005's intro mission) is played out, the story's pausing inquiry after it

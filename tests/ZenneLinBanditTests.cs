@@ -66,18 +66,7 @@ namespace Tests
             World.Item("camel", ItemObject.ItemTypeEnum.Horse);
         }
 
-        private static Campaign NewBanditCampaign()
-        {
-            TaleWorlds.MountAndBlade.Module module = Host.Module;
-            while (ScreenManager.TopScreen != null) ScreenManager.PopScreen();
-            if (Game.Current != null) module.EndGame();
-            Mission.Current?.EndMission();
-            InformationManager.Messages.Clear();
-            InformationManager.Inquiries.Clear();
-            MBInformationManager.QuickInformations.Clear();
-            Input.Reset();
-            return module.StartCampaign(BanditWorld);
-        }
+        private static Campaign NewBanditCampaign() => Host.NewCampaign(BanditWorld);
 
         private static MobileParty SmallBandits(string id, int men, Vec2 position)
         {

@@ -99,12 +99,12 @@ namespace TaleWorlds.CampaignSystem.Encounters
             Start();
             Current.Init(attackerParty, defenderParty);
         }
+        /// <summary>The side the attacker met: the main party when the encountered party attacked, else the encountered party.</summary>
+        private PartyBase DefenderParty => _attackerParty == _encounteredParty ? PartyBase.MainParty : _encounteredParty;
         public static MapEvent StartBattle()
         {
             if (Current == null) return null;
-            var attacker = Current._attackerParty ?? PartyBase.MainParty;
-            var defender = attacker == Current._encounteredParty ? PartyBase.MainParty : Current._encounteredParty;
-            return Current._mapEvent = new MapEvent(MapEvent.BattleTypes.FieldBattle, attacker, defender);
+            return Current._mapEvent = new MapEvent(MapEvent.BattleTypes.FieldBattle, Current._attackerParty ?? PartyBase.MainParty, Current.DefenderParty);
         }
         public static void Update() { if (LeaveEncounter) Finish(); }
         public static void LeaveSettlement()

@@ -172,7 +172,7 @@ namespace TaleWorlds.CampaignSystem.Encounters
         }
 
         private void ActivateEncounterMenu()
-            => GameMenu.ActivateGameMenu(Campaign.Current.Models.EncounterGameMenuModel.GetEncounterMenu(_attackerParty, _attackerParty == _encounteredParty ? PartyBase.MainParty : _encounteredParty, out _, out _));
+            => GameMenu.ActivateGameMenu(Campaign.Current.Models.EncounterGameMenuModel.GetEncounterMenu(_attackerParty, DefenderParty, out _, out _));
     }
 
     public static partial class EncounterManager
