@@ -43,6 +43,7 @@ namespace BaseOverhaul.GameData
             {
                 PartyBase.MainParty.MemberRoster.AddToCounts(item.Character, item.Number, false, item.WoundedNumber, item.Xp, true, -1);
             }
+            ZaltavoExtensionDataMethod.instance._TempPlayerTroops.Clear();
         }
 
     }
