@@ -93,10 +93,10 @@ namespace Tests
             Agent.Main.TryToWieldWeaponInSlot(EquipmentIndex.Weapon1, Agent.WeaponWieldActionType.Instant, false);
             mission.HitEntity(Agent.Main, trees[0]);
             Assert.Equal(wood + 3, data.PlayerTree);
-            for (int i = 0; i < 4; i++) mission.HitEntity(Agent.Main, trees[0]);
+            for (int i = 0; i < 3; i++) mission.HitEntity(Agent.Main, trees[0]);
             Assert.Equal(wood + 3 + 3 + 3 + 1 + 5, data.PlayerTree);
             Assert.True(trees[0].IsRemoved);
-            for (int i = 0; i < 5; i++) mission.HitEntity(Agent.Main, trees[1]);
+            for (int i = 0; i < 4; i++) mission.HitEntity(Agent.Main, trees[1]);
             Assert.Equal(wood + 30, data.PlayerTree);
             Assert.Empty(mission.Scene.FindEntitiesWithTag("Zaltavo_tree_000"));
 
@@ -108,7 +108,7 @@ namespace Tests
             Assert.Equal(stone + 3, data.PlayerRock);
             Assert.Equal("You can't acquire resource with you bare hands!", InformationManager.Messages.Last().Information);
             Agent.Main.TryToWieldWeaponInSlot(EquipmentIndex.Weapon2, Agent.WeaponWieldActionType.Instant, false);
-            for (int i = 0; i < 4; i++) mission.HitEntity(Agent.Main, rock);
+            for (int i = 0; i < 3; i++) mission.HitEntity(Agent.Main, rock);
             Assert.Equal(stone + 15, data.PlayerRock);
             Assert.True(rock.IsRemoved);
         }

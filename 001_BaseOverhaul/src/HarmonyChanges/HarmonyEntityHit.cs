@@ -52,7 +52,7 @@ namespace BaseOverhaul.HarmonyChanges
                     else
                     {
                         tipMsg = new TextObject("{=strOnEntityHitPostfix003} 1 wood").ToString();
-                        GameData.GameResourcesData.instance.PlayerTree += health;
+                        GameData.GameResourcesData.instance.PlayerTree++;
                         health -= health;
                     }
                 }
@@ -82,7 +82,7 @@ namespace BaseOverhaul.HarmonyChanges
                     else
                     {
                         tipMsg = new TextObject("{=strOnEntityHitPostfix007}1 stone").ToString();
-                        GameData.GameResourcesData.instance.PlayerRock+=health;
+                        GameData.GameResourcesData.instance.PlayerRock++;
                         health -= health;
                     }
                 }
