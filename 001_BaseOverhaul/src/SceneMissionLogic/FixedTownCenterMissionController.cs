@@ -15,6 +15,7 @@ namespace BaseOverhaul.SceneMissionLogic
     {
         public override void AfterStart()
         {
+            base.AfterStart();
             var mountArmor = Hero.MainHero.BattleEquipment.Horse;
             var mountHarness = Hero.MainHero.BattleEquipment.GetEquipmentFromSlot(EquipmentIndex.HorseHarness);
             var missionContext = Mission.Current;
