@@ -48,10 +48,10 @@ namespace BaseOverhaul.ZaltavoAPI
                 return null;
             }
             CharacterObject selectedTemplate = null;
-            // Remaining starts at 1 and every weight is at least 10, so the first subtraction
-            // already makes it negative and the first matching template is chosen. Example: with
-            // weights 30 and 100, 1 − 30 = −29 picks the first.
-            int remaining = 1;
+            // Remaining starts at a random value below the total weight, and the template whose
+            // weight takes it below zero is chosen, so each template is picked in proportion to
+            // its weight.
+            int remaining = MBRandom.RandomInt(totalWeight);
             foreach (CharacterObject candidate in source)
             {
                 int candidateWeight = candidate.GetTraitLevel(DefaultTraits.Frequency) * 10;
@@ -128,12 +128,12 @@ namespace BaseOverhaul.ZaltavoAPI
         {
             foreach (TraitObject traitObject in TraitObject.All)
             {
-                // Only traits other than Honor, Mercy, Generosity and Valor pass this test and are
+                // Only Honor, Mercy, Generosity, Valor and Calculating pass this test and are
                 // changed.
-                if ((traitObject != (DefaultTraits.Honor)
-                    && traitObject != (DefaultTraits.Mercy)
-                    && traitObject != (DefaultTraits.Generosity)
-                    && traitObject != (DefaultTraits.Valor))
+                if ((traitObject == (DefaultTraits.Honor)
+                    || traitObject == (DefaultTraits.Mercy)
+                    || traitObject == (DefaultTraits.Generosity)
+                    || traitObject == (DefaultTraits.Valor))
                     || traitObject == (DefaultTraits.Calculating))
                 {
                     int currentTraitLevel = hero.CharacterObject.GetTraitLevel(traitObject);
