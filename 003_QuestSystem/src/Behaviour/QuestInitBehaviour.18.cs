@@ -306,7 +306,8 @@ namespace QuestSystem.Behaviour
 
         private bool game_menu_encounter_leave_on_condition(MenuCallbackArgs args)
         {
-            return MenuHelper.EncounterAttackCondition(args);
+            args.optionLeaveType = GameMenuOption.LeaveType.Leave;
+            return MenuHelper.SetOptionProperties(args, true, false, null);
         }
 
         private bool game_menu_encounter_attack_on_condition(MenuCallbackArgs args)
