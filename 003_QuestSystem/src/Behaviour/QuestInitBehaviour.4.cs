@@ -72,7 +72,7 @@ namespace QuestSystem.Behaviour
             // so that && stops before the property is read when the quest object does not exist
             // yet. It does not require "MySettlement", and its voice is placed on the campaign map
             // rather than in a mission scene.
-            campaignGameStarter.AddDialogLine("AddSlaveGirlDialog_VillageResource_1", "start", "AddSlaveGirlDialog_VillageResource_2", "{=strTalkSlaveGirl1101}Master, you choose a good place for us for sure! Our elder has begun to overseeing the construction of our village, just be patient, my master.", () => ((CharacterObject.OneToOneConversationCharacter != null) && CharacterObject.OneToOneConversationCharacter.StringId == "slave_sally" && (ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement != null) && ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement.QuestState == 0), delegate
+            campaignGameStarter.AddDialogLine("AddSlaveGirlDialog_VillageResource_1", "start", "AddSlaveGirlDialog_VillageResource_2", "{=strTalkSlaveGirl1101}Master, you choose a good place for us for sure! Our elder has begun to overseeing the construction of our village, just be patient, my master.", () => ((CharacterObject.OneToOneConversationCharacter != null) && CharacterObject.OneToOneConversationCharacter.StringId == "slave_sally" && (ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement != null) && ZaltavoQuestPlayerSettlement.zaltavoQuestPlayerSettlement.QuestState == 0 && (QuestResourceTool.questResourceTool == null)), delegate
             {
                 int gbQuestSlaves1 = SoundEvent.GetEventIdFromString("zaltavo_talk_slavegirl_1101");
                 MapScene source = new MapScene();
