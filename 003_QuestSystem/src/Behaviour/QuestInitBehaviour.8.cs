@@ -107,7 +107,7 @@ namespace QuestSystem.Behaviour
             campaignGameStarter.AddDialogLine("AddZaltavoWiseSage_13", "AddZaltavoWiseSage_13", "AddZaltavoWiseSage_14",
               "{=strTalkZaltavoVillageWiseSage011}Ha, Derian, seems like you even forgot your holy codex after been exiled from you order. " +
               "Let me help you, Codex of peace, volume CMXXXVII, paragraph CCCXXXIII,'You must respect the free will of the others and never enforce anyone, or you will doom yourself. " +
-              "Your order can't save everyone, or we won't in such condition.{PLAYER.NAME}, If you want to survived in this continet, you must" +
+              "Your order can't save everyone, or we won't in such condition.{PLAYER.NAME}, If you want to survived in this continet, you must " +
               "strengthen your faith (Derian want to talk, but after some hesitation he choose to remain slient.)", null, null, 101);
 
             campaignGameStarter.AddPlayerLine("AddZaltavoWiseSage_14", "AddZaltavoWiseSage_14", "AddZaltavoWiseSage_15",
