@@ -177,7 +177,9 @@ namespace Tests
             Assert.Equal(hours, campaign.CampaignHours);
             Assert.Equal("Monnai, the Elder of the sikans.", Assert.IsType<InquiryData>(Assert.Single(InformationManager.Inquiries)).TitleText);
             InformationManager.AnswerInquiry(true);
+            campaign.Tick(0.1f);
             Assert.Single(MobileParty.All, p => p.StringId.Contains("story_SlaveLeader_"));
+            Assert.Empty(InformationManager.Inquiries);
         }
 
         [Fact]

@@ -18,6 +18,8 @@ namespace QuestSystem.Behaviour
 {
     public class QuestUpdateBehaviour : CampaignBehaviorBase
     {
+        private bool _afterSaveSlavesInquiryShown;
+
         public override void RegisterEvents()
         {
             CampaignEvents.OnPartySizeChangedEvent.AddNonSerializedListener(this, OnPartySizeChanged);
@@ -179,8 +181,9 @@ namespace QuestSystem.Behaviour
 
                 InformationManager.ShowInquiry(slaveOptionOne, true);
             }
-            else if (ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves != null && ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves.QuestState == 2)
+            else if (ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves != null && ZaltavoQuestSaveSlaves.zaltavoQuestSaveSlaves.QuestState == 2 && !_afterSaveSlavesInquiryShown)
             {
+                _afterSaveSlavesInquiryShown = true;
                 InquiryData afterSaveSlavesFirst = new(textObjectSecond.ToString(), textObjectSecond2.ToString(), true, false, textObjectSecond3.ToString(), textObjectSecond3.ToString(), AfterSaveSlavesButton, AfterSaveSlavesButton);
 
                 InformationManager.ShowInquiry(afterSaveSlavesFirst, true);
@@ -351,7 +354,7 @@ namespace QuestSystem.Behaviour
 
             if (ZaltavoQuestFirst.zaltavoQuestFirst != null && (ZaltavoQuestFirst.zaltavoQuestFirst.QuestState == 4 || ZaltavoQuestFirst.zaltavoQuestFirst.QuestState == 5) && mobileParty.StringId.Contains("ZaltavoBanditParty"))
             {
-                if (destroyerParty.MobileParty == MobileParty.MainParty)
+                if (destroyerParty?.MobileParty == MobileParty.MainParty)
                 {
                     ZaltavoQuestFirst.zaltavoQuestFirst.QuestState = 5;
                     ZaltavoQuestFirst.zaltavoQuestFirst.OnFirstZaltavoQuestUpdated();
