@@ -19,7 +19,7 @@ namespace QuestSystem.GameModels
             string text;
             bool hasMobileParties = defenderParty.MobileParty != null
                                 && attackerParty.MobileParty != null;
-            bool hasHealthyMembers = defenderParty.MobileParty != null
+            bool hasHealthyMembers = hasMobileParties
                           && defenderParty.MobileParty.Party.NumberOfHealthyMembers > 0
                           && attackerParty.MobileParty.Party.NumberOfHealthyMembers > 0;
             if (settlement != null && settlement.SettlementComponent != null && settlement.StringId.Contains("elf"))
