@@ -128,7 +128,7 @@ namespace QuestSystem.QuestManager
         public void ZaltavoCompleteQuest()
         {
             TextObject CompleMessage = new TextObject("{=strCompleteQuestCommon}You Completed the Quest");
-            this.AddLog(SaveSlavesSecretLetter2);
+            this.AddLog(CompleMessage);
             this.CompleteQuestWithSuccess();
         }
     }
