@@ -91,7 +91,7 @@ namespace QuestSystem.QuestMissionLogic
                     var NPCs = Mission.Current.AllAgents;
                     foreach (Agent agent in NPCs)
                     {
-                        if (agent.IsHuman)
+                        if (agent.IsHuman && agent != Agent.Main)
                         {
                             agent.ToggleInvulnerable();
                         }
