@@ -115,8 +115,11 @@ namespace Tests
             Assert.Empty(ran);
             Host.Module.ApplicationTick(0.05f);
             Assert.Equal(new[] { 1, 2 }, ran);
+            queue.Invoke(null, new object[] { (Action)(() => queue.Invoke(null, new object[] { (Action)(() => ran.Add(3)) })) });
             Host.Module.ApplicationTick(0.05f);
             Assert.Equal(new[] { 1, 2 }, ran);
+            Host.Module.ApplicationTick(0.05f);
+            Assert.Equal(new[] { 1, 2, 3 }, ran);
         }
 
         [Fact]

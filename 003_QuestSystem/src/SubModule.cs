@@ -126,6 +126,10 @@ namespace QuestSystem
         public override void OnMissionBehaviorInitialize(Mission mission)
         {
             //增加自己任务建立领地，如果在领地末尾的时候，增加一个提示的地方，提醒锡克勇士来访问自己
+            if (Campaign.Current == null)
+            {
+                return;
+            }
             Settlement zaltavoSettlement = Settlement.Find($"MySettlement_0");
             if (Hero.MainHero.CurrentSettlement != null)
             {
