@@ -316,7 +316,7 @@ namespace SettlementSelfBuild.Utils
                 int num = 25;
                 TextObject bodyguardPartyName = new TextObject("2");
                 obj[num] = new CreateBodyguardMissionBehavior(bodyguardPartyName, new TextObject("3"));
-                return obj;
+                return obj.Where(b => b != null).ToArray();
             }, true, true);
         }
     }
