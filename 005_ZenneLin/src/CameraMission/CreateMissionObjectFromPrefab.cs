@@ -168,7 +168,7 @@ namespace ZenneLin.CameraMission
                     MatrixFrame localFrame = agent.AgentVisuals.GetSkeleton().GetBoneEntitialFrameWithIndex(agent.BoneMappingArray[(HumanBone)21]);
                     Vec3 vec = agent.AgentVisuals.GetGlobalFrame().TransformToParent(localFrame.origin);
                     agent.CreateBloodBurstAtLimb((sbyte)21, ref vec, 0.1f + MBRandom.RandomFloat * 0.1f);
-                    localFrame = mission.MainAgent.AgentVisuals.GetSkeleton().GetBoneEntitialFrameWithIndex(agent.BoneMappingArray[(HumanBone)10]);
+                    localFrame = agent.AgentVisuals.GetSkeleton().GetBoneEntitialFrameWithIndex(agent.BoneMappingArray[(HumanBone)10]);
                     vec = agent.AgentVisuals.GetGlobalFrame().TransformToParent(localFrame.origin);
                     agent.CreateBloodBurstAtLimb((sbyte)10, ref vec, 0.2f + MBRandom.RandomFloat * 0.2f);
                     // The blow deals 9 damage to the chest, none of it absorbed by armor, and is
