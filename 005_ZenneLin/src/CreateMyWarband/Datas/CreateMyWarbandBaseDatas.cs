@@ -140,6 +140,7 @@ namespace ZenneLin.CreateMyWarband.Datas
             this.CharacterObjectValue = characterObjectValue;
             this.Level = Level;
             SetSkillPoints(this.Level);
+            SetGold(this.Level);
             UpData();
         }
         public CreateMyWarbandBaseDatas(string id, int Level)
