@@ -52,7 +52,7 @@ namespace ZenneLin.CreateMyWarband.Datas
             AllEquipments.Clear();
             AllEquipments = new List<Equipment>() { equipment };
             Utils.Invoke.SetFieldNotPublicPro(Roster, "_equipments", AllEquipments);
-            this.CharacterSkills = (MBCharacterSkills)Utils.Invoke.GetFieldNotPublicPro(_origincharacterObject, "CharacterSkills");
+            this.CharacterSkills = (MBCharacterSkills)Utils.Invoke.GetFieldNotPublicPro(characterObject, "CharacterSkills");
             this.skills = (CharacterSkills)Utils.Invoke.GetNotPublicPro(this.CharacterSkills, "Skills");
             Utils.Invoke.SetNotPublicPro(this.CharacterSkills, "StringId", characterObject.StringId);
             Utils.Invoke.SetNotPublicPro(this.skills, "StringId", characterObject.StringId);
