@@ -19,7 +19,7 @@ namespace ZenneLin.CreateMyWarband.Uitls
         {
             public static bool Prefix(CharacterObject __instance, ref MBObjectManager objectManager, ref XmlNode node)
             {
-                CharacterObjectNode.Add(__instance, node);
+                CharacterObjectNode[__instance] = node;
                 return true;
             }
         }
@@ -178,7 +178,7 @@ namespace ZenneLin.CreateMyWarband.Uitls
             Equipment equipment = new Equipment();
             if (this.AllEquipments.Count != 0)
             {
-                list = this.AllEquipments;
+                list = new List<Equipment>(this.AllEquipments);
                 equipment = list[0];
                 list.Clear();
             }
