@@ -341,6 +341,7 @@ namespace ZenneLin.CreateMyWarband.ViewModels
             Character.FillFrom(createMyWarbandBaseDatas.CharacterObjectValue);
             EquipmentText = "装备";
             SkillText = "技能";
+            CharacterObjectEnable.Clear();
             CharacterObjectEnable.Add(createMyWarbandBaseDatas.CharacterObjectValue);
             CharacterObjectEnable.Add(createMyWarbandBaseDatas.CharacterObjectValue);
             CharacterObjectEnable.Add(createMyWarbandBaseDatas.CharacterObjectValue);
@@ -550,9 +551,9 @@ namespace ZenneLin.CreateMyWarband.ViewModels
                 InformationManager.ShowTextInquiry(new TextInquiryData("请输入您需要招兵的数量", "剩余可招兵数量：" + (MobileParty.MainParty.LimitedPartySize - MobileParty.MainParty.MemberRoster.TotalManCount).ToString() + " 每个兵所花钱数：" + Gold, true, true, "确定", "取消", new Action<string>(delegate (string s)
                 {
                     int i = 0;
-                    if (int.TryParse(s, out i))
+                    if (int.TryParse(s, out i) && i >= 0)
                     {
-                        if (Hero.MainHero.Gold > int.Parse(Gold) * i)
+                        if (Hero.MainHero.Gold >= int.Parse(Gold) * i)
                         {
                             if (MobileParty.MainParty.LimitedPartySize - MobileParty.MainParty.MemberRoster.TotalManCount >= i)
                             {
@@ -820,7 +821,7 @@ namespace ZenneLin.CreateMyWarband.ViewModels
                 if (value != this._weapons1)
                 {
                     this._weapons1 = value;
-                    base.OnPropertyChangedWithValue(value, "Weapons1");
+                    base.OnPropertyChangedWithValue(value, "Weapon1");
                 }
             }
         }
@@ -854,7 +855,7 @@ namespace ZenneLin.CreateMyWarband.ViewModels
                 if (value != this._weapons2)
                 {
                     this._weapons2 = value;
-                    base.OnPropertyChangedWithValue(value, "Weapons2");
+                    base.OnPropertyChangedWithValue(value, "Weapon2");
                 }
             }
         }
@@ -871,7 +872,7 @@ namespace ZenneLin.CreateMyWarband.ViewModels
                 if (value != this._weapons3)
                 {
                     this._weapons3 = value;
-                    base.OnPropertyChangedWithValue(value, "Weapons3");
+                    base.OnPropertyChangedWithValue(value, "Weapon3");
                 }
             }
         }
@@ -888,7 +889,7 @@ namespace ZenneLin.CreateMyWarband.ViewModels
                 if (value != this._weapons4)
                 {
                     this._weapons4 = value;
-                    base.OnPropertyChangedWithValue(value, "Weapons4");
+                    base.OnPropertyChangedWithValue(value, "Weapon4");
                 }
             }
         }

@@ -1060,7 +1060,7 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
                         var num = 0;
                         if (int.TryParse(s, out num) && num > 0)
                         {
-                            if (HarmonyTroopWage.SettlementArmyCalculate(Hero.MainHero.Gold) > HarmonyTroopWage.SettlementArmyCalculate(int.Parse(Gold)) * num)
+                            if (HarmonyTroopWage.SettlementArmyCalculate(Hero.MainHero.Gold) >= HarmonyTroopWage.SettlementArmyCalculate(int.Parse(Gold)) * num)
                             {
                                 if (MobileParty.MainParty.LimitedPartySize -
                                     MobileParty.MainParty.MemberRoster.TotalManCount >= num)
