@@ -87,7 +87,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         {
             // An alarmed monster is interrupted at once, but a cautious one only after it has
             // stopped moving.
-            bool flag = Agent.AIStateFlags == Agent.AIStateFlag.Alarmed;
+            bool flag = (Agent.AIStateFlags & Agent.AIStateFlag.Alarmed) == Agent.AIStateFlag.Alarmed;
             if (flag || (Agent.AIStateFlags == Agent.AIStateFlag.Cautious && !Agent.HumanAIComponent.IsMovingTo))
             {
                 if (Agent.IsUsingGameObject)
