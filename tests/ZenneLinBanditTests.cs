@@ -354,8 +354,7 @@ namespace Tests
 
             Tick(1.1f);
             Mission.Current.HitAgent(Agent.Main, monster, 3);
-            Assert.NotEmpty(blows);
-            Assert.All(blows, d => Assert.Equal(3, d));
+            Assert.Equal(3, Assert.Single(blows));
             int afterFirst = blows.Count;
             Mission.Current.HitAgent(Agent.Main, monster, 3);
             Assert.Equal(afterFirst + 1, blows.Count);

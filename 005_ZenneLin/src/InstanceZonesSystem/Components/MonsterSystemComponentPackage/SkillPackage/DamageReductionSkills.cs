@@ -1,6 +1,7 @@
 using HarmonyLib;
 using ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.MosnterPackage;
 using System;
+using System.Linq;
 using TaleWorlds.Library;
 using TaleWorlds.MountAndBlade;
 namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.SkillPackage
@@ -56,13 +57,13 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
             {
                 if (Triggers != null && Effects != null)
                 {
-                    if (Triggers(selfAgent, blow2) && missionTimer.Check(true))
+                    if (Triggers.GetInvocationList().Cast<Func<Agent, Blow, bool>>().All(t => t(selfAgent, blow2)) && missionTimer.Check(true))
                     {
                         Effects(selfAgent, blow2);
                         missionTimer2 = new MissionTimer(duration);
                         isBlowChange = false;
                     }
-                    if (!missionTimer2.Check(false))
+                    else if (!missionTimer2.Check(false))
                     {
                         Effects(selfAgent, blow2);
                         isBlowChange = false;
