@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TaleWorlds.MountAndBlade;
 
 namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.SkillPackage
@@ -48,7 +49,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         {
             if (Triggers != null && Effects != null)
             {
-                if (Triggers(selfAgent, EnemyAgent) && missionTimer.Check(true))
+                if (Triggers.GetInvocationList().Cast<Func<Agent, Agent, bool>>().All(t => t(selfAgent, EnemyAgent)) && missionTimer.Check(true))
                 {
                     Effects(EnemyAgent);
                     missionTimer2 = new MissionTimer(duration);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TaleWorlds.MountAndBlade;
 namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.SkillPackage
 {
@@ -27,7 +28,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         {
             if (Triggers != null && Effects != null)
             {
-                if (Triggers(selfAgent, EnemyAgent))
+                if (Triggers.GetInvocationList().Cast<Func<Agent, Agent, bool>>().All(t => t(selfAgent, EnemyAgent)))
                 {
                     Effects(selfAgent);
                 }
