@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using TaleWorlds.Library;
 using TaleWorlds.MountAndBlade;
 
@@ -49,12 +50,12 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         {
             if (Triggers != null && Effects != null)
             {
-                if (Triggers(selfAgent, EnemyAgent) && missionTimer.Check(true))
+                if (Triggers.GetInvocationList().Cast<Func<Agent, Agent, bool>>().All(t => t(selfAgent, EnemyAgent)) && missionTimer.Check(true))
                 {
                     Effects(selfAgent);
                     missionTimer2 = new MissionTimer(duration);
                 }
-                if (!missionTimer2.Check(false))
+                else if (!missionTimer2.Check(false))
                 {
                     Effects(selfAgent);
                 }
