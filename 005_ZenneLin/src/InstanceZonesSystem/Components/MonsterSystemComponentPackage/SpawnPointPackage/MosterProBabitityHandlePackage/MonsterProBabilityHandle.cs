@@ -70,7 +70,10 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
             }
             if (totalSum != 1)
             {
-                keyValuePairs.ADD(default, 1 - totalSum);
+                foreach (var key in keyValuePairs.Keys.ToList())
+                {
+                    keyValuePairs[key] /= totalSum;
+                }
             }
             var meanSum = 0.0;
             foreach (var item in keyValuePairs)
