@@ -95,6 +95,7 @@ namespace ZenneLin.InstanceZonesSystem.Realization
         public override IFInstanceZones Success()
         {
             base.Success(); victoryTimes++;
+            Agent.Main.OnAgentHealthChanged -= MainAgentDie;
 
             //强制设置当期角色生命值.
             Hero.MainHero.HitPoints = (int)Agent.Main.Health;
@@ -133,6 +134,8 @@ namespace ZenneLin.InstanceZonesSystem.Realization
         public override IFInstanceZones Over()
         {
             base.Over();
+            if (Agent.Main != null)
+                Agent.Main.OnAgentHealthChanged -= MainAgentDie;
             
             TextObject textObject1 = new TextObject("{=strMistyForest011}Serious injured and retreat");
             TextObject textObject2 = new TextObject("{=strMistyForest012}You find out the surrounding Devour Demons become more and more, it's too dangerous, time to retreat.");
