@@ -106,7 +106,7 @@ namespace ZenneLin.NewBanditSystem.CreateNewBanditModule.Function
 
         private Hero HeroGoldDefault(Hero _hero)
         {
-            _hero.Gold = new Random().Next(1000, 10000);
+            _hero.Gold = MBRandom.RandomInt(1000, 10000);
             return _hero;
         }
 
