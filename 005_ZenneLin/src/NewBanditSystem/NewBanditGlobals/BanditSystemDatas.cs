@@ -49,6 +49,8 @@ namespace ZenneLin.NewBanditSystem.NewBanditGlobals
         [SaveableField(11)]
         internal static double _lastCalculated;
 
+        private static Dictionary<Clan, MobileParty> _numberOfRobbers;
+
         [SaveableProperty(30)]
         public static Dictionary<Clan, MobileParty> NumberOfRobbers
         {
@@ -66,7 +68,7 @@ namespace ZenneLin.NewBanditSystem.NewBanditGlobals
             }
             set
             {
-                NumberOfRobbers = value;
+                _numberOfRobbers = value;
             }
         }
 
