@@ -109,7 +109,7 @@ namespace ZenneLin.NewCreateMyWarband.MyWarbandUnit
 
             if ( AllEquipments.Count!=0)
             {
-                equipments= AllEquipments;
+                equipments= new List<Equipment>(AllEquipments);
                 equipment = equipments[0];
                 equipments.Clear(); 
             }
