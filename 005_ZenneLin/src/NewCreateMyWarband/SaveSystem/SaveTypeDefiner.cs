@@ -21,7 +21,7 @@ namespace ZenneLin.NewCreateMyWarband.SaveSystem
             AddClassDefinition(typeof(MBCharacterSkills),3);
             AddClassDefinition(typeof(MBBodyProperty), 4);
             AddClassDefinition(typeof(MBEquipmentRoster),5);
-            AddClassDefinition(typeof(ItemObject.ItemTypeEnum),6);
+            AddEnumDefinition(typeof(ItemObject.ItemTypeEnum),6);
             AddClassDefinition(typeof(SaveCharacterObject), 9);
         }
 
