@@ -33,7 +33,7 @@ namespace ZenneLin.NewCreateMyWarband.Screens
             _gauntletLayer.InputRestrictions.SetInputRestrictions(true, (InputUsageMask)7);
             _gauntletLayer.IsFocusLayer = true;
             Game.Current.GameStateManager.RegisterActiveStateDisableRequest(this);
-            ScreenManager.TopScreen.AddLayer(_gauntletLayer);
+            AddLayer(_gauntletLayer);
             ScreenManager.TrySetFocus(_gauntletLayer);
         }
         //存档的时候的读取，下面的函数可以先继承GlobalsDatas.SaveCharacterObjects信息，方便多次打开ui更改人物配置
@@ -91,7 +91,9 @@ namespace ZenneLin.NewCreateMyWarband.Screens
                 LoadingWindow.DisableGlobalLoadingWindow();
             }
             Game.Current.GameStateManager.UnregisterActiveStateDisableRequest(this);
+            _gauntletLayer.ReleaseMovie(_movie);
             RemoveLayer(_gauntletLayer);
+            _movie = null;
             _dataSource = null;
             _gauntletLayer = null;
         }
