@@ -39,11 +39,11 @@ namespace ZenneLin.NewCreateMyWarband.SkillPointChangeMethods.AddSomeRestriction
             }
             if (!CounterEffect)
             {
-                if (ComprehensiveLevel < RestrictedNode && MyWarbandUnitBase != null)
+                if (ComprehensiveLevel < RestrictedNode && ComprehensiveLevel + Changelevel <= RestrictedNode && MyWarbandUnitBase != null)
                 {
                     MyWarbandUnitBase.SkillPoints = RestrictedNode - ComprehensiveLevel - Changelevel;
                 }
-                if (!(ComprehensiveLevel < RestrictedNode))
+                if (!(ComprehensiveLevel < RestrictedNode && ComprehensiveLevel + Changelevel <= RestrictedNode))
                 {
                     ComprehensiveLevel = 0;
                     return false;
