@@ -400,14 +400,18 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                     ItemObject item2 = args.Select(element => element.Identifier as ItemObject).First();
                     if (item2 != null)
                     {
-                        if (list[0][equipmentType].Item != null)
+                        num1 = 0;
+                        foreach (int updateSlot in updateSlots)
                         {
-                            num1 = (list[0][equipmentType].Item.Value - item2.Value) / 100;
-                            num2 = list[0][equipmentType].Item.Name.ToString();
+                            var oldItem = list[updateSlot][equipmentType].Item;
+                            num1 += ((oldItem != null ? oldItem.Value : 0) - item2.Value) / 100;
+                        }
+                        if (list[updateSlots[0]][equipmentType].Item != null)
+                        {
+                            num2 = list[updateSlots[0]][equipmentType].Item.Name.ToString();
                         }
                         else
                         {
-                            num1 = (0 - item2.Value) / 100;
                             num2 = strCustomTroopSystemVM058.ToString();
                         }
                         SubModule.ExecuteActionOnNextTick(new System.Action(delegate ()
@@ -648,42 +652,42 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
         {
             var message = "";
             message += item.Name.ToString() + "\n";
-            message += "{=4Dd2xgPm}Weight:" + item.Weight.ToString() + "\n";
+            message += new TextObject("{=4Dd2xgPm}Weight:").ToString() + item.Weight.ToString() + "\n";
             if (item.HasArmorComponent)
             {
                 if (Campaign.Current != null)
                 {
-                    message += "{=US7UmBbt}Armor Tier : " + ((int)item.Tier + 1).ToString() + "\n";
+                    message += new TextObject("{=US7UmBbt}Armor Tier : ").ToString() + ((int)item.Tier + 1).ToString() + "\n";
                 }
                 if (item.ArmorComponent.HeadArmor != 0)
                 {
-                    message += "{=O3dhjtOS}Head Armor : " + item.ArmorComponent.HeadArmor.ToString() + "\n";
+                    message += new TextObject("{=O3dhjtOS}Head Armor : ").ToString() + item.ArmorComponent.HeadArmor.ToString() + "\n";
                 }
                 if (item.ArmorComponent.BodyArmor != 0)
                 {
                     if (item.Type == ItemObject.ItemTypeEnum.HorseHarness)
                     {
-                        message += "{=kftE5nvv}Horse Armor : " + item.ArmorComponent.BodyArmor.ToString() + "\n";
+                        message += new TextObject("{=kftE5nvv}Horse Armor : ").ToString() + item.ArmorComponent.BodyArmor.ToString() + "\n";
                     }
                     else
                     {
-                        message += "{=HkfY3Ds5}Body Armor : " + item.ArmorComponent.BodyArmor.ToString() + "\n";
+                        message += new TextObject("{=HkfY3Ds5}Body Armor : ").ToString() + item.ArmorComponent.BodyArmor.ToString() + "\n";
                     }
                 }
                 if (item.ArmorComponent.ArmArmor != 0)
                 {
-                    message += "{=kx7q8ybD}Arm Armor : " + item.ArmorComponent.ArmArmor.ToString() + "\n";
+                    message += new TextObject("{=kx7q8ybD}Arm Armor : ").ToString() + item.ArmorComponent.ArmArmor.ToString() + "\n";
                 }
                 if (item.ArmorComponent.LegArmor != 0)
                 {
-                    message += "{=eIws123Z}Leg Armor: " + item.ArmorComponent.LegArmor.ToString() + "\n";
+                    message += new TextObject("{=eIws123Z}Leg Armor: ").ToString() + item.ArmorComponent.LegArmor.ToString() + "\n";
                 }
             }
             else if (item.WeaponComponent != null && item.Weapons.Count > 0)
             {
                 var item_cwe = item.Weapons[0];
-                message += "{=zMMqgxb1}Type : " + GameTexts.FindText("str_inventory_weapon", ((int)item.PrimaryWeapon.WeaponClass).ToString())?.ToString() + "\n";
-                message += "{=hn9TPqhK}Weapon Tier : " + ((int)item.Tier + 1).ToString() + "\n";
+                message += new TextObject("{=zMMqgxb1}Type : ").ToString() + GameTexts.FindText("str_inventory_weapon", ((int)item.PrimaryWeapon.WeaponClass).ToString())?.ToString() + "\n";
+                message += new TextObject("{=hn9TPqhK}Weapon Tier : ").ToString() + ((int)item.Tier + 1).ToString() + "\n";
                 switch (WeaponComponentData.GetItemTypeFromWeaponClass(item.PrimaryWeapon.WeaponClass))
                 {
                     case ItemObject.ItemTypeEnum.OneHandedWeapon:
@@ -691,53 +695,53 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                     case ItemObject.ItemTypeEnum.Polearm:
                         if (item_cwe.SwingDamageType!=DamageTypes.Invalid)
                         {
-                            message += "{=sVZaIPoQ}Swing Speed : " + item.WeaponComponent.Weapons[0].SwingSpeed.ToString() + "\n";
-                            message += "{=QeToaiLt}Swing Damage : " + item.WeaponComponent.Weapons[0].SwingDamage.ToString() + "\n";
+                            message += new TextObject("{=sVZaIPoQ}Swing Speed : ").ToString() + item.WeaponComponent.Weapons[0].SwingSpeed.ToString() + "\n";
+                            message += new TextObject("{=QeToaiLt}Swing Damage : ").ToString() + item.WeaponComponent.Weapons[0].SwingDamage.ToString() + "\n";
                         }
                         if (item_cwe.ThrustDamageType != DamageTypes.Invalid)
                         {
-                            message += "{=4uMWNDoi}Thrust Speed : " + item.WeaponComponent.Weapons[0].ThrustSpeed.ToString() + "\n";
-                            message += "{=dO95yR9b}Thrust Damage : " + item.WeaponComponent.Weapons[0].ThrustDamage.ToString() + "\n";
+                            message += new TextObject("{=4uMWNDoi}Thrust Speed : ").ToString() + item.WeaponComponent.Weapons[0].ThrustSpeed.ToString() + "\n";
+                            message += new TextObject("{=dO95yR9b}Thrust Damage : ").ToString() + item.WeaponComponent.Weapons[0].ThrustDamage.ToString() + "\n";
                         }
                         break;
                     case ItemObject.ItemTypeEnum.Thrown:
-                        message += "{=ZcybPatO}Weapon Length : " + item.WeaponComponent.Weapons[0].WeaponLength.ToString() + "\n";
-                        message += "{=s31DnnAf}Damage : " + item.WeaponComponent.Weapons[0].MissileDamage.ToString() + "\n";
-                        message += "{=bAqDnkaT}Missile Speed : " + item.WeaponComponent.Weapons[0].MissileSpeed.ToString() + "\n";
-                        message += "{=TAnabTdy}Accuracy : " + item.WeaponComponent.Weapons[0].Accuracy.ToString() + "\n";
-                        message += "{=twtbH1zv}Stack Amount : " + item.WeaponComponent.Weapons[0].GetModifiedStackCount(null).ToString() + "\n";
+                        message += new TextObject("{=ZcybPatO}Weapon Length : ").ToString() + item.WeaponComponent.Weapons[0].WeaponLength.ToString() + "\n";
+                        message += new TextObject("{=s31DnnAf}Damage : ").ToString() + item.WeaponComponent.Weapons[0].MissileDamage.ToString() + "\n";
+                        message += new TextObject("{=bAqDnkaT}Missile Speed : ").ToString() + item.WeaponComponent.Weapons[0].MissileSpeed.ToString() + "\n";
+                        message += new TextObject("{=TAnabTdy}Accuracy : ").ToString() + item.WeaponComponent.Weapons[0].Accuracy.ToString() + "\n";
+                        message += new TextObject("{=twtbH1zv}Stack Amount : ").ToString() + item.WeaponComponent.Weapons[0].GetModifiedStackCount(null).ToString() + "\n";
                         break;
                     case ItemObject.ItemTypeEnum.Shield:
-                        message += "{=6GSXsdeX}Speed : " + item.WeaponComponent.Weapons[0].SwingSpeed.ToString() + "\n";
-                        message += "{=oBbiVeKE}Hit Points: " + item.WeaponComponent.Weapons[0].GetModifiedMaximumHitPoints(null).ToString() + "\n";
+                        message += new TextObject("{=6GSXsdeX}Speed : ").ToString() + item.WeaponComponent.Weapons[0].SwingSpeed.ToString() + "\n";
+                        message += new TextObject("{=oBbiVeKE}Hit Points: ").ToString() + item.WeaponComponent.Weapons[0].GetModifiedMaximumHitPoints(null).ToString() + "\n";
                         break;
                     case ItemObject.ItemTypeEnum.Bow:
                     case ItemObject.ItemTypeEnum.Crossbow:
-                        message += "{=6GSXsdeX}Speed : " + item.WeaponComponent.Weapons[0].SwingSpeed.ToString() + "\n";
-                        message += "{=s31DnnAf}Damage : " + item.WeaponComponent.Weapons[0].ThrustDamage.ToString() + "\n";
-                        message += "{=TAnabTdy}Accuracy : " + item.WeaponComponent.Weapons[0].Accuracy.ToString() + "\n";
-                        message += "{=bAqDnkaT}Missile Speed : " + item.WeaponComponent.Weapons[0].MissileSpeed.ToString() + "\n";
+                        message += new TextObject("{=6GSXsdeX}Speed : ").ToString() + item.WeaponComponent.Weapons[0].SwingSpeed.ToString() + "\n";
+                        message += new TextObject("{=s31DnnAf}Damage : ").ToString() + item.WeaponComponent.Weapons[0].ThrustDamage.ToString() + "\n";
+                        message += new TextObject("{=TAnabTdy}Accuracy : ").ToString() + item.WeaponComponent.Weapons[0].Accuracy.ToString() + "\n";
+                        message += new TextObject("{=bAqDnkaT}Missile Speed : ").ToString() + item.WeaponComponent.Weapons[0].MissileSpeed.ToString() + "\n";
                         break;
                     default:
                         break;
                 }
                 if (item_cwe.IsAmmo)
                 {
-                    message += "{=TAnabTdy}Accuracy : " + item.WeaponComponent.Weapons[0].Accuracy.ToString() + "\n";
-                    message += "{=s31DnnAf}Damage : " + item.WeaponComponent.Weapons[0].ThrustDamage.ToString() + "\n";
-                    message += "{=twtbH1zv}Stack Amount : " + item.WeaponComponent.Weapons[0].GetModifiedStackCount(null).ToString() + "\n";
+                    message += new TextObject("{=TAnabTdy}Accuracy : ").ToString() + item.WeaponComponent.Weapons[0].Accuracy.ToString() + "\n";
+                    message += new TextObject("{=s31DnnAf}Damage : ").ToString() + item.WeaponComponent.Weapons[0].ThrustDamage.ToString() + "\n";
+                    message += new TextObject("{=twtbH1zv}Stack Amount : ").ToString() + item.WeaponComponent.Weapons[0].GetModifiedStackCount(null).ToString() + "\n";
                 }
             }
             else if (item.HasHorseComponent)
             {
                 if (item.HorseComponent.IsMount)
                 {
-                    message += "{=8BlMRMiR}Horse Tier : " + ((int)item.Tier + 1).ToString() + "\n";
-                    message += "{=Mfbc4rQR}Charge Damage : " + item.HorseComponent.ChargeDamage.ToString() + "\n";
-                    message += "{=6GSXsdeX}Speed : " + item.HorseComponent.Speed.ToString() + "\n";
-                    message += "{=rg7OuWS2}Maneuver : " + item.HorseComponent.Maneuver.ToString() + "\n";
-                    message += "{=oBbiVeKE}Hit Points: " + item.HorseComponent.HitPoints.ToString() + "\n";
-                    message += "{=ZUgoQ1Ws}Horse Type : " + ((object)((MBObjectBase)item.ItemCategory).GetName()).ToString() + "\n";
+                    message += new TextObject("{=8BlMRMiR}Horse Tier : ").ToString() + ((int)item.Tier + 1).ToString() + "\n";
+                    message += new TextObject("{=Mfbc4rQR}Charge Damage : ").ToString() + item.HorseComponent.ChargeDamage.ToString() + "\n";
+                    message += new TextObject("{=6GSXsdeX}Speed : ").ToString() + item.HorseComponent.Speed.ToString() + "\n";
+                    message += new TextObject("{=rg7OuWS2}Maneuver : ").ToString() + item.HorseComponent.Maneuver.ToString() + "\n";
+                    message += new TextObject("{=oBbiVeKE}Hit Points: ").ToString() + item.HorseComponent.HitPoints.ToString() + "\n";
+                    message += new TextObject("{=ZUgoQ1Ws}Horse Type : ").ToString() + ((object)((MBObjectBase)item.ItemCategory).GetName()).ToString() + "\n";
 
                 }
             }
