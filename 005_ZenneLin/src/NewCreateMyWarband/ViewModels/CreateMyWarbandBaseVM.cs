@@ -246,7 +246,7 @@ namespace ZenneLin.NewCreateMyWarband.ViewModels
             get => _Widthpercentage;
             set
             {
-                if (value != Percentage2)
+                if (value != _Widthpercentage)
                 {
                     _Widthpercentage = value;
                     OnPropertyChangedWithValue(value, "WidthPercentage");
