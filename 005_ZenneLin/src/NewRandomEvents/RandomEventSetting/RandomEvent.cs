@@ -86,6 +86,8 @@ namespace ZenneLin.NewRandomEvents.RandomEventSetting
     {
         private static Random ran2 = new Random(GetRandomSeed());
 
+        private static RandomEventBase emptyEvent;
+
         public override string Id { get; set; } = "";
 
         /// <summary>
@@ -183,7 +185,7 @@ namespace ZenneLin.NewRandomEvents.RandomEventSetting
                 //这里判断子事件状态是否可参与随机-----子事件除过不随机之外，其他的都是参与随机的
                 //判断间隔时间
                 if (!(RandomEvent[i].IsNoRandom || RandomEvent[i].ConditionalJudgment != null)
-                    || RandomEvent[i].ConditionalJudgment.Invoke()
+                    || (RandomEvent[i].ConditionalJudgment != null && RandomEvent[i].ConditionalJudgment.Invoke())
                     && RandomEvent[i].IntervalTime == RandomEvent[i].IntervalTimeCount)
                 {
                     keyValuePairs2.Add(RandomEvent[i], RandomEvent[i].Weight);
@@ -235,7 +237,7 @@ namespace ZenneLin.NewRandomEvents.RandomEventSetting
 
             if (this.IntervalTime == this.IntervalTimeCount)
             {
-                bool condition = !(!IsPermittedOperation || ConditionalJudgment != null) || ConditionalJudgment()
+                bool condition = !(!IsPermittedOperation || ConditionalJudgment != null) || (ConditionalJudgment == null || ConditionalJudgment())
                         && (Count < Count2 || IsPermanent);
                 //这里判断满足条件事件是否存在，存在则调用，不存在则跳过
                 if (ConditionalJudgment != null && !ConditionalJudgment())
@@ -297,7 +299,7 @@ namespace ZenneLin.NewRandomEvents.RandomEventSetting
             //添加为空事件
             if (count != 1)
             {
-                keyValuePairs3.ADD(new MyRandomEvent("zenvelix", true, 1, true, 1, null, null), 1 - count);
+                keyValuePairs3.ADD(emptyEvent ?? (emptyEvent = new MyRandomEvent("zenvelix", true, 1, true, 1, null, null)), 1 - count);
             }
 
             //平均值归一化处理
