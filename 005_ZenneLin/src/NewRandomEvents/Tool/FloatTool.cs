@@ -6,8 +6,8 @@ namespace ZenneLin.NewRandomEvents.Tool
     {
         public static bool Comparison(this double one, double two, double Accuracy = 0.01f)
         {
-            double a = one - two;
-            if (a <= Accuracy && a > 0)
+            double a = Math.Abs(one - two);
+            if (a <= Accuracy && a >= 0)
             {
                 return true;
             }
