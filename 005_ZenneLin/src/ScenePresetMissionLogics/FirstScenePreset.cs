@@ -477,7 +477,7 @@ namespace ZenneLin.ScenePresetMissionLogics
                             foreach (var item in agents2)
                             {
 
-                                Spawn("story_slave_bandit_rider", item.Position, item.Position.AsVec2,false).Health =
+                                Spawn("story_slave_bandit_rider", item.Position, item.LookDirection.AsVec2,false).Health =
                                     200;
                                 item.FadeOut(true, true);
                             }
@@ -485,7 +485,7 @@ namespace ZenneLin.ScenePresetMissionLogics
 
                             foreach (var item in agents3)
                             {
-                                Spawn("story_first_night_caravan_guard", item.Position, item.Position.AsVec2).Health =
+                                Spawn("story_first_night_caravan_guard", item.Position, item.LookDirection.AsVec2).Health =
                                     200;
                                 item.FadeOut(true, true);
                             }
