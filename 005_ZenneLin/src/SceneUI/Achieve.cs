@@ -29,9 +29,9 @@ namespace ZenneLin.SceneUI
                 {
                     foreach (var item in textObject.Text)
                     {
+                        int waitTime = ++i;
                         var thread = new Thread(() =>
                         {
-                            int waitTime = i++ + 1;
                             Thread.Sleep(waitTime * 420);
                             item.SetIsDisplay(true);
                         });
