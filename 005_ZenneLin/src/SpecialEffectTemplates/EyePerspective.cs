@@ -44,6 +44,7 @@ namespace ZenneLin.SpecialEffectTemplates
                 {
                     trigger = false;
                     trigger2 = false;
+                    return;
                 }
                 HorizontalMove.Move(ref mainAgentPosition, -0.3f, CameraMoveEnum.ELEVATE);
                 controlCamera.Frame = mainAgentPosition;
