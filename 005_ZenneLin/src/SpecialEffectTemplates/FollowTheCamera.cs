@@ -64,9 +64,10 @@ namespace ZenneLin.SpecialEffectTemplates
             base.OnMissionScreenTick(dt);
             if (this.trigger)
             {
-                if (time - missionTimer.GetStartTime().ElapsedSeconds<=0.1f&& time - missionTimer.GetStartTime().ElapsedSeconds >= 0)
+                if (time - missionTimer.GetStartTime().ElapsedSeconds<=0.1f)
                 {
                     this.trigger = false;
+                    this.time = 0f;
                 }
                 else
                 {
