@@ -112,15 +112,16 @@ namespace ZenneLin
 
         protected override void OnApplicationTick(float dt)
         {
-            // Queued actions run in the order they were added, then the list is cleared so each
-            // one runs once.
+            // Queued actions run in the order they were added; the list is cleared before they
+            // run so each one runs once.
             if (ActionsToExecuteNextTick.Count > 0)
             {
-                foreach (Action action in ActionsToExecuteNextTick)
+                List<Action> actions = new List<Action>(ActionsToExecuteNextTick);
+                ActionsToExecuteNextTick.Clear();
+                foreach (Action action in actions)
                 {
                     action();
                 }
-                ActionsToExecuteNextTick.Clear();
             }
         }
 
