@@ -76,6 +76,7 @@ namespace ZenneLin.UISystem.Screen
         protected override void OnFinalize()
         {
             base.OnFinalize();
+            Game.Current.GameStateManager.UnregisterActiveStateDisableRequest(this);
             RemoveLayer(_gauntletLayer);
             _dataSource = null;
             _gauntletLayer = null;
