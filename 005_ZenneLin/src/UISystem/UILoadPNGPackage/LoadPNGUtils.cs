@@ -81,6 +81,7 @@ namespace ZenneLin.UISystem.UILoadPNGPackage
 			SheetX = 0;
 			SheetY = 0;
 			SheetID = 0;
+			SpriteSheetCount = 0;
 		}
 
 		public void LoadPNG(string folder, string name)
@@ -195,7 +196,7 @@ namespace ZenneLin.UISystem.UILoadPNGPackage
 
 			if (di.Exists)
 			{
-				foreach (var file in di.GetFiles("*.png"))
+				foreach (var file in di.GetFiles("*.png").OrderBy(f => f.Name, StringComparer.OrdinalIgnoreCase))
 				{
 					if (values != null && count < values.Length)
 					{
