@@ -41,6 +41,7 @@ namespace ZenneLin.Utils {
 
                 if (f == null) {
                     flag = false;
+                    return null;
                 }
 
                 return f.GetValue(instance);
