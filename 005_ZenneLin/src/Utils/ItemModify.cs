@@ -134,9 +134,9 @@ namespace ZenneLin.Utils {
             int b = 1;
             foreach (PropertyInfo obj in Invoke.GetPublicAll(this))
             {
-                if (obj.GetValue(this) != null && int.TryParse(obj.GetValue(this).ToString(), out b))
+                if (obj.GetValue(this) != null)
                 {
-                    if (b != 0)
+                    if (!int.TryParse(obj.GetValue(this).ToString(), out b) || b != 0)
                     {
                         yield return obj;
                     }
@@ -160,9 +160,9 @@ namespace ZenneLin.Utils {
             int b = 1;
             foreach (PropertyInfo obj in Invoke.GetPublicAll(this))
             {
-                if (obj.GetValue(this) != null && int.TryParse(obj.GetValue(this).ToString(), out b))
+                if (obj.GetValue(this) != null)
                 {
-                    if (b != 0)
+                    if (!int.TryParse(obj.GetValue(this).ToString(), out b) || b != 0)
                     {
                         yield return obj;
                     }
