@@ -41,10 +41,10 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
             for (var i = 0; i < list.Count; i++)
             {
                 inquiryElements.Add(new InquiryElement((object)i, (i + 1).ToString() + " : " +
-                    ((object)list[i][equipmentType].Item == null ? ((object)strCustomTroopSystemVM034).ToString() : ((object)list[i][equipmentType].Item.Name).ToString())
+                    ((object)list[i][equipmentType].Item == null ? strCustomTroopSystemVM034.ToString() : list[i][equipmentType].Item.Name.ToString())
                     , (object)list[i][equipmentType].Item == null ? new ImageIdentifier(ImageIdentifierType.Null) : new ImageIdentifier(list[i][equipmentType].Item, "")));
             }
-            MBInformationManager.ShowMultiSelectionInquiry(new MultiSelectionInquiryData(((object)strCustomTroopSystemVM035).ToString(), "", inquiryElements, true, list.Count, ((object)strCustomTroopSystemVM036).ToString(), null, delegate (List<InquiryElement> args)
+            MBInformationManager.ShowMultiSelectionInquiry(new MultiSelectionInquiryData(strCustomTroopSystemVM035.ToString(), "", inquiryElements, true, list.Count, strCustomTroopSystemVM036.ToString(), null, delegate (List<InquiryElement> args)
             {
                 var flag = args != null && !args.Any<InquiryElement>();
                 if (!flag)
@@ -90,73 +90,73 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
             switch (equipmentType)
             {
                 case EquipmentIndex.WeaponItemBeginSlot:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, ((object)strCustomTroopSystemVM037).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, ((object)strCustomTroopSystemVM038).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, ((object)strCustomTroopSystemVM039).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, ((object)strCustomTroopSystemVM040).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, ((object)strCustomTroopSystemVM041).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, ((object)strCustomTroopSystemVM042).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, ((object)strCustomTroopSystemVM043).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, ((object)strCustomTroopSystemVM044).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, ((object)strCustomTroopSystemVM045).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, strCustomTroopSystemVM037.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, strCustomTroopSystemVM038.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, strCustomTroopSystemVM039.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, strCustomTroopSystemVM040.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, strCustomTroopSystemVM041.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, strCustomTroopSystemVM042.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, strCustomTroopSystemVM043.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, strCustomTroopSystemVM044.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, strCustomTroopSystemVM045.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Weapon1:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, ((object)strCustomTroopSystemVM037).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, ((object)strCustomTroopSystemVM038).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, ((object)strCustomTroopSystemVM039).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, ((object)strCustomTroopSystemVM040).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, ((object)strCustomTroopSystemVM041).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, ((object)strCustomTroopSystemVM042).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, ((object)strCustomTroopSystemVM043).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, ((object)strCustomTroopSystemVM044).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, ((object)strCustomTroopSystemVM045).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, strCustomTroopSystemVM037.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, strCustomTroopSystemVM038.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, strCustomTroopSystemVM039.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, strCustomTroopSystemVM040.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, strCustomTroopSystemVM041.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, strCustomTroopSystemVM042.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, strCustomTroopSystemVM043.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, strCustomTroopSystemVM044.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, strCustomTroopSystemVM045.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Weapon2:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, ((object)strCustomTroopSystemVM037).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, ((object)strCustomTroopSystemVM038).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, ((object)strCustomTroopSystemVM039).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, ((object)strCustomTroopSystemVM040).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, ((object)strCustomTroopSystemVM041).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, ((object)strCustomTroopSystemVM042).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, ((object)strCustomTroopSystemVM043).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, ((object)strCustomTroopSystemVM044).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, ((object)strCustomTroopSystemVM045).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, strCustomTroopSystemVM037.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, strCustomTroopSystemVM038.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, strCustomTroopSystemVM039.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, strCustomTroopSystemVM040.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, strCustomTroopSystemVM041.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, strCustomTroopSystemVM042.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, strCustomTroopSystemVM043.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, strCustomTroopSystemVM044.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, strCustomTroopSystemVM045.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Weapon3:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, ((object)strCustomTroopSystemVM037).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, ((object)strCustomTroopSystemVM038).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, ((object)strCustomTroopSystemVM039).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, ((object)strCustomTroopSystemVM040).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, ((object)strCustomTroopSystemVM041).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, ((object)strCustomTroopSystemVM042).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, ((object)strCustomTroopSystemVM043).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, ((object)strCustomTroopSystemVM044).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, ((object)strCustomTroopSystemVM045).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.TwoHandedWeapon, strCustomTroopSystemVM037.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.OneHandedWeapon, strCustomTroopSystemVM038.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Polearm, strCustomTroopSystemVM039.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Thrown, strCustomTroopSystemVM040.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Shield, strCustomTroopSystemVM041.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bow, strCustomTroopSystemVM042.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Crossbow, strCustomTroopSystemVM043.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Arrows, strCustomTroopSystemVM044.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Bolts, strCustomTroopSystemVM045.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Head:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.HeadArmor, ((object)strCustomTroopSystemVM046).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.HeadArmor, strCustomTroopSystemVM046.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Body:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.BodyArmor, ((object)strCustomTroopSystemVM047).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.BodyArmor, strCustomTroopSystemVM047.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Leg:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.LegArmor, ((object)strCustomTroopSystemVM048).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.LegArmor, strCustomTroopSystemVM048.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Gloves:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.HandArmor, ((object)strCustomTroopSystemVM049).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.HandArmor, strCustomTroopSystemVM049.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Cape:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Cape, ((object)strCustomTroopSystemVM050).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Cape, strCustomTroopSystemVM050.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.Horse:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Horse, ((object)strCustomTroopSystemVM051).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.Horse, strCustomTroopSystemVM051.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
                 case EquipmentIndex.HorseHarness:
-                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.HorseHarness, ((object)strCustomTroopSystemVM052).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                    list123.Add(new InquiryElement(ItemObject.ItemTypeEnum.HorseHarness, strCustomTroopSystemVM052.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                     break;
             }
 
-            MBInformationManager.ShowMultiSelectionInquiry(new MultiSelectionInquiryData(((object)strCustomTroopSystemVM053).ToString(), "", list123, true, 1, ((object)strCustomTroopSystemVM036).ToString(), null, (List<InquiryElement> args) =>
+            MBInformationManager.ShowMultiSelectionInquiry(new MultiSelectionInquiryData(strCustomTroopSystemVM053.ToString(), "", list123, true, 1, strCustomTroopSystemVM036.ToString(), null, (List<InquiryElement> args) =>
             {
                 var flag = args != null;
                 if (flag)
@@ -179,21 +179,21 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
             var strCustomTroopSystemVM054 = new TextObject("{=strCustomTroopSystemVM054}Two Handed Sword");
             var strCustomTroopSystemVM055 = new TextObject("{=strCustomTroopSystemVM055}Two Handed Axe");
 
-            list1.Add(new InquiryElement(null, ((object)strCustomTroopSystemVM034).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+            list1.Add(new InquiryElement(null, strCustomTroopSystemVM034.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
 
             foreach (var itm in MBObjectManager.Instance.GetObjectTypeList<ItemObject>())
             {
                 bool booleanCondition;
-                if (itm.PrimaryWeapon != null && ((object)GameTexts.FindText("str_inventory_weapon", ((int)itm.PrimaryWeapon.WeaponClass).ToString())).ToString() == ((object)strCustomTroopSystemVM054).ToString())
+                if (itm.PrimaryWeapon != null && GameTexts.FindText("str_inventory_weapon", ((int)itm.PrimaryWeapon.WeaponClass).ToString()).ToString() == strCustomTroopSystemVM054.ToString())
                 {
                     booleanCondition = itm.PrimaryWeapon != null && WeaponComponentData.GetItemTypeFromWeaponClass(itm.PrimaryWeapon.WeaponClass) == itemTypeEnum && !itm.NotMerchandise;
                 }
-                else if (itm.PrimaryWeapon != null && ((object)GameTexts.FindText("str_inventory_weapon", ((int)itm.PrimaryWeapon.WeaponClass).ToString())).ToString() == ((object)strCustomTroopSystemVM055).ToString())
+                else if (itm.PrimaryWeapon != null && GameTexts.FindText("str_inventory_weapon", ((int)itm.PrimaryWeapon.WeaponClass).ToString()).ToString() == strCustomTroopSystemVM055.ToString())
                 {
                     booleanCondition = false;
                     if (itemTypeEnum == ItemObject.ItemTypeEnum.TwoHandedWeapon && !(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.TwoHandedWeapon))
                     {
-                        list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                        list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                     }
                 }
                 else
@@ -210,80 +210,80 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                             {
                                 if (character.FirstBattleEquipment[11].Item == null)
                                 {
-                                    list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                    list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                                 }
                                 else if (character.FirstBattleEquipment[11].Item.StringId.Contains("camel"))
                                 {
                                     if (itm.StringId.ToString().Contains("camel"))
                                     {
-                                        list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                        list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                                     }
                                 }
                                 else if (!character.FirstBattleEquipment[11].Item.StringId.Contains("camel"))
                                 {
                                     if (!itm.StringId.ToString().Contains("camel"))
                                     {
-                                        list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                        list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                                     }
                                 }
                                 else
                                 {
-                                    list1.Add(new InquiryElement(null, ((object)strCustomTroopSystemVM034).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                                    list1.Add(new InquiryElement(null, strCustomTroopSystemVM034.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                                 }
                             }
                             break;
                         case ItemObject.ItemTypeEnum.OneHandedWeapon:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.OneHandedWeapon))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.TwoHandedWeapon:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.TwoHandedWeapon))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Polearm:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Polearm))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Arrows:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Arrows))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Bolts:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Bolts))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Shield:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Shield))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Bow:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Bow))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Crossbow:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Crossbow))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Thrown:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Thrown))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Goods:
@@ -291,25 +291,25 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                         case ItemObject.ItemTypeEnum.HeadArmor:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.HeadArmor))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.BodyArmor:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.BodyArmor))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.LegArmor:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.LegArmor))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.HandArmor:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.HandArmor))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.Pistol:
@@ -327,7 +327,7 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                         case ItemObject.ItemTypeEnum.Cape:
                             if (!(itm.Value > this.EquipmentPriceBase * this.EquipmentPriceMultiple.equipmentPriceMultipleStruct.Cape))
                             {
-                                list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             }
                             break;
                         case ItemObject.ItemTypeEnum.HorseHarness:
@@ -335,30 +335,30 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                             {
                                 if (character.FirstBattleEquipment[10].Item == null)
                                 {
-                                    list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                    list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                                 }
                                 else if (character.FirstBattleEquipment[10].Item.StringId.Contains("camel"))
                                 {
                                     if (itm.StringId.ToString().Contains("camel"))
                                     {
-                                        list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                        list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                                     }
                                 }
                                 else if (!character.FirstBattleEquipment[10].Item.StringId.Contains("camel"))
                                 {
                                     if (!itm.StringId.ToString().Contains("camel"))
                                     {
-                                        list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                                        list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                                     }
                                 }
                                 else
                                 {
-                                    list1.Add(new InquiryElement(null, ((object)strCustomTroopSystemVM034).ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
+                                    list1.Add(new InquiryElement(null, strCustomTroopSystemVM034.ToString(), new ImageIdentifier(ImageIdentifierType.Null)));
                                 }
                             }
                             break;
                         default:
-                            list1.Add(new InquiryElement(itm, ((object)itm.Name).ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
+                            list1.Add(new InquiryElement(itm, itm.Name.ToString(), new ImageIdentifier(itm, ""), true, GetHint(itm)));
                             break;
                     }
                 }
@@ -389,8 +389,8 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
             var strCustomTroopSystemVM070 = new TextObject("{=strCustomTroopSystemVM070}Successfully Replaced");
 
             MBInformationManager.ShowMultiSelectionInquiry(
-                new MultiSelectionInquiryData(((object)strCustomTroopSystemVM056).ToString(),
-                "", list1, true, 1, ((object)strCustomTroopSystemVM057).ToString(), null,
+                new MultiSelectionInquiryData(strCustomTroopSystemVM056.ToString(),
+                "", list1, true, 1, strCustomTroopSystemVM057.ToString(), null,
                 delegate (List<InquiryElement> args)
             {
                 var flag = args != null && !args.Any<InquiryElement>();
@@ -416,30 +416,30 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                         }
                         SubModule.ExecuteActionOnNextTick(new System.Action(delegate ()
                         {
-                            TaleWorlds.Library.InformationManager.ShowInquiry(new TaleWorlds.Library.InquiryData(((object)strCustomTroopSystemVM059).ToString(), ((object)strCustomTroopSystemVM060).ToString() + num2 + ((object)strCustomTroopSystemVM061).ToString() + ((object)item2.Name)?.ToString() + ((object)strCustomTroopSystemVM062).ToString() + (TaleWorlds.CampaignSystem.Party.MobileParty.MainParty.MemberRoster.GetTroopCount(character) * num1).ToString() + ((object)strCustomTroopSystemVM063).ToString(), true, true, ((object)strCustomTroopSystemVM064).ToString(), ((object)strCustomTroopSystemVM065).ToString(),
+                            TaleWorlds.Library.InformationManager.ShowInquiry(new TaleWorlds.Library.InquiryData(strCustomTroopSystemVM059.ToString(), strCustomTroopSystemVM060.ToString() + num2 + strCustomTroopSystemVM061.ToString() + item2.Name?.ToString() + strCustomTroopSystemVM062.ToString() + (TaleWorlds.CampaignSystem.Party.MobileParty.MainParty.MemberRoster.GetTroopCount(character) * num1).ToString() + strCustomTroopSystemVM063.ToString(), true, true, strCustomTroopSystemVM064.ToString(), strCustomTroopSystemVM065.ToString(),
                             delegate ()
                             {
                                 if (TaleWorlds.CampaignSystem.Hero.MainHero.Gold + TaleWorlds.CampaignSystem.Party.MobileParty.MainParty.MemberRoster.GetTroopCount(character) * num1 >= 0)
                                 {
                                     UpgradeGearFinalize(equipmentType, item2, character);
                                     TaleWorlds.CampaignSystem.Hero.MainHero.Gold += TaleWorlds.CampaignSystem.Party.MobileParty.MainParty.MemberRoster.GetTroopCount(character) * num1;
-                                    TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(((object)strCustomTroopSystemVM066).ToString() + ((object)strCustomTroopSystemVM067).ToString() + TaleWorlds.CampaignSystem.Hero.MainHero.Gold.ToString(), null), 0, null, "");
+                                    TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(strCustomTroopSystemVM066.ToString() + strCustomTroopSystemVM067.ToString() + TaleWorlds.CampaignSystem.Hero.MainHero.Gold.ToString(), null), 0, null, "");
                                 }
                                 else
                                 {
-                                    TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(((object)strCustomTroopSystemVM068).ToString() + ((object)strCustomTroopSystemVM067).ToString() + TaleWorlds.CampaignSystem.Hero.MainHero.Gold.ToString(), null), 0, null, "");
+                                    TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(strCustomTroopSystemVM068.ToString() + strCustomTroopSystemVM067.ToString() + TaleWorlds.CampaignSystem.Hero.MainHero.Gold.ToString(), null), 0, null, "");
                                 }
                             },
                             delegate ()
                             {
-                                TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(((object)strCustomTroopSystemVM069).ToString(), null), 0, null, "");
+                                TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(strCustomTroopSystemVM069.ToString(), null), 0, null, "");
                             }, "", 0f, null), false);
                         }));
                     }
                     else
                     {
                         UpgradeGearFinalize(equipmentType, item2, character);
-                        TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(((object)strCustomTroopSystemVM070).ToString(), null), 0, null, "");
+                        TaleWorlds.Core.MBInformationManager.AddQuickInformation(new TaleWorlds.Localization.TextObject(strCustomTroopSystemVM070.ToString(), null), 0, null, "");
                     }
 
                 }
@@ -579,7 +579,7 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                     }
                     else if (((ItemObject)x.Identifier).Value == ((ItemObject)y.Identifier).Value)
                     {
-                        retValue = string.Compare(((object)((ItemObject)x.Identifier).Name).ToString(), ((object)((ItemObject)y.Identifier).Name).ToString());
+                        retValue = string.Compare(((ItemObject)x.Identifier).Name.ToString(), ((ItemObject)y.Identifier).Name.ToString());
                     }
                 }
                 else
@@ -741,7 +741,7 @@ namespace ZenneLin.NewCreateMyWarband.UpgradeGearMethods
                     message += new TextObject("{=6GSXsdeX}Speed : ").ToString() + item.HorseComponent.Speed.ToString() + "\n";
                     message += new TextObject("{=rg7OuWS2}Maneuver : ").ToString() + item.HorseComponent.Maneuver.ToString() + "\n";
                     message += new TextObject("{=oBbiVeKE}Hit Points: ").ToString() + item.HorseComponent.HitPoints.ToString() + "\n";
-                    message += new TextObject("{=ZUgoQ1Ws}Horse Type : ").ToString() + ((object)((MBObjectBase)item.ItemCategory).GetName()).ToString() + "\n";
+                    message += new TextObject("{=ZUgoQ1Ws}Horse Type : ").ToString() + ((MBObjectBase)item.ItemCategory).GetName().ToString() + "\n";
 
                 }
             }
