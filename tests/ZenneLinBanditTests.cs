@@ -82,7 +82,7 @@ namespace Tests
 
         private static void EnterZone()
         {
-            ZenneLin.MistyForest.Behaviors.cs.fb();
+            ZenneLin.MistyForest.Behaviors.cs.EnterMistyForest();
             Host.Module.ApplicationTick(0.05f);
         }
 

@@ -232,7 +232,7 @@ namespace Tests
         {
             Host.NewCampaignOnTheMap();
             Assert.NotNull(Static("MistyForest.Globals.GlobalDatas", "MistyForest"));
-            cs.fb();
+            cs.EnterMistyForest();
             Mission mission = Mission.Current;
             Assert.Equal("mistyforest_001", mission.SceneName);
             Assert.Contains("You entered the Banish Land.", InformationManager.Messages.Select(m => m.Information));

@@ -48,7 +48,7 @@ namespace QuestSystem.Behaviour
             var settlementLo = Settlement.CurrentSettlement;
             PlayerEncounter.Finish(true);
             EncounterManager.StartSettlementEncounter(MobileParty.MainParty, settlementLo);
-            ZenneLin.MistyForest.Behaviors.cs.fb();
+            ZenneLin.MistyForest.Behaviors.cs.EnterMistyForest();
         }
         private void OnConversationEnded(CharacterObject obj)
         {

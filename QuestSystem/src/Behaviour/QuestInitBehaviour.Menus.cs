@@ -237,7 +237,7 @@ namespace QuestSystem.Behaviour
                 else
                 {
                     setting.IsAbleBanishLand = false;
-                    cs.fb();
+                    cs.EnterMistyForest();
                 }
             }, false, 5, false);
 

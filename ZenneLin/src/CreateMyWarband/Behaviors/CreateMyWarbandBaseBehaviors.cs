@@ -21,9 +21,9 @@ namespace ZenneLin.CreateMyWarband.Behaviors
         public override void RegisterEvents()
         {
             CampaignEvents.OnSessionLaunchedEvent.AddNonSerializedListener(this, InitializationCreateMyWarbandBaseDatas);
-            CampaignEvents.OnCharacterCreationIsOverEvent.AddNonSerializedListener(this, sss);
+            CampaignEvents.OnCharacterCreationIsOverEvent.AddNonSerializedListener(this, OnCharacterCreationIsOver);
         }
-        public void sss()
+        public void OnCharacterCreationIsOver()
         {
             CreateMywarbandBaseDataList.Add("CreateMyWarband", 1);
             CreateMyWarbandDatas.ADD(CreateMyWarbandDatas.createMyWarbandCharacterObject1, "CreateMyWarband", new CreateMyWarbandCharacterObject(CreateMywarbandBaseDataList.Select("CreateMyWarband").CharacterObjectValue));

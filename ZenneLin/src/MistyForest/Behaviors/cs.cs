@@ -12,7 +12,7 @@ namespace ZenneLin.MistyForest.Behaviors
         public override void RegisterEvents() { }
         public override void SyncData(IDataStore dataStore) { }
 
-        public static void fb()
+        public static void EnterMistyForest()
         {
             GlobalDatas.MistyForest.SceneEnvironment("mistyforest_001");
         }

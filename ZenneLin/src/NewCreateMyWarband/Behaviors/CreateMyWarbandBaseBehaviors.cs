@@ -28,10 +28,10 @@ namespace ZenneLin.NewCreateMyWarband.Behaviors
         {
             CampaignEvents.OnSessionLaunchedEvent.AddNonSerializedListener(this, new Action<CampaignGameStarter>(this.MenuItems));
             CampaignEvents.OnSessionLaunchedEvent.AddNonSerializedListener(this, new Action<CampaignGameStarter>(this.InitializationCreateMyWarbandBaseDatas));
-            CampaignEvents.OnCharacterCreationIsOverEvent.AddNonSerializedListener(this, new Action(this.sss));
+            CampaignEvents.OnCharacterCreationIsOverEvent.AddNonSerializedListener(this, new Action(this.OnCharacterCreationIsOver));
         }
 
-        public void sss()
+        public void OnCharacterCreationIsOver()
         {
             GlobalsDatas.SaveCharacterObjects = new Dictionary<string, SaveCharacterObject>();
             GlobalsDatas.MyWarbandUnitBase = new List<MyWarbandUnitBase>();
