@@ -340,15 +340,19 @@ namespace Tests
             Assert.Equal(2, Get(Zone, "victoryTimes"));
         }
 
+        private delegate void RefBlow(Agent agent, ref Blow blow);
+
         [Fact]
-        public void ADamageReductionSkillSeesEachBlowOnItsMonsterAndLastsItsDuration()
+        public void ADamageReductionSkillReducesEachBlowOnItsMonsterAndAnEnemyPassiveSkillHitsOnlyTheEnemy()
         {
             NewBanditCampaign();
             EnterZone();
             Agent monster = Monsters.First();
             var blows = new List<int>();
             Type skillType = Z("InstanceZonesSystem.Components.MonsterSystemComponentPackage.SkillPackage.DamageReductionSkills");
-            object skill = Activator.CreateInstance(skillType, "stone_skin", new Action<Agent, Blow>((a, b) => blows.Add(b.InflictedDamage)), new Func<Agent, Blow, bool>((a, b) => true), 1f, 10f);
+            RefBlow reduce = (Agent a, ref Blow b) => { blows.Add(b.InflictedDamage); b.InflictedDamage -= 1; };
+            Delegate effect = Delegate.CreateDelegate(skillType.GetConstructors()[0].GetParameters()[1].ParameterType, reduce.Target, reduce.Method);
+            object skill = Activator.CreateInstance(skillType, "stone_skin", effect, new Func<Agent, Blow, bool>((a, b) => true), 1f, 10f);
             object template = Get(monster.Components.Single(c => c.GetType().Name == "MonsterComponent"), "InstanceZonesMonster");
             ((IList)Get(template, "Skills")).Add(skill);
 
@@ -358,7 +362,30 @@ namespace Tests
             int afterFirst = blows.Count;
             Mission.Current.HitAgent(Agent.Main, monster, 3);
             Assert.Equal(afterFirst + 1, blows.Count);
-            Assert.Equal(94f, monster.Health);
+            Assert.Equal(96f, monster.Health);
+
+            // an enemy passive skill hits only the enemy, once when it triggers and again while it lasts
+            var hit = new List<Agent>();
+            object passive = Activator.CreateInstance(Z("InstanceZonesSystem.Components.MonsterSystemComponentPackage.SkillPackage.EnemyPassiveSkills"), new Action<Agent>(hit.Add), new Func<Agent, Agent, bool>((a, b) => true), 5, 10f);
+            Tick(5.1f);
+            Call(passive, "Run", monster, Agent.Main);
+            Call(passive, "Run", monster, Agent.Main);
+            Assert.Equal(new[] { Agent.Main, Agent.Main }, hit);
+        }
+
+        [Fact]
+        public void AMonsterSeesAnAgentNearbyOnlyInFrontOfItsLookDirection()
+        {
+            NewBanditCampaign();
+            EnterZone();
+            Agent monster = Monsters.First();
+            object component = monster.Components.Single(c => c.GetType().Name == "MonsterComponent");
+            monster.TeleportToPosition(new Vec3(10, 0, 0));
+            Agent.Main.TeleportToPosition(new Vec3(15, 5, 0));
+            monster.LookDirection = new Vec3(1, 0, 0);
+            Assert.True((bool)component.GetType().GetMethod("LookAgent", new[] { typeof(Agent), typeof(Agent) }).Invoke(component, new object[] { monster, Agent.Main }));
+            monster.LookDirection = new Vec3(-1, 0, 0);
+            Assert.False((bool)component.GetType().GetMethod("LookAgent", new[] { typeof(Agent), typeof(Agent) }).Invoke(component, new object[] { monster, Agent.Main }));
         }
 
         [Fact]
@@ -380,6 +407,16 @@ namespace Tests
             Assert.False((bool)Call(queue, "Next"));
             Assert.Same(more.GetValue(0), Get(queue, "Current"));
             Assert.Equal(3, Get(queue, "monsterProbabilityQueueCount"));
+
+            // deleting the list the queue stands on, when it is the last one, steps back to the new last list
+            queueType.GetMethod("Delete", new[] { typeof(int) }).Invoke(queue, new object[] { 2 });
+            Assert.Same(lists.GetValue(2), Get(queue, "Current"));
+            // deleting every list leaves an empty queue that takes new lists again
+            for (int i = 0; i < 2; i++) queueType.GetMethod("Delete", Type.EmptyTypes).Invoke(queue, null);
+            Assert.Null(Get(queue, "Current"));
+            Assert.Equal(0, Get(queue, "monsterProbabilityQueueCount"));
+            Call(queue, "Add", more);
+            Assert.Same(more.GetValue(0), Get(queue, "Current"));
         }
     }
 }

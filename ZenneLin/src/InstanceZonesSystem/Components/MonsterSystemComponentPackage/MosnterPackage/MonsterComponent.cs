@@ -69,12 +69,12 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         {
             Vec3 Position = agent2.Position - agent.Position;
             // The gate is a 20-unit square on x and y, and height is ignored. Agent at (10,0,0)
-            // with agent2 at (15,5,0) gives offset (5,5,0); its dot with the position is about
-            // 0.71, so the result is true.
+            // looking along (1,0,0) with agent2 at (15,5,0) gives offset (5,5,0); its dot with the
+            // look direction is about 0.71, so the result is true.
             if (MathF.Abs(agent.LookFrame.origin.y - agent2.LookFrame.origin.y) <= 20f && MathF.Abs(agent.LookFrame.origin.x - agent2.LookFrame.origin.x) <= 20)
             {
 
-                if (LookAgent(agent.Position,Position))
+                if (LookAgent(agent.LookDirection,Position))
                 {
                     return true;
                 }

@@ -6,6 +6,7 @@ using TaleWorlds.Library;
 using TaleWorlds.MountAndBlade;
 namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.SkillPackage
 {
+    internal delegate void BlowEffect(Agent agent, ref Blow blow);
     //伤害减免技，免疫一击造成的伤害多少，如 敌方致命一击减免50%
     [HarmonyPatch(typeof(Agent))]
     internal class DamageReductionSkills : ISkill
@@ -18,7 +19,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         public float duration { get; private set; } = 0;
         private MissionTimer missionTimer = new MissionTimer(0);
         private MissionTimer missionTimer2 = new MissionTimer(0);
-        public DamageReductionSkills(string name, Action<Agent, Blow> effect, Func<Agent, Blow, bool> trigger = null, float coolingTime = 0, float duration = 0)
+        public DamageReductionSkills(string name, BlowEffect effect, Func<Agent, Blow, bool> trigger = null, float coolingTime = 0, float duration = 0)
         {
             Name = name;
             Effects += effect;
@@ -28,7 +29,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
             missionTimer = new MissionTimer(coolingTime);
             missionTimer2 = new MissionTimer(duration);
         }
-        public DamageReductionSkills AddEffect(params Action<Agent, Blow>[] effects)
+        public DamageReductionSkills AddEffect(params BlowEffect[] effects)
         {
             foreach (var item in effects)
             {
@@ -48,7 +49,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
             missionTimer2 = new MissionTimer(duration);
             return this;
         }
-        private event Action<Agent, Blow> Effects;
+        private event BlowEffect Effects;
         private event Func<Agent, Blow, bool> Triggers;
         public bool isBlowChange = false;
         public void Run(Agent selfAgent, Agent EnemyAgent)
@@ -59,13 +60,13 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
                 {
                     if (Triggers.GetInvocationList().Cast<Func<Agent, Blow, bool>>().All(t => t(selfAgent, blow2)) && missionTimer.Check(true))
                     {
-                        Effects(selfAgent, blow2);
+                        Effects(selfAgent, ref blow2);
                         missionTimer2 = new MissionTimer(duration);
                         isBlowChange = false;
                     }
                     else if (!missionTimer2.Check(false))
                     {
-                        Effects(selfAgent, blow2);
+                        Effects(selfAgent, ref blow2);
                         isBlowChange = false;
                     }
                 }
@@ -88,6 +89,7 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
                             blow2 = blow;
                             ((DamageReductionSkills)skill).isBlowChange = true;
                             ((DamageReductionSkills)skill).Run(__instance, null);
+                            blow = blow2;
                         }
                     }
                 }

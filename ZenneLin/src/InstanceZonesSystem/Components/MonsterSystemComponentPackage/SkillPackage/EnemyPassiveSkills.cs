@@ -54,9 +54,9 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
                     Effects(EnemyAgent);
                     missionTimer2 = new MissionTimer(duration);
                 }
-                if (!missionTimer2.Check(false))
+                else if (!missionTimer2.Check(false))
                 {
-                    Effects(selfAgent);
+                    Effects(EnemyAgent);
                 }
             }
         }

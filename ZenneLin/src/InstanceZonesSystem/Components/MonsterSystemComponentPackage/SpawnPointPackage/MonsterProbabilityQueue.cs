@@ -126,15 +126,16 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
             if (monsterProbabilityQueue.ContainsKey(count))
             {
                 monsterProbabilityQueue.Remove(count);
-                var y = monsterProbabilityQueue.Last().Key;
+                var y = monsterProbabilityQueue.LastOrDefault().Key;
                 for (int i = count; i < y; i++)
                 {
                     monsterProbabilityQueue.Add(i, monsterProbabilityQueue[i + 1]);
                     monsterProbabilityQueue.Remove(i + 1);
                 }
 
-                monsterProbabilityQueueCount = monsterProbabilityQueue.Last().Key + 1;
-                Current = monsterProbabilityQueue[currentCount];
+                monsterProbabilityQueueCount = monsterProbabilityQueue.Count;
+                currentCount = Math.Min(currentCount, monsterProbabilityQueueCount - 1);
+                Current = monsterProbabilityQueueCount > 0 ? monsterProbabilityQueue[currentCount] : null;
             }
 
             return this;
@@ -146,15 +147,16 @@ namespace ZenneLin.InstanceZonesSystem.Components.MonsterSystemComponentPackage.
         public MonsterProbabilityQueue Delete()
         {
             monsterProbabilityQueue.Remove(0);
-            var y = monsterProbabilityQueue.Last().Key;
+            var y = monsterProbabilityQueue.LastOrDefault().Key;
             for (int i = 0; i < y; i++)
             {
                 monsterProbabilityQueue.Add(i, monsterProbabilityQueue[i + 1]);
                 monsterProbabilityQueue.Remove(i + 1);
             }
 
-            monsterProbabilityQueueCount = monsterProbabilityQueue.Last().Key + 1;
-            Current = monsterProbabilityQueue[currentCount];
+            monsterProbabilityQueueCount = monsterProbabilityQueue.Count;
+            currentCount = Math.Min(currentCount, monsterProbabilityQueueCount - 1);
+            Current = monsterProbabilityQueueCount > 0 ? monsterProbabilityQueue[currentCount] : null;
             return this;
         }
         
