@@ -11,6 +11,7 @@ using Example;
 using SandBox;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Party;
+using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.Core;
 using TaleWorlds.Engine.GauntletUI;
 using TaleWorlds.GauntletUI.Data;
@@ -25,6 +26,7 @@ using ZenneLin.BackgroundMenu.Core;
 using ZenneLin.BackgroundMenu.Datas;
 using ZenneLin.BackgroundMenu.Screens;
 using ZenneLin.BackgroundMenu.ViewModelS;
+using ZenneLin.LordDecision.Behaviors;
 using ZenneLin.MistyForest.Behaviors;
 using ZenneLin.RandomEvents.Behaviors;
 using ZenneLin.RandomEvents.RandomEventModule;
@@ -132,6 +134,31 @@ namespace Tests
                 else Assert.Equal("Nothing happened", said);
             }
             Assert.True(worse);
+
+            // the one man who leaves may empty his stack without shifting the wounds onto another stack or past the end
+            var behavior = campaign.GetCampaignBehavior<LordDecisionBehaviors>();
+            for (int i = 0; i < Roster.GetTroopRoster().Count; i++)
+                if (!Roster.GetTroopRoster()[i].Character.IsHero) Roster.AddToCountsAtIndex(i, 0, 1000);
+            Roster.AddToCounts(World.Troop("lone_recruit", 1), 1);
+            int before = Roster.TotalManCount;
+            behavior.MediationResult2();
+            Assert.Equal(before - 1, Roster.TotalManCount);
+            Assert.DoesNotContain(Roster.GetTroopRoster(), e => e.Character.StringId == "lone_recruit");
+        }
+
+        [Fact]
+        public void ManagingTheNobleMessengerWinsAFavourInTheNearestSettlementWhoseClanHasHeroes()
+        {
+            Campaign campaign = Host.NewCampaignOnTheMap();
+            Hero.MainHero.Gold = 1000;
+            var bandits = MBObjectManager.Instance.RegisterObject(new Clan { StringId = "looters", Name = new TextObject("Looters"), Culture = World.Culture });
+            World.NewSettlement("hideout_1", new Hideout(), bandits, MobileParty.MainParty.Position2D);
+            World.NewSettlement("castle_1", new Town(), World.LordClan, MobileParty.MainParty.Position2D + new Vec2(1, 0));
+            int relation = World.LordClan.Leader.GetRelationWithPlayer();
+
+            campaign.GetCampaignBehavior<LordDecisionBehaviors>().ManageResultResult2();
+            Assert.Equal(relation + 3, World.LordClan.Leader.GetRelationWithPlayer());
+            Assert.Equal(700, Hero.MainHero.Gold);
         }
 
         [Fact]

@@ -471,11 +471,11 @@ namespace ZenneLin.LordDecision.Behaviors
 
             if (resultList.Count > 0)
             {
-                MobileParty.MainParty.MemberRoster.AddToCountsAtIndex(resultList.GetRandomElement(), -1);
                 for (int i = 0; i < 4; i++)
                 {
                     MobileParty.MainParty.MemberRoster.AddToCountsAtIndex(resultList.GetRandomElement(), 0, 1);
                 }
+                MobileParty.MainParty.MemberRoster.AddToCountsAtIndex(resultList.GetRandomElement(), -1);
             }
 
 
@@ -650,7 +650,7 @@ namespace ZenneLin.LordDecision.Behaviors
         public void ManageResultResult2()
         {
             Hero.MainHero.Gold -= 300;
-            Settlement center = SettlementHelper.FindNearestSettlement(p => p != null, MobileParty.MainParty);
+            Settlement center = SettlementHelper.FindNearestSettlement(p => p != null && p.OwnerClan != null && p.OwnerClan.Heroes.Any(), MobileParty.MainParty);
             Hero hero = center.OwnerClan.Heroes.ToList().GetRandomElement();
             hero.SetPersonalRelation(Hero.MainHero, (int)hero.GetRelationWithPlayer() + 3);
             TextObject _textOne = new TextObject("{=strRandomEvents1020}You get:", null);
