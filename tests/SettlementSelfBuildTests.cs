@@ -13,6 +13,7 @@ using TaleWorlds.CampaignSystem.MapEvents;
 using TaleWorlds.CampaignSystem.Party;
 using TaleWorlds.CampaignSystem.Settlements;
 using TaleWorlds.CampaignSystem.Settlements.Locations;
+using TaleWorlds.CampaignSystem.Settlements.Workshops;
 using TaleWorlds.Core;
 using TaleWorlds.Engine;
 using TaleWorlds.Library;
@@ -103,8 +104,15 @@ namespace Tests
                 MBObjectManager.Instance.RegisterObject(new CharacterObject { StringId = "template_" + occupation, Occupation = occupation, Culture = World.Culture, IsTemplate = true });
             var neutral = MBObjectManager.Instance.RegisterObject(new Clan { StringId = "neutral", Name = new TextObject("Neutral"), Culture = World.Culture });
             campaign.ClansList.Add(neutral);
+            ItemCategory grain = MBObjectManager.Instance.RegisterObject(new ItemCategory { StringId = "grain" });
+            World.Item("grain", ItemObject.ItemTypeEnum.Goods).ItemCategory = grain;
+            World.Village.Village.VillageType.Productions.Add((MBObjectManager.Instance.GetObject<ItemObject>("grain"), 10f));
+            var brewery = new WorkshopType { StringId = "brewery" };
+            brewery.Productions.Add(new WorkshopType.Production { Inputs = { (grain, 1) } });
+            MBObjectManager.Instance.RegisterObject(brewery);
+            var artisans = MBObjectManager.Instance.RegisterObject(new WorkshopType { StringId = "artisans", IsHidden = true });
 
-            ZaltavoSettlementBehavior.CreateTownSettlement(new Vec2(400, 400), Template);
+            ZaltavoSettlementBehavior.CreateTownSettlement(new Vec2(110, 110), Template);
             ZaltavoSettlementBehavior.CreateVillageSettlement(new Vec2(420, 400), Template);
             ZaltavoSettlementBehavior.CreateSpecialAmbitionSettlement("elf_village_1", new Vec2(500, 500), Template, "Elf Village");
 
@@ -114,7 +122,10 @@ namespace Tests
             Assert.Equal(new[] { Occupation.Merchant, Occupation.GangLeader, Occupation.Artisan }, town.Notables.Select(n => n.Occupation).ToArray());
             Assert.Equal(4, town.Town.Workshops.Length);
             Assert.True(town.Town.Workshops[0].Owner.IsArtisan);
+            Assert.Same(artisans, town.Town.Workshops[0].WorkshopType);
+            Assert.All(town.Town.Workshops.Skip(1), w => Assert.Same(brewery, w.WorkshopType));
             Assert.Equal(3, town.CommonAreas.Count);
+            Assert.All(town.CommonAreas, a => Assert.True(a.CommonAreaPartyComponent.Owner.IsGangLeader));
             Assert.True(village.IsVillage);
             Assert.Equal("castle_EN1", village.Village.TradeBound.StringId);
             Assert.Single(village.Notables);
@@ -123,6 +134,12 @@ namespace Tests
             Assert.Equal(100, elf.ItemRoster.GetItemNumber(DefaultItems.Grain));
             Assert.Equal(3, campaign.GetCampaignBehavior<ZaltavoSettlementBehavior>().NewSettlementsData.SettlementSpecs.Count);
             Assert.Equal(new[] { "MySettlement_0", "MySettlement_1", "elf_village_1" }, new[] { "MySettlement_0", "MySettlement_1", "elf_village_1" }.Where(id => MapScene.GetCampaignEntityWithName(id).Parent?.Name == Template));
+
+            // after a load, only the player's own settlement takes the saved player settlement name
+            ZaltavoSettlementBehavior.CreateAmbitionSettlement(new Vec2(300, 200), Template);
+            Host.Module.LoadCampaign(Host.Module.SaveCampaign());
+            Host.Module.ApplicationTick(0.1f);
+            Assert.Equal(new[] { "MySettlement_0", "MySettlement_1", "Elf Village", "Player’s Settlement" }, new[] { "MySettlement_0", "MySettlement_1", "elf_village_1", "MySettlement_2" }.Select(id => Settlement.Find(id).Name.ToString()));
         }
 
         [Fact]

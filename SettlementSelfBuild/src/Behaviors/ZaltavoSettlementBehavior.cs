@@ -387,7 +387,7 @@ namespace SettlementSelfBuild.Behaviors
             xmlDocument.LoadXml(spec);
             XmlNode node = xmlDocument.ChildNodes[1].FirstChild;
             Settlement settlement = (Settlement)MBObjectManager.Instance.CreateObjectFromXmlNode(node);
-            if (GameSelfSettlementData.instance != null && GameSelfSettlementData.instance.PlayerSettlementName != null)
+            if (node.Attributes["owner"]?.Value == "Faction.player_faction" && GameSelfSettlementData.instance != null && GameSelfSettlementData.instance.PlayerSettlementName != null)
             {
                 settlement.Name = new TextObject(GameSelfSettlementData.instance.PlayerSettlementName);
             }
@@ -688,7 +688,7 @@ namespace SettlementSelfBuild.Behaviors
                 }
             }
 
-            float factor = 1f;
+            float factor = MBRandom.RandomFloat;
             float rand = total * factor;
             WorkshopType output = null;
             foreach (var item in WorkshopType.All)
@@ -789,7 +789,7 @@ namespace SettlementSelfBuild.Behaviors
                         if ((settlement.IsTown && hero.IsGangLeader) || ((settlement.IsVillage && hero.IsGangLeader)))
                             num2 += 0.14f;
                     }
-                    float num3 =  1f;
+                    float num3 = MBRandom.RandomFloat * num2;
                     foreach (Hero hero2 in list)
                     {
                         if ((settlement.IsTown && hero2.IsGangLeader) || ((settlement.IsVillage && hero2.IsGangLeader)))
