@@ -382,10 +382,11 @@ namespace Tests
             object component = monster.Components.Single(c => c.GetType().Name == "MonsterComponent");
             monster.TeleportToPosition(new Vec3(10, 0, 0));
             Agent.Main.TeleportToPosition(new Vec3(15, 5, 0));
+            MethodInfo sees = component.GetType().GetMethod("LookAgent", new[] { typeof(Agent), typeof(Agent) });
             monster.LookDirection = new Vec3(1, 0, 0);
-            Assert.True((bool)component.GetType().GetMethod("LookAgent", new[] { typeof(Agent), typeof(Agent) }).Invoke(component, new object[] { monster, Agent.Main }));
+            Assert.True((bool)sees.Invoke(component, new object[] { monster, Agent.Main }));
             monster.LookDirection = new Vec3(-1, 0, 0);
-            Assert.False((bool)component.GetType().GetMethod("LookAgent", new[] { typeof(Agent), typeof(Agent) }).Invoke(component, new object[] { monster, Agent.Main }));
+            Assert.False((bool)sees.Invoke(component, new object[] { monster, Agent.Main }));
         }
 
         [Fact]
